@@ -1,4 +1,3 @@
-using Assets.Scripts.Common;
 using UnityEngine;
 using System.Linq;
 

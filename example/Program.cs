@@ -1,0 +1,186 @@
+// The example program does the engine's part: it registers the scenes and prefabs, loads "home", then runs the
+// commands it is given, one per argument or, without arguments, one per line of standard input:
+//   frames N | seconds S | click Type.Method [n] | key KeyCode | mouse down|up [button] | move X Y | show | pref KEY | quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Cytania.ProjectAircraft.Example
+{
+    public static class Program
+    {
+        static string s_Scene;
+        static int s_Events;
+        static int s_Sounds;
+        static int s_Urls;
+
+        public static void Main(string[] args)
+        {
+            Scenes.RegisterAll();
+            EngineHost.LoadScene("home");
+            foreach (string line in args.Length > 0 ? args : ReadLines())
+            {
+                if (!Execute(line))
+                {
+                    break;
+                }
+            }
+        }
+
+        static IEnumerable<string> ReadLines()
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                yield return line;
+            }
+        }
+
+        /// <summary>
+        /// Runs one command and prints what it shows; false for quit.
+        /// </summary>
+        public static bool Execute(string line)
+        {
+            string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#"))
+            {
+                return true;
+            }
+            Console.WriteLine("> " + line.Trim());
+            try
+            {
+                switch (w[0])
+                {
+                    case "frames":
+                        for (int i = int.Parse(w[1]); i > 0; i--) EngineHost.Step();
+                        break;
+                    case "seconds":
+                        EngineHost.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+                        break;
+                    case "click":
+                        Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
+                        break;
+                    case "key":
+                        KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
+                        Input.SetKey(key, true);
+                        EngineHost.Step();
+                        Input.SetKey(key, false);
+                        break;
+                    case "mouse":
+                        Input.SetMouseButton(w.Length > 2 ? int.Parse(w[2]) : 0, w[1] == "down");
+                        break;
+                    case "move":
+                        Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0f);
+                        break;
+                    case "show":
+                        Show();
+                        break;
+                    case "pref":
+                        Console.WriteLine(w[1] + " = " + Pref(w[1]));
+                        break;
+                    case "quit":
+                        return false;
+                    default:
+                        Console.WriteLine("unknown command; use frames, seconds, click, key, mouse, move, show, pref or quit");
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                string at = (e.StackTrace ?? "").Split('\n')[0].Trim();
+                Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message + " " + at);
+            }
+            if (EngineHost.CurrentScene != s_Scene)
+            {
+                s_Scene = EngineHost.CurrentScene;
+                Console.WriteLine("scene: " + s_Scene);
+            }
+            return true;
+        }
+
+        // Calls the handler on the n-th live component of that type (active ones first), as a button would.
+        static void Click(string target, int n)
+        {
+            int dot = target.LastIndexOf('.');
+            string typeName = target.Substring(0, dot);
+            string method = target.Substring(dot + 1);
+            List<MonoBehaviour> found = EngineHost.AllObjects.OrderBy(g => g.activeInHierarchy ? 0 : 1)
+                .SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(m => m.GetType().Name == typeName).ToList();
+            if (n >= found.Count)
+            {
+                Console.WriteLine("no live " + typeName + (n > 0 ? " #" + n : ""));
+                return;
+            }
+            MethodInfo mi = found[n].GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (mi == null)
+            {
+                Console.WriteLine(typeName + " has no " + method + "()");
+                return;
+            }
+            mi.Invoke(found[n], null);
+        }
+
+        static void Show()
+        {
+            GameObject[] live = EngineHost.AllObjects.Where(g => g.activeInHierarchy).ToArray();
+            Console.WriteLine("scene: " + EngineHost.CurrentScene + ", time " + Time.time.ToString("0.0", CultureInfo.InvariantCulture));
+            Console.WriteLine("panels: " + string.Join(", ", live.Where(IsPanel).Select(Path)));
+            foreach (UILabel label in live.SelectMany(g => g.GetComponents<UILabel>()))
+            {
+                if (label.enabled && !string.IsNullOrEmpty(label.text))
+                {
+                    Transform parent = label.transform.parent;
+                    Console.WriteLine("  " + (parent != null ? parent.name + "/" : "") + label.name + ": " + label.text.Replace("\n", " / "));
+                }
+            }
+            List<string> play = new List<string>();
+            foreach (IGrouping<string, GameObject> g in live.Where(InPlay).GroupBy(g => g.name.Replace("(Clone)", "")))
+            {
+                Vector3 p = g.First().transform.position;
+                play.Add(g.Count() > 1 ? g.Key + " x" + g.Count() : string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0},{2:0})", g.Key, p.x, p.y));
+            }
+            if (play.Count > 0) Console.WriteLine("in play: " + string.Join(", ", play));
+            Since("events", MegaAPIBridge.SentEvents, ref s_Events);
+            Since("sounds", AudioSource.Played, ref s_Sounds);
+            Since("opened", EngineHost.OpenedUrls, ref s_Urls);
+            if (EngineHost.QuitRequested) Console.WriteLine("quit requested");
+        }
+
+        static bool IsPanel(GameObject g)
+        {
+            return (g.name.Contains("Panel") || g.name.Contains("Wnd") || g.name.Contains("Window")) && g.name != "Panel_Parent";
+        }
+
+        // A craft, a shot, a pickup, an item or an effect, at the root of the scene.
+        static bool InPlay(GameObject g)
+        {
+            return g.transform.parent == null && g.GetComponentsInChildren<MonoBehaviour>().Any(m => m is Aircraft || m is Missile
+                || m is MBullet || m is MBulletMonster || m is Supply || m is ItemNew || m is BombLauncher || m is LeS);
+        }
+
+        static string Path(GameObject g)
+        {
+            return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
+        }
+
+        static void Since(string what, List<string> list, ref int seen)
+        {
+            if (list.Count < seen) seen = 0;
+            if (list.Count > seen) Console.WriteLine(what + ": " + string.Join(", ", list.Skip(seen)));
+            seen = list.Count;
+        }
+
+        static string Pref(string key)
+        {
+            if (!PlayerPrefs.HasKey(key)) return "(none)";
+            string s = PlayerPrefs.GetString(key, null);
+            if (s != null) return "\"" + s + "\"";
+            float f = PlayerPrefs.GetFloat(key, float.NaN);
+            return float.IsNaN(f) ? PlayerPrefs.GetInt(key).ToString() : f.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Cytania.ProjectAircraft
+{
+    /// <summary>
+    /// Sits beside an AircraftPart and hands the part's triggers to the craft that owns it.
+    /// </summary>
+    public class CollisionEventDispatcher : MonoBehaviour
+    {
+        protected void OnTriggerEnter(Collider other)
+        {
+            AircraftPart part = GetComponent<AircraftPart>();
+            if (part != null && part.Aircraft != null)
+            {
+                part.Aircraft.OnPartTriggerEnter(other);
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for NGUI's TweenAlpha: fades the alpha of the UIWidget on the same object from "from" to "to".
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	protected override void OnUpdate(float factor)
+	{
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget != null)
+		{
+			widget.alpha = from + (to - from) * factor;
+		}
+	}
+}
