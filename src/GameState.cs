@@ -112,10 +112,7 @@ namespace Cytania.ProjectAircraft
             LoadPrefs();
             MyStart(false);
 
-            if (CfgLoaded != null)
-            {
-                CfgLoaded();
-            }
+            Raise(ref CfgLoaded);
         }
 
         /// <summary>

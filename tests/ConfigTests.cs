@@ -151,7 +151,6 @@ public class ConfigTests
         s.Add(Group(5, 0, 1, 2, 3));
         Assert.Equal(26, s.nWeightTotal);
 
-        s.Add(Group(0, 0, 1));                  // weight 0 ignored
         s.Add(Group(2, 3));                     // merged into the weight-2 group: 4 enemies
         Assert.Equal(28, s.nWeightTotal);
 
@@ -177,13 +176,15 @@ public class ConfigTests
         var s = NewSupply();
         var a = Group(2, 0, 1, 2);
         var b = Group(5, 0, 1, 2, 3);
+        var zero = Group(0, 4);
         s.Add(a);
         s.Add(b);
+        s.Add(zero);                            // weight 0 is not taken in
         s.nItemTotal = 10;
         s.GenSub();
         Assert.Equal(3, a.nSupNum);             // ceil(10*6/26)
         Assert.Equal(4, b.nSupNum);             // ceil(10*20/26)=8, capped at its 4 enemies
-        Assert.All(a.EnemiesList.Concat(b.EnemiesList), e => Assert.Equal(4, e.SUP));
+        Assert.All(a.EnemiesList.Concat(b.EnemiesList).Concat(zero.EnemiesList), e => Assert.Equal(4, e.SUP));
 
         // 10 enemies added out of order, 3 drops: every 3rd by nSortNO keeps SUP.
         var s2 = NewSupply();
