@@ -129,13 +129,11 @@ namespace Cytania.ProjectAircraft.Example
             GameObject[] live = EngineHost.AllObjects.Where(g => g.activeInHierarchy).ToArray();
             Console.WriteLine("scene: " + EngineHost.CurrentScene + ", time " + Time.time.ToString("0.0", CultureInfo.InvariantCulture));
             Console.WriteLine("panels: " + string.Join(", ", live.Where(IsPanel).Select(Path)));
-            foreach (UILabel label in live.SelectMany(g => g.GetComponents<UILabel>()))
+            // The texts shown, one line per object holding the labels.
+            foreach (IGrouping<string, UILabel> g in live.SelectMany(g => g.GetComponents<UILabel>())
+                .Where(l => l.enabled && !string.IsNullOrEmpty(l.text)).GroupBy(l => l.transform.parent != null ? l.transform.parent.name : ""))
             {
-                if (label.enabled && !string.IsNullOrEmpty(label.text))
-                {
-                    Transform parent = label.transform.parent;
-                    Console.WriteLine("  " + (parent != null ? parent.name + "/" : "") + label.name + ": " + label.text.Replace("\n", " / "));
-                }
+                Console.WriteLine("  " + g.Key + ": " + string.Join(", ", g.Select(l => l.name + "=" + l.text.Replace("\n", " "))));
             }
             List<string> play = new List<string>();
             foreach (IGrouping<string, GameObject> g in live.Where(InPlay).GroupBy(g => g.name.Replace("(Clone)", "")))

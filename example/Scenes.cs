@@ -33,7 +33,7 @@ namespace Cytania.ProjectAircraft.Example
 
         static void BuildHome()
         {
-            Begin();
+            Begin(true);
             Panel<GameGetGiftTipPanel>("Panel_Tip", true);
             Panel<GameGetGift1Panel>("Panel_HaoHua", true);
             GameGetLoginPanel login = Panel<GameGetLoginPanel>("Panel_DengLu", false);
@@ -50,13 +50,14 @@ namespace Cytania.ProjectAircraft.Example
 
         static void BuildLevel()
         {
-            Begin();
+            Begin(true);
             Panel<GameGetGiftTipPanel>("Panel_Tip", true);
             Panel<GameBuyLifePanel>("Panel_BuyLife", true);
             Named["GetGiftPanel"] = Panel<GameGetGift1Panel>("Panel_HaoHua", true).gameObject;
             Panel<GameGetGift2Panel>("Panel_ChaoZhi", true);
             Panel<GameGetGift3Panel>("Panel_XinYun", true);
             Panel<GameNewPlayerLevelPanel>("NewPlayerPanel", true);
+            Panel<GameNewPlayerPanel>("Panel_NewPlayerGift", false);   // the new player's gift offer; no code opens it
             GameSetWizardWnd wizard = Panel<GameSetWizardWnd>("SubWnd", false);
 
             HomeLevel home = Go("HomeLevel", null).AddComponent<HomeLevel>();
@@ -75,10 +76,10 @@ namespace Cytania.ProjectAircraft.Example
             for (int i = 0; i < spawns.Length; i++) spawns[i].transform.localPosition = new Vector3(150f * i, 0f, 0f);
             select.Level_Camera = Go("Level_Camera", map, typeof(UIDraggableCamera));
             select.Level_Camera.GetComponent<UIDraggableCamera>().pageCount = 5;
-            Built(Go("Restore", map).AddComponent<GameMainRestorePanel>());
+            Panel<GameMainRestorePanel>("Panel_Restore", true).Panel = Named["Panel_Restore"];
 
             // The upgrade page: one NWItem row per item.
-            Built(Go("WeaponPanel", upgrade).AddComponent<NWWeaponPanel>());
+            Built(Go("Weapons", upgrade).AddComponent<NWWeaponPanel>());
             for (int i = 0; i < 9; i++)
             {
                 NWItem row = Go("Item_" + i, upgrade).AddComponent<NWItem>();
@@ -102,6 +103,7 @@ namespace Cytania.ProjectAircraft.Example
             for (int i = 1; i < 4; i++) WeaponButton(wizard.WeaponSelect[1], "Pal_" + i);
             wizard.ContentItem2 = Go("ContentItem2", wizard.gameObject);
             GameItem2Wnd item2Wnd = Built(wizard.ContentItem2.AddComponent<GameItem2Wnd>());
+            item2Wnd.Panel = wizard.ContentItem2;
             item2Wnd.Item2Array = new Item2Select[10];
             for (int i = 0; i < item2Wnd.Item2Array.Length; i++)
             {
@@ -114,7 +116,7 @@ namespace Cytania.ProjectAircraft.Example
 
         static void BuildLoading()
         {
-            Begin();
+            Begin(false);
             GameLoadingPanel loading = Panel<GameLoadingPanel>("Panel_Loading", true);
             GameShopPanel progress = Panel<GameShopPanel>("Panel_Progress", true);
             FillAll();
@@ -124,7 +126,7 @@ namespace Cytania.ProjectAircraft.Example
 
         static void BuildGamePlay()
         {
-            Begin();
+            Begin(true);
             Panel<GameGetGiftTipPanel>("Panel_Tip", true);
             GameGetGift1Panel haoHua = Panel<GameGetGift1Panel>("Panel_HaoHua", true);
             Panel<GameGetGift2Panel>("Panel_ChaoZhi", true);
@@ -138,12 +140,13 @@ namespace Cytania.ProjectAircraft.Example
             GameResult2Panel result2 = Panel<GameResult2Panel>("goGameResult2Panel", true);
             GamePausePanel pause = Panel<GamePausePanel>("goGamePausePanel", true);
             Panel<GameGetGiftPanel>("GameGetGiftPanel", true);
-            GameRestorePanel restore = Panel<GameRestorePanel>("Panel_Restore", true);
+            Panel<GameRestorePanel>("Panel_Restore", true).Panel = Named["Panel_Restore"];
             result.GetGiftPanel = haoHua.gameObject;
             result.GetBonusPanel = bonus.gameObject;
             result2.GetGiftPanel = xinYun.gameObject;
+            result2.GetBonusPanel = bonus.gameObject;
 
-            // The hero, a scene object made from the hero prefab; its ghost and a revived hero come from that prefab.
+            // The hero, with the prefab its ghost and a revived hero come from.
             GameObject prefab = (GameObject)Resources.Load("Hero");
             GameObject hero = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(200f, 360f, 0f), Quaternion.identity);
             hero.name = "Hero";
@@ -163,6 +166,7 @@ namespace Cytania.ProjectAircraft.Example
             ui.PlayerObj = hero;
             Fill(ui, true);
             FillAll();
+            ui.Panel_Loading.SetActive(false);
             ui.StorySprite2.gameObject.AddComponent<TweenPosition>();
             ui.StorySprite3.gameObject.AddComponent<TweenPosition>();
             ui.SpMidLine.AddComponent<TweenPosition>();
@@ -170,7 +174,6 @@ namespace Cytania.ProjectAircraft.Example
             // The pause panel's toggles are the sprites 1, 2 (music) and 4, 5 (sound) under Panel.
             Children(pause.Panel, "Button", 6, typeof(UISprite));
             pause.Panel.AddComponent<TweenPosition>();
-            restore.Panel.AddComponent<TweenPosition>();
             // Ten bonus cards, each a face sprite with its cover sprite below it.
             foreach (GameObject card in Children(bonus.Gift_Parent, "Card", 10, typeof(UIButton), typeof(UISprite)))
                 Go("Cover", card, typeof(UISprite));
@@ -238,18 +241,8 @@ namespace Cytania.ProjectAircraft.Example
             Register(boltChild);
             Register(Bolt("LeS", boltChild));
 
-            // Two hero prefabs naming each other as PlayerPrefab, so that no clone's PlayerPrefab is itself.
-            GameObject heroA = Hero("Hero", missile, bomb, battery, effect);
-            GameObject heroB = Hero("Hero2", missile, bomb, battery, effect);
-            heroA.GetComponent<PlayerAircraft>().PlayerPrefab = heroB;
-            heroB.GetComponent<PlayerAircraft>().PlayerPrefab = heroA;
-            Register(heroA);
-            Register(heroB);
-        }
-
-        static GameObject Hero(string path, GameObject missile, GameObject bomb, GameObject battery, GameObject effect)
-        {
-            GameObject hero = Prefab(path, typeof(PlayerController), typeof(PlayerAircraftGraphic), typeof(PlayerAircraft));
+            // The hero: the scene's hero is made from it, and so are its ghost and a revived hero.
+            GameObject hero = Prefab("Hero", typeof(PlayerController), typeof(PlayerAircraftGraphic), typeof(PlayerAircraft));
             hero.tag = "P_P";
             Craft(hero, "Player", "hero_idle", "hero_explode");
             PlayerAircraftGraphic graphic = hero.GetComponent<PlayerAircraftGraphic>();
@@ -266,7 +259,7 @@ namespace Cytania.ProjectAircraft.Example
             controller.BombItemPrefab = bomb;
             controller.BatteryItemPrefab = battery;
             controller.BombEffectPrefab = effect;
-            return hero;
+            Register(hero);
         }
 
         // A craft's sprite with its idle and explode clips, and its body: an AircraftPart with the given tag.
@@ -291,10 +284,14 @@ namespace Cytania.ProjectAircraft.Example
 
         // ---- helpers ----
 
-        static void Begin()
+        static void Begin(bool bMusic)
         {
             Named.Clear();
             Wired.Clear();
+            if (!bMusic)
+            {
+                return;
+            }
             GameObject music = Go("Music", null);
             music.tag = "Music";
             BGMTransition bgm = music.AddComponent<BGMTransition>();
@@ -411,7 +408,9 @@ namespace Cytania.ProjectAircraft.Example
 
         static void Box(GameObject go, float width, float height)
         {
-            go.AddComponent<BoxCollider>().size = new Vector3(width, height, 1f);
+            // Shots already carry the BoxCollider their RequireComponent added: size that one, not a second.
+            BoxCollider box = go.GetComponent<BoxCollider>();
+            (box != null ? box : go.AddComponent<BoxCollider>()).size = new Vector3(width, height, 1f);
         }
 
         // A sprite animator with these clips, four frames each at 20 fps; only idle clips loop.
