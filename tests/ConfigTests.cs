@@ -1,7 +1,6 @@
 // Rules of src/Config: lookups, grade strings, colours, supply drops, level actions, wave queries.
 // Configs are built as the game builds them: XmlSerializer over small XML strings.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;

@@ -468,7 +468,6 @@ namespace Cytania.ProjectAircraft.Config
 
 		public void Clear()
 		{
-			nWeightTotal=0;
 			nItemTotal=0;
 			nEnemyDeadTotal = 0;
 
@@ -486,6 +485,7 @@ namespace Cytania.ProjectAircraft.Config
 				}
 			}
 			mItems.Clear();
+			nWeightTotal=0;
 		}
 
 		/// <summary>
