@@ -39,10 +39,8 @@ namespace Cytania.ProjectAircraft.Example
             }
         }
 
-        /// <summary>
-        /// Runs one command and prints what it shows; false for quit.
-        /// </summary>
-        public static bool Execute(string line)
+        // Runs one command and prints what it shows; false for quit.
+        static bool Execute(string line)
         {
             string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0 || w[0].StartsWith("#"))
@@ -172,13 +170,12 @@ namespace Cytania.ProjectAircraft.Example
             seen = list.Count;
         }
 
+        // A saved string in quotes, else the saved number.
         static string Pref(string key)
         {
             if (!PlayerPrefs.HasKey(key)) return "(none)";
-            string s = PlayerPrefs.GetString(key, null);
-            if (s != null) return "\"" + s + "\"";
-            float f = PlayerPrefs.GetFloat(key, float.NaN);
-            return float.IsNaN(f) ? PlayerPrefs.GetInt(key).ToString() : f.ToString(CultureInfo.InvariantCulture);
+            string s = PlayerPrefs.GetString(key);
+            return s != "" ? "\"" + s + "\"" : PlayerPrefs.GetInt(key).ToString();
         }
     }
 }

@@ -9,10 +9,8 @@ namespace Cytania.ProjectAircraft.Example
 {
     public static class Scenes
     {
-        /// <summary>
-        /// Levels on the map: five pages of seven (LevelSelect pages 0 to 4).
-        /// </summary>
-        public const int LevelCount = 35;
+        // Levels on the map: five pages of seven (LevelSelect pages 0 to 4).
+        const int LevelCount = 35;
 
         // Scene objects that fields of the same name share (panels, the windows they switch).
         static readonly Dictionary<string, GameObject> Named = new Dictionary<string, GameObject>();
@@ -334,17 +332,15 @@ namespace Cytania.ProjectAircraft.Example
             foreach (Component c in Wired) Fill(c);
         }
 
-        /// <summary>
-        /// Gives each null public or [SerializeField] field of c a blank placeholder: a GameObject or a stand-in
-        /// component (UILabel, UISprite, UIButton, tweens, ...) on a new child named after the field (the object of
-        /// that name when the scene has one; "Panel_This" is c's own object), a few of them for arrays, and an
-        /// AudioClip named after the field. With share, the new placeholders serve later fields of the same name.
-        /// </summary>
-        public static T Fill<T>(T c, bool share = false) where T : Component
+        // Gives each null public field of c a blank placeholder: a GameObject or a stand-in component (UILabel,
+        // UISprite, UIButton, tweens, ...) on a new child named after the field (the object of that name when the
+        // scene has one; "Panel_This" is c's own object), a few of them for arrays, and an AudioClip named after
+        // the field. With share, the new placeholders serve later fields of the same name.
+        static T Fill<T>(T c, bool share = false) where T : Component
         {
-            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(c) == null)
+                if (f.GetValue(c) == null)
                 {
                     object blank = Blank(c.gameObject, f.Name, f.FieldType, share);
                     if (blank != null) f.SetValue(c, blank);

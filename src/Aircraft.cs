@@ -12,19 +12,11 @@ namespace Cytania.ProjectAircraft
         public float fStartTime = -1000f;
         public float fDamageTime;
 
-        private AircraftGraphic mGraphic;
         private bool mIsDead;
 
         public AircraftGraphic Graphic
         {
-            get
-            {
-                if (mGraphic == null)
-                {
-                    mGraphic = GetComponent<AircraftGraphic>();
-                }
-                return mGraphic;
-            }
+            get { return GetComponent<AircraftGraphic>(); }
         }
 
         public bool IsAlive

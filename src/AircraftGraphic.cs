@@ -8,12 +8,12 @@ namespace Cytania.ProjectAircraft
     /// </summary>
     public class AircraftGraphic : MonoBehaviour
     {
-        public tk2dSpriteAnimator SpriteAnimator;
         public string IdleClipName;
         public string ExplodeClipName;
         public Color UnderAttackColor = Color.red;
         public float UnderAttackTime = 0.1f;
 
+        private tk2dSpriteAnimator mSpriteAnimator;
         private Color mColor;
         private float mAttackTime;
 
@@ -27,17 +27,14 @@ namespace Cytania.ProjectAircraft
 
         public Color RenderColor
         {
-            get { return SpriteAnimator.Sprite.color; }
-            set { SpriteAnimator.Sprite.color = value; }
+            get { return mSpriteAnimator.Sprite.color; }
+            set { mSpriteAnimator.Sprite.color = value; }
         }
 
         protected virtual void Awake()
         {
-            if (SpriteAnimator == null)
-            {
-                SpriteAnimator = GetComponent<tk2dSpriteAnimator>();
-            }
-            SpriteAnimator.Play(IdleClipName);
+            mSpriteAnimator = GetComponent<tk2dSpriteAnimator>();
+            mSpriteAnimator.Play(IdleClipName);
         }
 
         protected virtual void Update()
@@ -68,7 +65,7 @@ namespace Cytania.ProjectAircraft
         /// </summary>
         public void Explode(System.Action callback)
         {
-            tk2dSpriteAnimationClip clip = SpriteAnimator.GetClipByName(ExplodeClipName);
+            tk2dSpriteAnimationClip clip = mSpriteAnimator.GetClipByName(ExplodeClipName);
             if (clip == null)
             {
                 if (callback != null)
@@ -77,15 +74,15 @@ namespace Cytania.ProjectAircraft
                 }
                 return;
             }
-            SpriteAnimator.AnimationCompleted = delegate(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip played)
+            mSpriteAnimator.AnimationCompleted = delegate(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip played)
             {
-                SpriteAnimator.AnimationCompleted = null;
+                mSpriteAnimator.AnimationCompleted = null;
                 if (callback != null)
                 {
                     callback();
                 }
             };
-            SpriteAnimator.Play(clip);
+            mSpriteAnimator.Play(clip);
         }
 
         public void Explode()
@@ -96,7 +93,7 @@ namespace Cytania.ProjectAircraft
         public virtual void SetIdleClip(string strClipName)
         {
             IdleClipName = strClipName;
-            SpriteAnimator.Play(strClipName);
+            mSpriteAnimator.Play(strClipName);
         }
     }
 }

@@ -11,26 +11,21 @@ namespace Cytania.ProjectAircraft
         public string EffectName;
         public int nMode;
         public Aircraft nEnemy;
-        public tk2dSpriteAnimator SpriteAnimator;
 
         public void Launch()
         {
-            if (SpriteAnimator == null)
-            {
-                SpriteAnimator = GetComponentInChildren<tk2dSpriteAnimator>();
-            }
-            tk2dSpriteAnimationClip clip = SpriteAnimator != null ? SpriteAnimator.GetClipByName(EffectName) : null;
+            tk2dSpriteAnimator animator = GetComponentInChildren<tk2dSpriteAnimator>();
+            tk2dSpriteAnimationClip clip = animator.GetClipByName(EffectName);
             if (clip == null)
             {
                 Destroy(gameObject);
                 return;
             }
-            SpriteAnimator.AnimationCompleted = delegate(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip played)
+            animator.AnimationCompleted = delegate
             {
-                SpriteAnimator.AnimationCompleted = null;
                 Destroy(gameObject);
             };
-            SpriteAnimator.Play(clip);
+            animator.Play(clip);
         }
     }
 }

@@ -9,11 +9,7 @@ namespace Cytania.ProjectAircraft
     {
         protected void OnTriggerEnter(Collider other)
         {
-            AircraftPart part = GetComponent<AircraftPart>();
-            if (part != null && part.Aircraft != null)
-            {
-                part.Aircraft.OnPartTriggerEnter(other);
-            }
+            GetComponent<AircraftPart>().Aircraft.OnPartTriggerEnter(other);
         }
     }
 }

@@ -12,11 +12,11 @@ namespace Cytania.ProjectAircraft
         public int Score;
         public int Damage = 1;
         public int SUP = -1;
-        public GameObject[] SupplyPrefabs = new GameObject[0];
+        public GameObject[] SupplyPrefabs;
 
         protected override void Start()
         {
-            fDamageTime = Mathf.Max(0f, GameState.Instance.PlayerState.enemydamagetime);
+            fDamageTime = GameState.Instance.PlayerState.enemydamagetime;
             GameState.Instance.Level.nEnemyTotal++;
         }
 
@@ -43,7 +43,7 @@ namespace Cytania.ProjectAircraft
         {
             GameState.Instance.Level.nEnemyDead++;
             GameState.Instance.Score += Score;
-            if (SUP >= 0 && SUP < SupplyPrefabs.Length && SupplyPrefabs[SUP] != null)
+            if (SUP >= 0)
             {
                 GameObject.Instantiate(SupplyPrefabs[SUP], transform.position, Quaternion.identity);
                 GameState.Instance.nItemsCount++;
@@ -56,11 +56,7 @@ namespace Cytania.ProjectAircraft
             {
                 return;
             }
-            AircraftPart part = other.GetComponent<AircraftPart>();
-            if (part != null && part.Aircraft != null)
-            {
-                part.Aircraft.ReceiveDamage(Damage);
-            }
+            other.GetComponent<AircraftPart>().Aircraft.ReceiveDamage(Damage);
         }
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using Cytania.ProjectAircraft.AI;
 using Cytania.ProjectAircraft.Config;
@@ -88,10 +89,6 @@ namespace Cytania.ProjectAircraft
         private static T LoadConfig<T>(string name)
         {
             TextAsset asset = Resources.Load(name) as TextAsset;
-            if (asset == null)
-            {
-                return default(T);
-            }
             XmlSerializer serializer = new XmlSerializer(typeof(T));
             using (StringReader reader = new StringReader(asset.text))
             {
@@ -152,7 +149,6 @@ namespace Cytania.ProjectAircraft
             p.score = LoadPref("score", p.score);
             p.lives = LoadPref("lives", p.lives);
             p.liveslot = LoadPref("lives_slot", p.liveslot);
-            p.health = LoadPref("health", p.health);
             p.levelcur = LoadPref("levelID", p.levelcur);
             p.levelfinish = LoadPref("levelID_finish", p.levelfinish);
             p.weapon1 = LoadPref("CurGun", p.weapon1);
@@ -220,11 +216,6 @@ namespace Cytania.ProjectAircraft
             {
                 LoadAll();
             }
-            // The platform bridge answers on this persistent object.
-            if (GetComponent<MegaAPIBridge>() == null)
-            {
-                gameObject.AddComponent<MegaAPIBridge>();
-            }
         }
 
         public void MyStart()
@@ -243,11 +234,6 @@ namespace Cytania.ProjectAircraft
                 PlayerState.levelcur = 1;
             }
             Level = LoadConfig<LevelConfig>("level" + PlayerState.levelcur.ToString());
-            if (Level == null)
-            {
-                PlayerState.levelcur = 1;
-                Level = LoadConfig<LevelConfig>("level1");
-            }
 
             ElaspedTime = 0f;
             IsPaused = false;
@@ -290,61 +276,31 @@ namespace Cytania.ProjectAircraft
         {
             PlayerState.WeaponList.Clear();
             WeaponItemConfig weapon = WeaponState.GetWeaponConfig(PlayerState.weapon1);
-            if (weapon == null)
-            {
-                weapon = WeaponState.GetWeaponConfig(0);
-            }
             int nGrade = Mathf.Max(PlayerState.GetWeaponGrade(weapon.ID), 0);
-            PlayerState.weapon_grade = nGrade;
 
             for (int i = 0; i < weapon.GetWeaponPartsCount(); i++)
             {
                 WeaponPartItemConfig part = weapon.GetWeaponParts(i);
                 WeaponParam wp = PlayerState.NewWP();
-                wp.weapon_index = part.index;
                 wp.weapon_posx = part.posx;
                 wp.weapon_posy = part.posy;
-                wp.weapon_direction = part.direction;
                 wp.weapon_follow = part.follow;
                 wp.weapon_destroyratio = part.destroyratio;
-                wp.weapon_particle_param0 = part.particle_param0;
-                wp.weapon_particle_param1 = part.particle_param1;
-                wp.weapon_particle_param2 = part.particle_param2;
-                wp.weapon_particle_param3 = part.particle_param3;
-                wp.weapon_particle_param4 = part.particle_param4;
-                wp.weapon_color = part.GetColor();
                 wp.weapon_speed = part.speed;
-                wp.weapon_son_speed = part.sonspeed;
-                wp.weapon_wavecount = part.wavecount;
-                wp.weapon_starttime = part.starttime;
-                wp.weapon_inttime = part.inttime;
-                wp.weapon_bulletsp = part.bulletsp;
-                wp.weapon_bulletsp_param = part.bulletsp_param;
-                wp.weapon_bulletprc = part.bulletprc;
-                wp.weapon_bulletprc_param = part.bulletprc_param;
-                wp.weapon_bullettrc = part.bullettrc;
                 wp.weapon_bullettrc_param = part.bullettrc_param;
                 wp.weapon_spprc = part.spprc;
                 wp.weapon_nodamage = part.nodamage;
-                wp.weapon_autodestroy = part.autodestroy;
                 wp.weapon_bullettype = weapon.weapontype;
                 wp.weapon_damage1 = int.Parse(GradeValue(part.damage1, nGrade));
                 wp.weapon_damage2 = int.Parse(GradeValue(part.damage2, nGrade));
-                wp.weapon_cd1 = float.Parse(GradeValue(part.cooldowntime1, nGrade), System.Globalization.CultureInfo.InvariantCulture);
-                wp.weapon_cd2 = float.Parse(GradeValue(part.cooldowntime2, nGrade), System.Globalization.CultureInfo.InvariantCulture);
+                wp.weapon_cd1 = float.Parse(GradeValue(part.cooldowntime1, nGrade));
+                wp.weapon_cd2 = float.Parse(GradeValue(part.cooldowntime2, nGrade));
                 wp.weapon_ghost_speed = wp.weapon_speed;
                 wp.weapon_ghost_damage1 = wp.weapon_damage1;
                 wp.weapon_ghost_cd1 = wp.weapon_cd1;
 
                 // The shots of the highest listed grade not above the gun's grade.
-                int nAngleGrade = -1;
-                foreach (GradeAngleConfig ga in part.GradeAngles)
-                {
-                    if (ga.grade <= nGrade && ga.grade > nAngleGrade)
-                    {
-                        nAngleGrade = ga.grade;
-                    }
-                }
+                int nAngleGrade = part.GradeAngles.Where(ga => ga.grade <= nGrade).Max(ga => ga.grade);
                 foreach (GradeAngleConfig ga in part.GradeAngles)
                 {
                     if (ga.grade == nAngleGrade)
@@ -355,7 +311,6 @@ namespace Cytania.ProjectAircraft
                     }
                 }
             }
-            PlayerState.WeaponArraySize = PlayerState.WeaponList.Count;
         }
 
         public void PauseGame()
@@ -408,7 +363,6 @@ namespace Cytania.ProjectAircraft
             }
             else
             {
-                PlayerState.levelcur = Level.ID;
                 Raise(ref LevelFailed);
             }
         }
@@ -419,7 +373,6 @@ namespace Cytania.ProjectAircraft
         private void OnLevelWin()
         {
             IsLevelWin = true;
-            nWinState = 0;
 
             int nStar = PlayerState.bStar3 ? 3 : 2;
             string key = "Star_" + Level.ID.ToString();
@@ -476,7 +429,7 @@ namespace Cytania.ProjectAircraft
                 return;
             }
             int s = PlayerState.newplayer_state2;
-            if ((s < 2 && mTutorialTime > 8f) || (s == 9 && mTutorialTime > 8f) || (s == 18 && mTutorialTime > 8f))
+            if ((s < 2 || s == 9 || s == 18) && mTutorialTime > 8f)
             {
                 PlayerState.newplayer_state2 = (s < 2) ? 2 : s + 2;
             }
@@ -496,26 +449,14 @@ namespace Cytania.ProjectAircraft
 
         private void SpawnGroups(float fFrom, float fTo)
         {
-            if (Level.Waves == null)
-            {
-                return;
-            }
             GameObject prefab = Resources.Load("Enemy") as GameObject;
             foreach (WaveConfig wave in Level.Waves)
             {
-                if (wave.Groups == null)
-                {
-                    continue;
-                }
                 foreach (GroupConfig group in wave.GetGroupConfig(fFrom - wave.WaveSpawnTime))
                 {
                     if (group.GroupSpawnTime >= fTo - wave.WaveSpawnTime)
                     {
                         break;
-                    }
-                    if (group.Enemies == null)
-                    {
-                        continue;
                     }
                     foreach (EnemyConfig enemy in group.Enemies)
                     {
@@ -542,7 +483,7 @@ namespace Cytania.ProjectAircraft
             }
 
             // The level runs only in play, while the hero is in the scene.
-            if (Level == null || GameObject.FindGameObjectWithTag("Player") == null)
+            if (GameObject.FindGameObjectWithTag("Player") == null)
             {
                 return;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Cytania.ProjectAircraft.Config;
 
@@ -91,15 +92,8 @@ namespace Cytania.ProjectAircraft
                 return;
             }
 
-            if (ps.shieldtime > 0f)
-            {
-                ps.shieldtime -= Time.deltaTime;
-                if (ps.shieldtime <= 0f)
-                {
-                    ps.shieldtime = 0f;
-                    mIsShield = false;
-                }
-            }
+            ps.shieldtime = Mathf.Max(0f, ps.shieldtime - Time.deltaTime);
+            mIsShield = ps.shieldtime > 0f;
             ps.firepowertime = Mathf.Max(0f, ps.firepowertime - Time.deltaTime);
             ps.slowdowntime = Mathf.Max(0f, ps.slowdowntime - Time.deltaTime);
 
@@ -176,7 +170,6 @@ namespace Cytania.ProjectAircraft
             float rad = nAngle * Mathf.Deg2Rad;
 
             Missile missile = go.GetComponent<Missile>();
-            missile.mDirection = facing > 0f ? Vector3.right : Vector3.left;
             missile.mDirectionNew = new Vector3(Mathf.Cos(rad) * facing, Mathf.Sin(rad), 0f);
             missile.StantardSpeed = ID == PlayerIndex.Ghost ? wp.weapon_ghost_speed : wp.weapon_speed;
             missile.Power = GetDamage(wp, bPower);
@@ -211,25 +204,18 @@ namespace Cytania.ProjectAircraft
             return (int)damage;
         }
 
+        private static IEnumerable<Aircraft> LiveEnemies()
+        {
+            return from enemy in GameObject.FindGameObjectsWithTag("Enemy")
+                   let part = enemy.GetComponent<AircraftPart>()
+                   where part != null && part.Aircraft.IsAlive
+                   select part.Aircraft;
+        }
+
         private GameObject NearestEnemy()
         {
-            GameObject nearest = null;
-            float fMin = float.MaxValue;
-            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
-            {
-                AircraftPart part = enemy.GetComponent<AircraftPart>();
-                if (part == null || part.Aircraft == null || !part.Aircraft.IsAlive)
-                {
-                    continue;
-                }
-                float distance = Vector3.Distance(part.Aircraft.transform.position, transform.position);
-                if (distance < fMin)
-                {
-                    fMin = distance;
-                    nearest = part.Aircraft.gameObject;
-                }
-            }
-            return nearest;
+            Aircraft nearest = LiveEnemies().OrderBy(enemy => Vector3.Distance(enemy.transform.position, transform.position)).FirstOrDefault();
+            return nearest != null ? nearest.gameObject : null;
         }
 
         private void PlaceItem(bool bBomb)
@@ -252,11 +238,6 @@ namespace Cytania.ProjectAircraft
             GameState.Instance.UpdateStatus();
         }
 
-        private Supply2Config Item2(int nID)
-        {
-            return GameState.Instance.Item2State.supply2s[nID];
-        }
-
         /// <summary>
         /// Item2 3: adds param1 health, up to healthceiling.
         /// </summary>
@@ -269,7 +250,7 @@ namespace Cytania.ProjectAircraft
             }
             ps.addhealth--;
             PlayerPrefs.SetInt("addhealth", ps.addhealth);
-            ps.health = Mathf.Min(ps.health + int.Parse(Item2(3).param1), ps.healthceiling);
+            ps.health = Mathf.Min(ps.health + int.Parse(GameState.Instance.Item2State.GetSuplly2Config(3).param1), ps.healthceiling);
             GameState.Instance.UpdateStatus();
         }
 
@@ -285,8 +266,7 @@ namespace Cytania.ProjectAircraft
             }
             ps.addshield--;
             PlayerPrefs.SetInt("addshield", ps.addshield);
-            ps.shieldtime = float.Parse(Item2(2).param1);
-            mIsShield = true;
+            ps.shieldtime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(2).param1);
             GetComponent<PlayerAircraftGraphic>().PlayAnimShield();
             GameState.Instance.UpdateStatus();
         }
@@ -323,8 +303,8 @@ namespace Cytania.ProjectAircraft
             {
                 ps.mushroom--;
                 PlayerPrefs.SetInt("mushroom", ps.mushroom);
-                ps.slowdowntime = float.Parse(Item2(6).param1);
-                ps.slowdowngrade = float.Parse(Item2(6).param2);
+                ps.slowdowntime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param1);
+                ps.slowdowngrade = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param2);
                 GameState.Instance.UpdateStatus();
             }
             GameState.Instance.nItemState = 0;
@@ -355,20 +335,15 @@ namespace Cytania.ProjectAircraft
             }
             gs.PlayerState.bigbombs--;
             int nCount = 0;
-            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+            foreach (Aircraft enemy in LiveEnemies())
             {
-                AircraftPart part = enemy.GetComponent<AircraftPart>();
-                if (part == null || part.Aircraft == null || !part.Aircraft.IsAlive)
-                {
-                    continue;
-                }
-                GameObject bombObj = (GameObject)Instantiate(BombEffectPrefab, part.Aircraft.transform.position, Quaternion.identity);
+                GameObject bombObj = (GameObject)Instantiate(BombEffectPrefab, enemy.transform.position, Quaternion.identity);
                 BombLauncher launcher = bombObj.GetComponent<BombLauncher>();
                 launcher.EffectName = "boom3";
                 launcher.nMode = nMode;
-                launcher.nEnemy = part.Aircraft;
+                launcher.nEnemy = enemy;
                 launcher.Launch();
-                part.Aircraft.ReceiveDamage(10000);
+                enemy.ReceiveDamage(10000);
                 nCount++;
             }
             gs.nEnemiesCount = nCount;

@@ -6,6 +6,5 @@ public class UIButton : MonoBehaviour
 	public bool isEnabled
 	{
 		get { return enabled; }
-		set { enabled = value; }
 	}
 }

@@ -21,12 +21,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public void Play()
 	{
-		Play(true);
-	}
-
-	public void Play(bool forward)
-	{
-		mDirection = forward ? 1f : -1f;
+		mDirection = 1f;
 		enabled = true;
 	}
 

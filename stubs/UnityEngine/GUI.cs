@@ -1,37 +1,24 @@
 // Stand-in for the Unity engine's immediate-mode GUI: controls answer the mouse (GUI space: y from the top of the screen).
 namespace UnityEngine
 {
-    public class GUIStyle
-    {
-        public int fontSize;
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { if (other != null) fontSize = other.fontSize; }
-    }
-
     public static class GUI
     {
         public delegate void WindowFunction(int id);
         static Vector2 s_Offset;
-
-        public static Color color = Color.white;
-        public static bool enabled = true;
 
         static bool Inside(Rect r)
         {
             Vector3 m = Input.mousePosition;
             return new Rect(r.x + s_Offset.x, r.y + s_Offset.y, r.width, r.height).Contains(new Vector2(m.x, Screen.height - m.y));
         }
-        static bool Clicked(Rect r) { return enabled && Input.GetMouseButtonUp(0) && Inside(r); }
+        static bool Clicked(Rect r) { return Input.GetMouseButtonUp(0) && Inside(r); }
 
         public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Box(Rect position, string text) { }
         public static bool Button(Rect position, string text) { return Clicked(position); }
-        public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(position); }
         public static bool Toggle(Rect position, bool value, string text) { return Clicked(position) ? !value : value; }
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
-            if (!enabled || !Input.GetMouseButton(0) || !Inside(position)) return value;
+            if (!Input.GetMouseButton(0) || !Inside(position)) return value;
             float t = Mathf.Clamp01((Input.mousePosition.x - s_Offset.x - position.x) / position.width);
             return leftValue + (rightValue - leftValue) * t;
         }
@@ -43,6 +30,5 @@ namespace UnityEngine
             finally { s_Offset = old; }
             return clientRect;
         }
-        public static void DragWindow() { }
     }
 }

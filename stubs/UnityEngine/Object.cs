@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's Object: name, destroyed-aware ==/bool, deferred Destroy, Instantiate, DontDestroyOnLoad, Find*.
+// Stand-in for the Unity engine's Object: name, destroyed-aware ==/bool, deferred Destroy, Instantiate, DontDestroyOnLoad, FindObjectOfType.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -8,12 +7,11 @@ namespace UnityEngine
     public class Object
     {
         static int s_NextId;
-        readonly int m_Id = ++s_NextId;
+        internal readonly int m_Id = ++s_NextId;
         internal string m_Name = "";
         internal bool m_Destroyed;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public int GetInstanceID() { return m_Id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -30,44 +28,22 @@ namespace UnityEngine
             return ReferenceEquals(this, o);
         }
         public override int GetHashCode() { return m_Id; }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
         {
-            if (IsNull(obj)) return;
-            World.ScheduleDestroy(obj, t);
+            if (!IsNull(obj)) World.ScheduleDestroy((GameObject)obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
-        public static void DontDestroyOnLoad(Object target)
+        public static void DontDestroyOnLoad(Object target) { ((GameObject)target).m_DontDestroyOnLoad = true; }
+
+        public static Object Instantiate(Object original) { return World.Clone((GameObject)original, false, Vector3.zero, Quaternion.identity); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return World.Clone((GameObject)original, true, position, rotation); }
+
+        // The first component of that type on an active object.
+        public static Object FindObjectOfType(Type type)
         {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component) go = ((Component)target).gameObject;
-            if (go != null) go.m_DontDestroyOnLoad = true;
+            return World.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components).FirstOrDefault(type.IsInstanceOfType);
         }
-
-        public static Object Instantiate(Object original) { return World.Clone(original, false, Vector3.zero, Quaternion.identity); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return World.Clone(original, true, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)World.Clone(original, false, Vector3.zero, Quaternion.identity); }
-
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in World.Objects)
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (Component c in go.m_Components)
-                    if (type.IsInstanceOfType(c)) found.Add(c);
-            }
-            return found.ToArray();
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
-
 }

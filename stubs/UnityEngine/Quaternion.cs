@@ -17,44 +17,13 @@ namespace UnityEngine
         }
 
         // Unity applies z, then x, then y (in world axes).
-        public static Quaternion Euler(float x, float y, float z)
+        public static Quaternion Euler(Vector3 e)
         {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+            return AngleAxis(e.y, Vector3.up) * AngleAxis(e.x, Vector3.right) * AngleAxis(e.z, Vector3.forward);
         }
-        public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // Rotation matrix elements for R = Ry * Rx * Rz.
-                float m12 = 2 * (y * z - w * x);            // -sin(x)
-                float sx = Mathf.Clamp(-m12, -1, 1);
-                float ex, ey, ez;
-                ex = (float)Math.Asin(sx);
-                if (Math.Abs(sx) < 0.9999f)
-                {
-                    float m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-                    float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                    ey = (float)Math.Atan2(m02, m22);
-                    ez = (float)Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    float m20 = 2 * (x * z - w * y), m00 = 1 - 2 * (y * y + z * z);
-                    ey = (float)Math.Atan2(-m20, m00);
-                    ez = 0;
-                }
-                return new Vector3(Norm(ex * Mathf.Rad2Deg), Norm(ey * Mathf.Rad2Deg), Norm(ez * Mathf.Rad2Deg));
-            }
-            set { this = Euler(value); }
-        }
-
-        static float Norm(float a) { a %= 360f; if (a < 0) a += 360f; if (a >= 359.9995f) a = 0; return a; }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-        public static float Angle(Quaternion a, Quaternion b) { float d = Math.Min(Math.Abs(Dot(a, b)), 1f); return 2f * (float)Math.Acos(d) * Mathf.Rad2Deg; }
+        static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
@@ -72,15 +41,14 @@ namespace UnityEngine
             float m = (float)Math.Sqrt(Dot(r, r));
             return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
         }
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return Slerp(a, b, t); }
 
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+        // The rotation that turns the z axis to forward, keeping y as near to up as it can.
+        public static Quaternion LookRotation(Vector3 forward)
         {
             Vector3 f = forward.normalized;
             if (f.sqrMagnitude == 0) return identity;
-            Vector3 r = Vector3.Cross(up, f);
-            if (r.sqrMagnitude < 1e-8f) r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f);
+            Vector3 r = Vector3.Cross(Vector3.up, f);
+            if (r.sqrMagnitude < 1e-8f) r = Vector3.Cross(Vector3.right, f);   // forward is straight up or down
             r = r.normalized;
             Vector3 u = Vector3.Cross(f, r);
             // Matrix columns r, u, f -> quaternion.
@@ -109,11 +77,5 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-        public override bool Equals(object o) { return o is Quaternion && this == (Quaternion)o; }
-        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode(); }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 }

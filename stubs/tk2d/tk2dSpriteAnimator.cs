@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit's tk2dSpriteAnimator: plays its clips by name on the sprite beside it and reports a finished clip.
+// Stand-in for 2D Toolkit's tk2dSpriteAnimator: plays its clips by name over their frames and reports a finished clip.
 using System;
 using UnityEngine;
 
@@ -15,10 +15,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	private float mClipTime;
 	private float mClipFps;
 	private float mFpsOverride;
-
-	public tk2dSpriteAnimationClip CurrentClip { get { return mCurrentClip; } }
-
-	public bool Playing { get { return mPlaying; } }
 
 	public tk2dSprite Sprite { get { return GetComponent<tk2dSprite>(); } }
 
@@ -64,49 +60,23 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		mPlaying = true;
 		mClipTime = 0f;
 		mClipFps = mFpsOverride > 0f ? mFpsOverride : clip.fps;
-		ShowFrame(0);
 	}
 
-	public void Stop()
-	{
-		mPlaying = false;
-	}
-
-	public bool IsPlaying(string name)
-	{
-		return mPlaying && mCurrentClip != null && mCurrentClip.name == name;
-	}
-
+	// A clip that plays once ends when its last frame has shown; a looping clip runs on.
 	private void Update()
 	{
-		if (!mPlaying)
+		if (!mPlaying || mCurrentClip.wrapMode != tk2dSpriteAnimationClip.WrapMode.Once)
 		{
 			return;
 		}
-		tk2dSpriteAnimationClip clip = mCurrentClip;
-		int count = clip.frames == null ? 0 : clip.frames.Length;
 		mClipTime += Time.deltaTime * mClipFps;
-		if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once && mClipTime >= count - 0.0001f)
+		if (mClipTime >= mCurrentClip.frames.Length - 0.0001f)
 		{
 			mPlaying = false;
-			ShowFrame(count - 1);
 			if (AnimationCompleted != null)
 			{
-				AnimationCompleted(this, clip);
+				AnimationCompleted(this, mCurrentClip);
 			}
-		}
-		else if (count > 0)
-		{
-			ShowFrame((int)mClipTime % count);
-		}
-	}
-
-	private void ShowFrame(int index)
-	{
-		tk2dSprite sprite = Sprite;
-		if (sprite != null && mCurrentClip.frames != null && index >= 0 && index < mCurrentClip.frames.Length && mCurrentClip.frames[index] != null)
-		{
-			sprite.spriteId = mCurrentClip.frames[index].spriteId;
 		}
 	}
 }
