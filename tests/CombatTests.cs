@@ -39,7 +39,8 @@ namespace Cytania.ProjectAircraft.Tests
             PlayerPrefs.SetInt("shanghai75", 2);
             PlayerPrefs.SetInt("baoji50", -1);
             PlayerPrefs.SetInt("coins2x", 0);
-            Play(9);
+            PlayerPrefs.SetInt("gun_grd1", 2);               // damage1 2
+            Play(14);
             GameUI ui = Live<GameUI>();
             GameState.Instance.Coins = 30;
             GameState.Instance.PlayerState.health = 60;
@@ -47,7 +48,7 @@ namespace Cytania.ProjectAircraft.Tests
             Frames(1);
 
             Assert.Equal("17", ui.LevelLabel.text);          // LevelTime 22 + 5 - 9.5, floored
-            Assert.Equal("2-2关", ui.WaveLabel.text);         // level 9 is the second of group 2
+            Assert.Equal("2-7关", ui.WaveLabel.text);         // level 14 is the last of group 2
             Assert.Equal("3", ui.LifeLabel.text);
             Assert.Equal("60", ui.LabelHealth.text);
             Assert.Equal(0.6f, ui.HealthSlider.value, 3);
@@ -58,6 +59,9 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("shanghai75"));
             Assert.Equal(-1, PlayerPrefs.GetInt("baoji50"));
             Assert.Equal(-1, PlayerPrefs.GetInt("coins2x"));
+            Live<PlayerController>().OnSpaceDown();
+            Frames(1);
+            Assert.Equal(3, Live<Missile>().Power);            // shanghai75: 75% more, rounded down
         }
 
         [Fact]

@@ -50,6 +50,10 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal(2, map.Level_Camera.GetComponent<UIDraggableCamera>().currentIndex);
             Assert.Equal("level_yuan_2", map.UIPageSprites[2].spriteName);
             Assert.Equal("level_yuan_1", map.UIPageSprites[0].spriteName);
+
+            PlayerPrefs.SetInt("Star_15", 2);    // a current level already finished: its stars and the marker
+            Load("Level");
+            Assert.Equal("001111101", Marks(15));
         }
 
         [Fact]
@@ -105,6 +109,8 @@ namespace Cytania.ProjectAircraft.Tests
             Seconds(0.2f);                        // then the lucky pack is offered in its place
             Assert.True(home.Panel_XinYun.activeSelf);
             Assert.False(home.Panel_BuyLife.activeSelf);
+            home.OnLevelContinueClick();          // the continue button too
+            Assert.True(home.Panel_BuyLife.activeSelf);
         }
 
         [Fact]
@@ -159,8 +165,8 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal("07:50", home.TimeLabel.text);
             Assert.Equal(4, PlayerPrefs.GetInt("lives"));
 
-            PlayerPrefs.SetString("TimeStart", DateTime.Now.AddHours(-1).Ticks.ToString());
-            Seconds(1.1f);                        // six intervals, but only one slot is free
+            PlayerPrefs.SetString("TimeStart", DateTime.Now.AddMinutes(-21).Ticks.ToString());
+            Seconds(1.1f);                        // two intervals, but only one slot is free
             Assert.Equal(5, PlayerPrefs.GetInt("lives"));
             Assert.Equal("00:00", home.TimeLabel.text);
             Assert.False(PlayerPrefs.HasKey("TimeStart"));
@@ -399,6 +405,10 @@ namespace Cytania.ProjectAircraft.Tests
             PlayerPrefs.SetInt("coins", 999);
             restore.GetLifeCoin();
             Assert.Equal(3, PlayerPrefs.GetInt("lives"));
+            PlayerPrefs.SetInt("coins", 5000);
+            PlayerPrefs.SetInt("lives", 5);
+            restore.GetLifeCoin();                // no free slot
+            Assert.Equal(5, PlayerPrefs.GetInt("lives"));
             PlayerPrefs.SetInt("coins", 300);
             PlayerPrefs.SetInt("lives", 0);
             Node(1).OnLevelNodeClick();
