@@ -17,8 +17,24 @@ namespace Cytania.ProjectAircraft.Example
         static int s_Sounds;
         static int s_Urls;
 
+        // The grants that the host runs only after a payment: every success of an onPurchaseResponse, and the
+        // successes of the paid offers whose starter is empty. `click` refuses them.
+        static readonly HashSet<string> PaidGrants = new HashSet<string>
+        {
+            "HomeLevel.GetCoins10000", "HomeLevel.GetCoins25000", "HomeLevel.GetCoins55000", "HomeLevel.GetCoins100000",
+            "HomeLevel.GetHaoHua", "HomeLevel.GetChaoZhi", "HomeLevel.GetXinYun",
+            "GameGetGift1Panel.GetGiftSuc", "GameGetGift2Panel.GetGiftSuc", "GameGetGift3Panel.GetGiftSuc",
+            "GameGetBonusPanel.GetGiftSuc", "GameBuyLifePanel.OneDollar", "GameSetWizardWnd.OnBuyWeaponSuc",
+            "GameRevivePanel.UseBombByAdSuc",
+            "GameSetWizardWnd.GetLifeOneDollarSuc", "GameMainRestorePanel.GetLifeOneDollarSuc",
+            "GameRestorePanel.GetLifeOneDollar2Suc", "GameRevivePanel.UseBombSuc", "NWShop.RestoreLivesSuc",
+            "NWShop.UnlockWeaponSuc", "NWShop.Get10kCoinsSuc", "NWShop.Get100kCoinsSuc", "NWShop.ItemUpSuc",
+        };
+
         public static void Main(string[] args)
         {
+            // The save lasts between runs, as on a device: prefs.txt here, or the file PREFS_FILE names.
+            EngineHost.PrefsFile = Environment.GetEnvironmentVariable("PREFS_FILE") ?? "prefs.txt";
             Scenes.RegisterAll();
             EngineHost.LoadScene("home");
             foreach (string line in args.Length > 0 ? args : ReadLines())
@@ -103,6 +119,11 @@ namespace Cytania.ProjectAircraft.Example
         // Calls the handler on the n-th live component of that type (active ones first), as a button would.
         static void Click(string target, int n)
         {
+            if (PaidGrants.Contains(target))
+            {
+                Console.WriteLine("refused: the host grants " + target + " after a payment");
+                return;
+            }
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot);
             string method = target.Substring(dot + 1);
