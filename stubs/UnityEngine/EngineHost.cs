@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        // Destroys every object at once (no messages), clears the scene and prefab registries, PlayerPrefs, Input, Time,
+        // Destroys every object at once (no messages), clears the scene and prefab registries, PlayerPrefs (and PrefsFile), Input, Time,
         // OpenedUrls, QuitRequested and CurrentScene, and resets the MegaAPIBridge stand-in.
         public static void Reset()
         {
@@ -20,6 +20,10 @@ namespace UnityEngine
             QuitRequested = false;
             MegaAPIBridge.Reset();
         }
+
+        // The file PlayerPrefs are kept in between runs; null (the default, and after Reset) keeps them in memory only.
+        // Setting it reads the values the file holds.
+        public static string PrefsFile { get { return PlayerPrefs.File; } set { PlayerPrefs.File = value; } }
 
         public static void RegisterScene(string name, Action build) { World.Scenes[name] = build; }
 

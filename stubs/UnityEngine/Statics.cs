@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's static services: Mathf, Random, Time, Debug, Screen, PlayerPrefs (in memory).
+// Stand-in for the Unity engine's static services: Mathf, Random, Time, Debug, Screen, PlayerPrefs (in memory, kept in a file when the host names one).
 using System;
 using System.Collections.Generic;
 
@@ -59,13 +59,54 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-        internal static void Reset() { prefs.Clear(); }
-        public static void SetInt(string key, int value) { prefs[key] = value; }
-        public static void SetString(string key, string value) { prefs[key] = value; }
+        static string file;
+        // Forgets the values and the file; the file itself stays as it is.
+        internal static void Reset() { file = null; prefs.Clear(); }
+
+        // The file the values are kept in (null: in memory only). Setting it reads the values it holds; every later
+        // change is written back at once, one key a line: "i" or "s", a tab, the key, a tab, the value.
+        internal static string File
+        {
+            get { return file; }
+            set
+            {
+                file = value;
+                prefs.Clear();
+                if (file == null || !System.IO.File.Exists(file)) return;
+                foreach (string line in System.IO.File.ReadAllLines(file))
+                {
+                    string[] f = line.Split(new[] { '\t' }, 3);
+                    if (f.Length < 3) continue;
+                    prefs[f[1]] = f[0] == "i" ? (object)int.Parse(f[2], System.Globalization.CultureInfo.InvariantCulture) : f[2];
+                }
+            }
+        }
+
+        static void Set(string key, object value)
+        {
+            object old;
+            if (prefs.TryGetValue(key, out old) && old.Equals(value)) return;
+            prefs[key] = value;
+            Save();
+        }
+
+        static void Save()
+        {
+            if (file == null) return;
+            List<string> lines = new List<string>();
+            foreach (KeyValuePair<string, object> p in prefs)
+            {
+                lines.Add((p.Value is int ? "i\t" : "s\t") + p.Key + "\t" + (p.Value is int ? ((int)p.Value).ToString(System.Globalization.CultureInfo.InvariantCulture) : p.Value));
+            }
+            System.IO.File.WriteAllLines(file, lines);
+        }
+
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key) { object v; return prefs.TryGetValue(key, out v) && v is int ? (int)v : 0; }
         public static string GetString(string key) { object v; return prefs.TryGetValue(key, out v) && v is string ? (string)v : ""; }
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { prefs.Remove(key); }
-        public static void DeleteAll() { prefs.Clear(); }
+        public static void DeleteKey(string key) { if (prefs.Remove(key)) Save(); }
+        public static void DeleteAll() { prefs.Clear(); Save(); }
     }
 }
