@@ -73,7 +73,6 @@ namespace Cytania.ProjectAircraft.Example
             GameObject[] spawns = Children(select.NodeParent, "Spawn", LevelCount);
             for (int i = 0; i < spawns.Length; i++) spawns[i].transform.localPosition = new Vector3(150f * i, 0f, 0f);
             select.Level_Camera = Go("Level_Camera", map, typeof(UIDraggableCamera));
-            select.Level_Camera.GetComponent<UIDraggableCamera>().pageCount = 5;
             Panel<GameMainRestorePanel>("Panel_Restore", true).Panel = Named["Panel_Restore"];
 
             // The upgrade page: one NWItem row per item.
@@ -92,7 +91,6 @@ namespace Cytania.ProjectAircraft.Example
             Built(Go("ShopTitle", shop).AddComponent<NWShopTitle>());
             GiftSelect gifts = Built(Go("GiftSelect", shop).AddComponent<GiftSelect>());
             gifts.Level_Camera = Go("ShopGiftCamera", shop, typeof(UIDraggableCamera));
-            gifts.Level_Camera.GetComponent<UIDraggableCamera>().pageCount = 5;
             home.ShopGiftCamera = gifts.Level_Camera.GetComponent<UIDraggableCamera>();
 
             // The wizard: weapon buttons (state 0), palette buttons (state 1), consumables (state 2).

@@ -9,16 +9,6 @@ namespace Cytania.ProjectAircraft.Tests
 {
     public class CombatTests : GameTest
     {
-        // A returning player (tutorial done) starting the level; returns the hero.
-        static PlayerAircraft Play(int level = 1)
-        {
-            PlayerPrefs.SetInt("NewPlayer1", -7);
-            PlayerPrefs.SetInt("NewPlayer2", -1);
-            PlayerPrefs.SetInt("levelID", level);
-            Load("GamePlay");
-            return Live<PlayerAircraft>();
-        }
-
         static T Place<T>(string prefab, float x, float y) where T : Component
         {
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(prefab), new Vector3(x, y, 0f), Quaternion.identity);

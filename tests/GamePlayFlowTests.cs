@@ -10,18 +10,6 @@ namespace Cytania.ProjectAircraft.Tests
     public class GamePlayFlowTests : GameTest
     {
         /// <summary>
-        /// A returning player (both tutorials done, so home stays the menu) in play on that level.
-        /// </summary>
-        static GameUI Play(int level)
-        {
-            PlayerPrefs.SetInt("NewPlayer1", -7);
-            PlayerPrefs.SetInt("NewPlayer2", -1);
-            PlayerPrefs.SetInt("levelID", level);
-            Load("GamePlay");
-            return Live<GameUI>();
-        }
-
-        /// <summary>
         /// The live craft playing that part (the hero or the ghost), or null.
         /// </summary>
         static PlayerAircraft Craft(PlayerIndex id)
@@ -40,7 +28,8 @@ namespace Cytania.ProjectAircraft.Tests
         [Fact]
         public void PauseFreezesThePlayAndItsTogglesSaveMusicAndSound()
         {
-            GameUI ui = Play(1);
+            Play(1);
+            GameUI ui = Live<GameUI>();
             Seconds(2f);
             AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
             Assert.True(music.isPlaying);
@@ -84,7 +73,8 @@ namespace Cytania.ProjectAircraft.Tests
         public void WinShowsTheResultAndTheBonusCardsAndSavesTheProgress()
         {
             PlayerPrefs.SetInt("coins", 100);
-            GameUI ui = Play(1);
+            Play(1);
+            GameUI ui = Live<GameUI>();
             // The player holds the hero in place, firing, until the countdown ends.
             Input.mousePosition = new Vector3(200f, 360f, 0f);
             Input.SetMouseButton(0, true);
@@ -149,7 +139,8 @@ namespace Cytania.ProjectAircraft.Tests
             PlayerPrefs.SetInt("coins", 100);
             PlayerPrefs.SetInt("coins2x", 2);
             PlayerPrefs.SetInt("SoundOn", 1);
-            GameUI ui = Play(35);
+            Play(35);
+            GameUI ui = Live<GameUI>();
             GameState gs = GameState.Instance;
             Die();
             Live<GameRevivePanel>().CurtLevel();
@@ -192,7 +183,8 @@ namespace Cytania.ProjectAircraft.Tests
         [Fact]
         public void DeathOpensTheReviveAndALifeContinuesTheLevel()
         {
-            GameUI ui = Play(3);
+            Play(3);
+            GameUI ui = Live<GameUI>();
             Seconds(2f);
             Die();
             GameState gs = GameState.Instance;
@@ -230,7 +222,8 @@ namespace Cytania.ProjectAircraft.Tests
         [Fact]
         public void BuyingTheContinueStaysUnpaid()
         {
-            GameUI ui = Play(1);
+            Play(1);
+            GameUI ui = Live<GameUI>();
             Die();
             Frames(1);
             Live<GameRevivePanel>().UseBombByAd();
@@ -247,7 +240,8 @@ namespace Cytania.ProjectAircraft.Tests
         public void OnTheLastLifeTheLevelFailsToTheResult()
         {
             PlayerPrefs.SetInt("lives", 1);
-            GameUI ui = Play(2);
+            Play(2);
+            GameUI ui = Live<GameUI>();
             Die();
             Frames(1);
             Live<GameRevivePanel>().CurtLevel();
@@ -274,7 +268,8 @@ namespace Cytania.ProjectAircraft.Tests
         public void ClosingTheReviveSpendsALifeAndEndsTheGame()
         {
             PlayerPrefs.SetInt("lives", 3);
-            GameUI ui = Play(1);
+            Play(1);
+            GameUI ui = Live<GameUI>();
             Die();
             Frames(1);
             Live<GameRevivePanel>().OnClose();
@@ -398,7 +393,8 @@ namespace Cytania.ProjectAircraft.Tests
         [Fact]
         public void RestartReplaysTheLevelThroughLoadingAndAWinThenCountsOnce()
         {
-            GameUI ui = Play(4);
+            Play(4);
+            GameUI ui = Live<GameUI>();
             Seconds(5f);
             GameState.Instance.Score = 500;
             ui.Restart();
@@ -421,7 +417,8 @@ namespace Cytania.ProjectAircraft.Tests
         [Fact]
         public void ReturnFromThePauseGoesHomeThroughLoading()
         {
-            GameUI ui = Play(1);
+            Play(1);
+            GameUI ui = Live<GameUI>();
             ui.Pause();
             Frames(2);
             Live<GamePausePanel>().Return();

@@ -40,6 +40,18 @@ namespace Cytania.ProjectAircraft.Tests
         }
 
         /// <summary>
+        /// A returning player (both tutorials done, so home stays the menu) in play on that level; returns the hero.
+        /// </summary>
+        protected static PlayerAircraft Play(int level = 1)
+        {
+            PlayerPrefs.SetInt("NewPlayer1", -7);
+            PlayerPrefs.SetInt("NewPlayer2", -1);
+            PlayerPrefs.SetInt("levelID", level);
+            Load("GamePlay");
+            return Live<PlayerAircraft>();
+        }
+
+        /// <summary>
         /// Loads a scene and runs a frame so its Start methods have run.
         /// </summary>
         protected static void Load(string scene)

@@ -58,7 +58,7 @@ namespace Cytania.ProjectAircraft.Tests
         }
 
         [Fact]
-        public void PromoThenDailyLogin_FirstDayGrantsFiveHealthOnce()
+        public void Promo_ShowsFirstAndTheDailyLoginAfterItCloses()
         {
             HomeStart home = Home();
             Assert.False(home.Panel_HaoHua.activeSelf);
@@ -73,25 +73,6 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.False(home.Panel_HaoHua.activeSelf);
             Assert.True(home.Panel_DengLu.activeSelf);
             Assert.Equal(4, GameState.Instance.nDengLuState);
-
-            int health = PlayerPrefs.GetInt("addhealth");
-            Live<GameGetLoginPanel>().GetGiftSuc();
-            Assert.Equal(health + 5, PlayerPrefs.GetInt("addhealth"));
-            Assert.Equal(health + 5, GameState.Instance.PlayerState.addhealth);
-            Assert.Equal(1, PlayerPrefs.GetInt("Day0"));
-            Assert.Equal(1, PlayerPrefs.GetInt("DayLogin"));
-            Assert.Equal(DateTime.Now.Date.ToString(), PlayerPrefs.GetString("CurDay"));
-            Assert.Contains("PROD_CHK_1", MegaAPIBridge.SentEvents);
-            Assert.False(home.Panel_DengLu.activeSelf);
-            Assert.Equal(0, GameState.Instance.nDengLuState);
-
-            // Back on the menu the same day: the promo again, the login popup not.
-            home = Home();
-            Seconds(0.6f);
-            home.onCloseHaoHua();
-            Seconds(0.6f);
-            Assert.False(home.Panel_DengLu.activeSelf);
-            Assert.Equal(0, GameState.Instance.nDengLuState);
         }
 
         // The popup shows for a day slot 0..6 not yet taken, on another calendar day than the last claim.

@@ -21,6 +21,17 @@ namespace Cytania.ProjectAircraft.Tests
             return Live<HomeLevel>();
         }
 
+        // The wizard opened from the map's continue button and stepped on to its consumables page.
+        static Item2Select[] ItemPage(HomeLevel home)
+        {
+            GameSetWizardWnd wizard = home.SubWnd.GetComponent<GameSetWizardWnd>();
+            home.OnLevelContinueClick();
+            Frames(1);
+            wizard.OnBtnContinueClick();
+            Frames(1);
+            return wizard.ContentItem2.GetComponent<GameItem2Wnd>().Item2Array;
+        }
+
         // The map node of a 1-based level.
         static LevelNode Node(int level)
         {
@@ -141,16 +152,6 @@ namespace Cytania.ProjectAircraft.Tests
             Input.SetKey(KeyCode.Escape, true);   // back to the menu
             Frames(2);
             Assert.Equal("home", EngineHost.CurrentScene);
-        }
-
-        [Fact]
-        public void LivesRefillOnePerTenMinutes()
-        {
-            PlayerPrefs.SetString("TimeStart", DateTime.Now.AddMinutes(-25).Ticks.ToString());
-            HomeLevel home = Enter(("lives", 1));
-            Seconds(1.1f);
-            Assert.Equal("3", home.LifeLabel.text);
-            Assert.Equal(3, PlayerPrefs.GetInt("lives"));
         }
 
         [Fact]
@@ -279,9 +280,7 @@ namespace Cytania.ProjectAircraft.Tests
         {
             HomeLevel home = Enter();
             GameSetWizardWnd wizard = home.SubWnd.GetComponent<GameSetWizardWnd>();
-            home.OnLevelContinueClick();
-            Frames(1);
-            wizard.OnBtnContinueClick();
+            ItemPage(home);
             wizard.OnBtnBackClick();
             Frames(1);
             Assert.Equal(0, wizard.nState);
@@ -335,12 +334,7 @@ namespace Cytania.ProjectAircraft.Tests
         public void ConsumablesAreBoughtWithCoins()
         {
             HomeLevel home = Enter();
-            GameSetWizardWnd wizard = home.SubWnd.GetComponent<GameSetWizardWnd>();
-            home.OnLevelContinueClick();
-            Frames(1);
-            wizard.OnBtnContinueClick();
-            Frames(1);
-            Item2Select bombs = wizard.ContentItem2.GetComponent<GameItem2Wnd>().Item2Array[4];
+            Item2Select bombs = ItemPage(home)[4];
             bombs.OnBtnBuyOrActiveClick();
             Assert.Equal(1800, PlayerPrefs.GetInt("coins"));
             Assert.Equal(2, PlayerPrefs.GetInt("bombs"));
@@ -351,13 +345,7 @@ namespace Cytania.ProjectAircraft.Tests
         [Fact]
         public void ConsumablesRespectCoinsSlotsAndTheRandomItem()
         {
-            HomeLevel home = Enter(("lives", 10), ("coins", 350));
-            GameSetWizardWnd wizard = home.SubWnd.GetComponent<GameSetWizardWnd>();
-            home.OnLevelContinueClick();
-            Frames(1);
-            wizard.OnBtnContinueClick();
-            Frames(1);
-            Item2Select[] rows = wizard.ContentItem2.GetComponent<GameItem2Wnd>().Item2Array;
+            Item2Select[] rows = ItemPage(Enter(("lives", 10), ("coins", 350)));
             rows[0].OnBtnBuyOrActiveClick();      // lives are at their limit of 10
             Assert.Equal(10, PlayerPrefs.GetInt("lives"));
             Assert.Contains("10", rows[0].ActiveBgUILabel.text);

@@ -7,8 +7,6 @@ public class UIDraggableCamera : MonoBehaviour
 	public static Action onPageChange;
 
 	public int currentIndex;
-	// The pages the camera spans; 0 leaves the index unclamped.
-	public int pageCount;
 
 	public void gotoPos(float x, float y)
 	{
@@ -19,10 +17,6 @@ public class UIDraggableCamera : MonoBehaviour
 	public void gotoPosIndex(int nDelta)
 	{
 		currentIndex += nDelta;
-		if (pageCount > 0)
-		{
-			currentIndex = Math.Max(0, Math.Min(pageCount - 1, currentIndex));
-		}
 		if (onPageChange != null)
 		{
 			onPageChange();
