@@ -157,8 +157,8 @@ namespace Cytania.ProjectAircraft.Example
             List<string> play = new List<string>();
             foreach (IGrouping<string, GameObject> g in live.Where(InPlay).GroupBy(g => g.name.Replace("(Clone)", "")))
             {
-                Vector3 p = g.First().transform.position;
-                play.Add(g.Count() > 1 ? g.Key + " x" + g.Count() : string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0},{2:0})", g.Key, p.x, p.y));
+                play.Add((g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key) + " at " + string.Join(" ", g.Select(o => string.Format(CultureInfo.InvariantCulture,
+                    "({0:0},{1:0})", o.transform.position.x, o.transform.position.y))));
             }
             if (play.Count > 0) Console.WriteLine("in play: " + string.Join(", ", play));
             Since("events", MegaAPIBridge.SentEvents, ref s_Events);

@@ -210,11 +210,18 @@ namespace Cytania.ProjectAircraft.Example
                 Register(supplyPrefabs[i]);
             }
 
-            GameObject enemy = Prefab("Enemy", typeof(AircraftGraphic), typeof(EnemyAircraft), typeof(EnemyAircraftController));
-            Craft(enemy, "Enemy", "enemy_idle", "enemy_explode");
-            enemy.GetComponent<EnemyAircraft>().SupplyPrefabs = supplyPrefabs;
-            enemy.GetComponent<EnemyAircraftController>().BulletPrefab = bullet;
-            Register(enemy);
+            Register(Enemy("Enemy", "enemy_idle", "enemy_explode", supplyPrefabs, bullet));
+
+            // The worm (monster "Worm"): its head spawns the segments; a segment that comes to lead plays "insect_idle".
+            GameObject segment = Enemy("WormBody", "insect_body", "insect_explode", supplyPrefabs, bullet, typeof(EnemyWorm));
+            Clips(segment, "insect_body", "insect_explode", "insect_idle");
+            Register(segment);
+            GameObject head = Enemy("Worm", "insect_idle", "insect_explode", supplyPrefabs, bullet, typeof(EnemyWorm));
+            EnemyWorm worm = head.GetComponent<EnemyWorm>();
+            worm.bIsHead = true;
+            worm.NumOfBody = 3;
+            worm.BodyOfWorm = segment;
+            Register(head);
 
             // The items in play sit under a holder that ItemNew removes when it goes.
             GameObject bomb = Prefab("BombItem");
@@ -256,6 +263,17 @@ namespace Cytania.ProjectAircraft.Example
             controller.BatteryItemPrefab = battery;
             controller.BombEffectPrefab = effect;
             Register(hero);
+        }
+
+        // An enemy craft with these idle and explode clips, its drops and its shot.
+        static GameObject Enemy(string path, string idle, string explode, GameObject[] supplyPrefabs, GameObject bullet, params Type[] more)
+        {
+            GameObject enemy = Prefab(path, typeof(AircraftGraphic), typeof(EnemyAircraft), typeof(EnemyAircraftController));
+            foreach (Type t in more) enemy.AddComponent(t);
+            Craft(enemy, "Enemy", idle, explode);
+            enemy.GetComponent<EnemyAircraft>().SupplyPrefabs = supplyPrefabs;
+            enemy.GetComponent<EnemyAircraftController>().BulletPrefab = bullet;
+            return enemy;
         }
 
         // A craft's sprite with its idle and explode clips, and its body: an AircraftPart with the given tag.

@@ -14,6 +14,7 @@ namespace Cytania.ProjectAircraft
         public float Speed = 100f;
         public float FireTime;
         public bool TraceAction;
+        public int MonsterID;
 
         private EnemyAircraft mAircraft;
         private Vector3 mDirection = Vector3.zero;
@@ -22,6 +23,23 @@ namespace Cytania.ProjectAircraft
         private void Awake()
         {
             mAircraft = GetComponent<EnemyAircraft>();
+            // A worm's segment comes from the one ahead of it, not from a level entry: it is the same monster.
+            EnemyWorm worm = GetComponent<EnemyWorm>();
+            if (worm != null && !worm.bIsHead && worm.pNode != null)
+            {
+                SetMonster(worm.pNode.GetComponent<EnemyAircraftController>().MonsterID);
+            }
+        }
+
+        private void SetMonster(int nMonsterID)
+        {
+            MonItemConfig monster = GameState.Instance.MonsterState.GetMonItemConfig(nMonsterID);
+            MonsterID = nMonsterID;
+            mAircraft.Health = monster.health;
+            mAircraft.Score = monster.score;
+            mAircraft.Damage = monster.damage;
+            mAircraft.Graphic.RenderColor = monster.GetColor(true);
+            mAircraft.Graphic.UnderAttackColor = monster.GetColor(false);
         }
 
         /// <summary>
@@ -29,13 +47,8 @@ namespace Cytania.ProjectAircraft
         /// </summary>
         public void Init(EnemyConfig cfg)
         {
-            MonItemConfig monster = GameState.Instance.MonsterState.GetMonItemConfig(cfg.MonsterID);
-            mAircraft.Health = monster.health;
-            mAircraft.Score = monster.score;
-            mAircraft.Damage = monster.damage;
+            SetMonster(cfg.MonsterID);
             mAircraft.SUP = cfg.SUP;
-            mAircraft.Graphic.RenderColor = monster.GetColor(true);
-            mAircraft.Graphic.UnderAttackColor = monster.GetColor(false);
             Speed = cfg.Speed;
             FireTime = cfg.FireTime;
             mDirection = cfg.x > 640f ? Vector3.left : Vector3.right;

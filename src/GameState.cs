@@ -449,7 +449,6 @@ namespace Cytania.ProjectAircraft
 
         private void SpawnGroups(float fFrom, float fTo)
         {
-            GameObject prefab = Resources.Load("Enemy") as GameObject;
             foreach (WaveConfig wave in Level.Waves)
             {
                 foreach (GroupConfig group in wave.GetGroupConfig(fFrom - wave.WaveSpawnTime))
@@ -460,6 +459,9 @@ namespace Cytania.ProjectAircraft
                     }
                     foreach (EnemyConfig enemy in group.Enemies)
                     {
+                        // The monster names its prefab (a worm's head, say); "Enemy" when it names none.
+                        string name = MonsterState.GetMonItemConfig(enemy.MonsterID).name;
+                        GameObject prefab = Resources.Load(string.IsNullOrEmpty(name) ? "Enemy" : name) as GameObject;
                         GameObject obj = (GameObject)Instantiate(prefab, new Vector3(enemy.x, enemy.y, 0f), Quaternion.identity);
                         obj.GetComponent<EnemyAircraftController>().Init(enemy);
                     }

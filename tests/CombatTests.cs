@@ -225,32 +225,27 @@ namespace Cytania.ProjectAircraft.Tests
         }
 
         [Fact]
-        public void EnemyWorm_BodyFollowsTheHead_TheNextSegmentLeadsAndChasesWhenTheHeadDies()
+        public void EnemyWorm_ComesWithLevelThree_BodyFollowsTheHead_TheNextSegmentLeadsAndChasesWhenTheHeadDies()
         {
-            PlayerAircraft hero = Play();
-            GameObject body = (GameObject)Object.Instantiate(Resources.Load("Enemy"));
-            body.AddComponent<EnemyWorm>();
-            EngineHost.RegisterPrefab("WormBody", body);
-            EnemyAircraftController head = Place<EnemyAircraftController>("Enemy", 1000f, 600f);
-            EnemyWorm worm = head.gameObject.AddComponent<EnemyWorm>();
-            worm.bIsHead = true;
-            worm.NumOfBody = 2;
-            worm.BodyOfWorm = (GameObject)Resources.Load("WormBody");
-            head.Init(new EnemyConfig { MonsterID = 0, x = 1000f, y = 600f, Speed = 120f });
-            Seconds(1f);
-
-            EnemyWorm[] segments = EngineHost.AllObjects.Select(g => g.GetComponent<EnemyWorm>()).Where(w => w != null && w != worm).ToArray();
-            Assert.Equal(2, segments.Length);
-            EnemyWorm next = segments.Single(w => w.pNode == head.gameObject);
-            Assert.InRange(head.transform.position.x, 870f, 890f);
+            PlayerAircraft hero = Play(3);
+            GameState gs = GameState.Instance;
+            Seconds(4.5f);                        // the worm comes with the group at 4 s
+            EnemyWorm[] worm = EngineHost.AllObjects.Select(g => g.GetComponent<EnemyWorm>()).Where(w => w != null).ToArray();
+            EnemyWorm head = worm.Single(w => w.bIsHead);
+            Assert.Equal(4, worm.Length);         // the head and its three segments
+            Assert.All(worm, w => Assert.Equal(3, w.GetComponent<EnemyAircraft>().Health));   // all the worm monster
+            Assert.InRange(head.transform.position.x, 1230f, 1250f);
+            EnemyWorm next = worm.Single(w => w.pNode == head.gameObject);
             // each segment keeps within 18 px of the one ahead (of the head's tail point 8 px back, 10 px down)
             Assert.InRange(Vector3.Distance(next.transform.position, head.transform.position + new Vector3(-8f, -10f, 0f)), 0f, 19f);
-            EnemyWorm last = segments.Single(w => w != next);
-            Assert.True(last.pNode == next.gameObject);
-            Assert.InRange(Vector3.Distance(last.transform.position, next.transform.position), 0f, 19f);
+            foreach (EnemyWorm w in worm.Where(w => w != head && w != next))
+                Assert.InRange(Vector3.Distance(w.transform.position, w.pNode.transform.position), 0f, 19f);
 
-            head.GetComponent<EnemyAircraft>().ReceiveDamage(2);
+            int dead = gs.Level.nEnemyDead, score = gs.Score;
+            head.GetComponent<EnemyAircraft>().ReceiveDamage(3);
             Frames(2);
+            Assert.Equal(dead + 1, gs.Level.nEnemyDead);
+            Assert.Equal(score + 150, gs.Score);
             Assert.True(next.bIsHead);
             Assert.True(next.GetComponent<EnemyAircraftController>().TraceAction);
             float before = Vector3.Distance(next.transform.position, hero.transform.position);
