@@ -199,7 +199,7 @@ namespace Cytania.ProjectAircraft.Example
             Register(missile);
 
             // The pickups by their ItemConfig ID, as EnemyAircraft drops them (SUP).
-            Type[] supplies = { typeof(DoubleMissileSupply), typeof(FirePowerSupply), typeof(HealthSupply), null,
+            Type[] supplies = { null, typeof(FirePowerSupply), typeof(HealthSupply), typeof(DoubleMissileSupply),
                 typeof(GoldCoinSupply), typeof(GoldCoinBigSupply), null, typeof(LifeSupply), typeof(LifeSlotSupply) };
             GameObject[] supplyPrefabs = new GameObject[supplies.Length];
             for (int i = 0; i < supplies.Length; i++)
@@ -207,6 +207,7 @@ namespace Cytania.ProjectAircraft.Example
                 if (supplies[i] == null) continue;
                 supplyPrefabs[i] = Prefab(supplies[i].Name, supplies[i]);
                 Box(supplyPrefabs[i], 32f, 32f);
+                supplyPrefabs[i].GetComponent<Supply>().SupplySFX = new AudioClip("SupplySFX");
                 Register(supplyPrefabs[i]);
             }
 
@@ -231,6 +232,8 @@ namespace Cytania.ProjectAircraft.Example
             bombItem.IdleClipName = "bomb_idle";
             bombItem.ExplodeClipName = "bomb_explode";
             bombItem.BombEffectPrefeb = effect;
+            bombItem.SupplySFX = new AudioClip("SupplySFX");
+            bombItem.ExplodeSFX = new AudioClip("ExplodeSFX");
             Register(bomb);
 
             GameObject battery = Prefab("BatteryItem");
@@ -238,6 +241,8 @@ namespace Cytania.ProjectAircraft.Example
             Box(turret.gameObject, 64f, 64f);
             turret.MBulletMonsterPrefeb = turretBullet;
             turret.BombEffectPrefeb = effect;
+            turret.SupplySFX = new AudioClip("SupplySFX");
+            turret.ExplodeSFX = new AudioClip("ExplodeSFX");
             Register(battery);
 
             GameObject boltChild = Bolt("LeSChild", null);

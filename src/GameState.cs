@@ -225,7 +225,7 @@ namespace Cytania.ProjectAircraft
 
         /// <summary>
         /// Prepares the run of PlayerState.levelcur. bGhost true restarts the level for a revived
-        /// player (score, coins and the ghost kept); false starts a fresh run.
+        /// player (score, coins, kills and the ghost kept); false starts a fresh run.
         /// </summary>
         public void MyStart(bool bGhost)
         {
@@ -233,6 +233,7 @@ namespace Cytania.ProjectAircraft
             {
                 PlayerState.levelcur = 1;
             }
+            LevelConfig prev = Level;
             Level = LoadConfig<LevelConfig>("level" + PlayerState.levelcur.ToString());
 
             ElaspedTime = 0f;
@@ -258,6 +259,12 @@ namespace Cytania.ProjectAircraft
                 PlayerState.shieldtime = 0f;
                 PlayerState.firepowertime = 0f;
                 PlayerState.slowdowntime = 0f;
+            }
+            else if (prev != null)
+            {
+                // The kills carry on, as the score does.
+                Level.nEnemyTotal = prev.nEnemyTotal;
+                Level.nEnemyDead = prev.nEnemyDead;
             }
 
             BuildWeapons();

@@ -251,6 +251,7 @@ namespace Cytania.ProjectAircraft {
 					{
 						nStatus2 = PlayerPrefs.GetInt("NewPlayer2");
 					}
+					bif=false;
 					if(nStatus==(int)NewPlayerInGame.supply7&&nStatus2>=(int)NewPlayerStatus2.awardget)
 					{
 						bif=true;

@@ -271,6 +271,7 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal(4, PlayerPrefs.GetInt("lives"));
             Assert.Equal("4", Live<GameUI>().LifeLabel.text);
             Assert.Equal(6, PlayerPrefs.GetInt("lives_slot"));
+            Assert.Equal(7, AudioSource.Played.Count(c => c == "SupplySFX"));
         }
 
         [Fact]
@@ -353,6 +354,7 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.False(near.IsAlive);
             Assert.False(close.IsAlive);
             Assert.True(far.IsAlive);
+            Assert.Contains("ExplodeSFX", AudioSource.Played);
 
             ui.UseBattery();
             press(300f, 100f);

@@ -194,9 +194,14 @@ namespace Cytania.ProjectAircraft.Tests
             float elapsed = gs.ElaspedTime;
             Seconds(1f);
             Assert.Equal(elapsed, gs.ElaspedTime);
+            gs.Score = 300;
+            gs.Level.nEnemyDead = 2;
 
             Live<GameRevivePanel>().CurtLevel();
             Assert.Contains("LVL_FAIL_3", MegaAPIBridge.SentEvents);
+            // the score and the kills carry on, with what the revive's bomb adds (100 a kill)
+            Assert.Equal(500, gs.Score);
+            Assert.Equal(4, gs.Level.nEnemyDead);
             Assert.Equal(4, PlayerPrefs.GetInt("lives"));
             Assert.Equal(1, gs.nDeathNum);
             Assert.False(gs.IsRevive);

@@ -340,6 +340,7 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal(2, PlayerPrefs.GetInt("bombs"));
             Assert.Equal("2", bombs.BuyCountLabel.text);
             Assert.Equal(new[] { "CONS_ITEM_2" }, MegaAPIBridge.SentEvents);
+            Assert.False(home.NewPlayerPanel.activeSelf);   // the menu tutorial is over: no highlight
         }
 
         [Fact]
