@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Cytania.ProjectAircraft
 {
@@ -42,7 +43,7 @@ namespace Cytania.ProjectAircraft
                 
                 SpritePao = GetComponent<tk2dSprite>();
                 fTimeLimit = 0.0f;
-                fTimeLimit = float.Parse(gradevalue3);
+                fTimeLimit = float.Parse(gradevalue3, CultureInfo.InvariantCulture);
                 bRepare = false;
 
                 // A tiny z shift. It is repeated once more on the first aimed shot, guarded by

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Cytania.ProjectAircraft.Config;
+using System.Globalization;
 namespace Cytania.ProjectAircraft
 {
 
@@ -34,7 +35,7 @@ namespace Cytania.ProjectAircraft
 
                 if (grade < gradevalue.Length)
                 {
-					float value = float.Parse(gradevalue[grade]);
+					float value = float.Parse(gradevalue[grade], CultureInfo.InvariantCulture);
                     aircraft.AddFirePowerTime(value);
 					aircraft.GetItem();
                 }

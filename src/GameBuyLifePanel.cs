@@ -109,7 +109,7 @@ namespace Cytania.ProjectAircraft
 			int nMaxLives = 99;
 			
 			int nPay = 300;
-			if(coins > nPay && lives < nMaxLives)
+			if(coins >= nPay && lives < nMaxLives)
 			{
 				coins -= nPay;
 	

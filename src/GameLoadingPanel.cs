@@ -14,7 +14,7 @@ public class GameLoadingPanel : MonoBehaviour {
     public UISprite spStart;
     public UISprite spEnd;
 
-    UISprite[] spProgress;
+    UISprite[] spProgress = new UISprite[0];
     public GameObject ProgressObj;
 
     float fTimeElasped;

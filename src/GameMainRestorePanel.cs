@@ -123,7 +123,7 @@ namespace Cytania.ProjectAircraft
                 lives_slot = PlayerPrefs.GetInt("lives_slot");
             }
 
-            if (coinval > 999 && lifeval < lives_slot)
+            if (coinval >= 999 && lifeval < lives_slot)
             {
                 coinval -= 999;
                 lifeval += 1;

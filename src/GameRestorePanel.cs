@@ -180,9 +180,9 @@ namespace  Cytania.ProjectAircraft
 				lives_slot = PlayerPrefs.GetInt("lives_slot");
 			}
 			
-			// Needs more than 999 coins, not exactly 999, and a free life slot. Example: 1000
-			// coins and 2 of 3 lives become 1 coin and 3 lives. Otherwise nothing changes.
-			if(coins > 999 && lives < lives_slot)
+			// Needs 999 coins and a free life slot. Example: 1000 coins and 2 of 3 lives become
+			// 1 coin and 3 lives. Otherwise nothing changes.
+			if(coins >= 999 && lives < lives_slot)
 			{
 				coins -= 999;
 				lives ++;

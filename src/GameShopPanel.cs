@@ -5,7 +5,7 @@ namespace Cytania.ProjectAircraft {
 		public GameObject Panel_This, ParentPanel;
 		int nState = 0;
 		public UISprite spStart, spEnd;
-		UISprite [] spProgress;
+		UISprite [] spProgress = new UISprite[0];
 		public GameObject ProgressObj;
 		float fTimeElasped = 0f;
 		public bool bFirst = true;
@@ -68,7 +68,7 @@ namespace Cytania.ProjectAircraft {
 
 		public void ClosePanel() {
 			ParentPanel.SetActive (true);
-			// Timer is not reset here, so reopening skips straight past the animation.
+			fTimeElasped = 0f;
 			this.nState = 0;
 		}
 	}

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Cytania.ProjectAircraft.AI;
 using Cytania.ProjectAircraft.Config;
+using System.Globalization;
 
 namespace Cytania.ProjectAircraft
 {
@@ -300,8 +301,8 @@ namespace Cytania.ProjectAircraft
                 wp.weapon_bullettype = weapon.weapontype;
                 wp.weapon_damage1 = int.Parse(GradeValue(part.damage1, nGrade));
                 wp.weapon_damage2 = int.Parse(GradeValue(part.damage2, nGrade));
-                wp.weapon_cd1 = float.Parse(GradeValue(part.cooldowntime1, nGrade));
-                wp.weapon_cd2 = float.Parse(GradeValue(part.cooldowntime2, nGrade));
+                wp.weapon_cd1 = float.Parse(GradeValue(part.cooldowntime1, nGrade), CultureInfo.InvariantCulture);
+                wp.weapon_cd2 = float.Parse(GradeValue(part.cooldowntime2, nGrade), CultureInfo.InvariantCulture);
                 wp.weapon_ghost_speed = wp.weapon_speed;
                 wp.weapon_ghost_damage1 = wp.weapon_damage1;
                 wp.weapon_ghost_cd1 = wp.weapon_cd1;

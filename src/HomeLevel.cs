@@ -763,7 +763,7 @@ namespace Cytania.ProjectAircraft
                         if (minute == (nTime - 1) && sec == 60) {
                             TimeLabel.text = string.Format ("00:00"); 
                         } else {
-                            TimeLabel.text = string.Format ("{0:D2}:{1:D2}", minute, sec); 
+                            TimeLabel.text = string.Format ("{0:D2}:{1:D2}", minute + sec / 60, sec % 60); 
                         }
                     }
                 } else {

@@ -331,7 +331,7 @@ namespace Cytania.ProjectAircraft {
 					        else
 					        {
 					        	MegaAPIBridge.sendAndroidEvent("CONS_BUFF_1");
-				        	  	int nItemRandom= mRandom.Next(0 , 9);
+				        	  	int nItemRandom= mRandom.Next(0 , 10);
 					        	if(nItemRandom==1)
 					        	{
 					        		nItemRandom=2;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using System.Globalization;
 
 namespace Cytania.ProjectAircraft
 {
@@ -152,8 +153,7 @@ namespace Cytania.ProjectAircraft
                 // Field 0 is skipped. Fields 1 to 4 are nPixelAttack, fStartTime, fIntTime and
                 // nCountTrace, and each falls back to its default when out of range. For
                 // "a,300,0.5,0.2,10" the radius is 300, homing starts after 0.5 s and re-aims
-                // every 0.2 s, at most 10 times. A non-numeric field makes Parse throw, and
-                // float.Parse follows the current culture's decimal separator.
+                // every 0.2 s, at most 10 times. A non-numeric field makes Parse throw.
                 string[] parts = s.Split(delimiters, System.StringSplitOptions.RemoveEmptyEntries);
                 int nC = 1;
                 if (parts.Length > nC)
@@ -166,7 +166,7 @@ namespace Cytania.ProjectAircraft
                 if (parts.Length > nC)
                 {
 
-                    fStartTime = float.Parse(parts[nC]);
+                    fStartTime = float.Parse(parts[nC], CultureInfo.InvariantCulture);
                     if (fStartTime < 0.01f || fStartTime > 5.0f)
                         fStartTime = 0.01f;
                     nC += 1;
@@ -174,7 +174,7 @@ namespace Cytania.ProjectAircraft
                 if (parts.Length > nC)
                 {
 
-                    fIntTime = float.Parse(parts[nC]);
+                    fIntTime = float.Parse(parts[nC], CultureInfo.InvariantCulture);
                     if (fIntTime < 0.1f || fIntTime > 5.0f)
                         fIntTime = 0.3f;
                     nC += 1;

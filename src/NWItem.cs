@@ -188,8 +188,7 @@ namespace Cytania.ProjectAircraft
             }
             GameState.Instance.PlayerState.coins = nCoins;
 
-            // The test is strictly greater, so a player holding exactly nCost coins cannot buy.
-            if (nCoins > nCost)
+            if (nCoins >= nCost)
             {
                 nCoins = nCoins - nCost;
                 PlayerPrefs.SetInt("coins", nCoins);

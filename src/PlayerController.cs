@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Cytania.ProjectAircraft.Config;
+using System.Globalization;
 
 namespace Cytania.ProjectAircraft
 {
@@ -266,7 +267,7 @@ namespace Cytania.ProjectAircraft
             }
             ps.addshield--;
             PlayerPrefs.SetInt("addshield", ps.addshield);
-            ps.shieldtime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(2).param1);
+            ps.shieldtime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(2).param1, CultureInfo.InvariantCulture);
             GetComponent<PlayerAircraftGraphic>().PlayAnimShield();
             GameState.Instance.UpdateStatus();
         }
@@ -303,8 +304,8 @@ namespace Cytania.ProjectAircraft
             {
                 ps.mushroom--;
                 PlayerPrefs.SetInt("mushroom", ps.mushroom);
-                ps.slowdowntime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param1);
-                ps.slowdowngrade = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param2);
+                ps.slowdowntime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param1, CultureInfo.InvariantCulture);
+                ps.slowdowngrade = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param2, CultureInfo.InvariantCulture);
                 GameState.Instance.UpdateStatus();
             }
             GameState.Instance.nItemState = 0;

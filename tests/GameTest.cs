@@ -1,5 +1,5 @@
 // Base of the tests: each test starts from a clean engine world, empty PlayerPrefs, the example's scene builders
-// registered, and the invariant culture (the configs parse floats with the current culture).
+// registered, and the invariant culture.
 using System;
 using System.Globalization;
 using System.Linq;

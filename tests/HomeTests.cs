@@ -315,6 +315,25 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal(toHome ? 3 : 0, GameState.Instance.nLevelState);
         }
 
+        // Without a progress object, loading still goes on, and so does the progress panel.
+        [Fact]
+        public void Loading_GoesOnWithoutProgressMarkers()
+        {
+            PlayerPrefs.SetInt("NewPlayer1", -1);
+            EngineHost.LoadScene("Loading");
+            Live<GameLoadingPanel>().ProgressObj = null;
+            GameShopPanel panel = Live<GameShopPanel>();
+            panel.ProgressObj = null;
+            Frames(2);
+            Assert.Equal("GamePlay", EngineHost.CurrentScene);
+
+            EngineHost.LoadScene("Loading");
+            Live<GameLoadingPanel>().enabled = false;
+            Live<GameShopPanel>().ProgressObj = null;
+            Seconds(1.1f);
+            Assert.Null(Live<GameShopPanel>());            // hidden after its second
+        }
+
         [Fact]
         public void Loading_EscGoesBackHomeInsteadOfIntoPlay()
         {
@@ -348,6 +367,12 @@ namespace Cytania.ProjectAircraft.Tests
             Seconds(0.7f);
             Assert.Equal(1f, panel.spEnd.alpha);
             Assert.False(panel.gameObject.activeSelf);
+
+            panel.ClosePanel();                 // closed and shown again: the markers light over a second once more
+            panel.gameObject.SetActive(true);
+            Seconds(0.35f);
+            Assert.Equal(4, steps.Count(s => s.alpha == 1f));
+            Assert.True(panel.gameObject.activeSelf);
         }
     }
 }

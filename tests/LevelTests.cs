@@ -315,14 +315,17 @@ namespace Cytania.ProjectAircraft.Tests
         }
 
         [Fact]
-        public void ItemUpgradeNeedsMoreThanTheCostAndStopsAtGradeFour()
+        public void ItemUpgradeNeedsTheCostAndStopsAtGradeFour()
         {
-            HomeLevel home = Enter(("coins", 200), ("item_grd2", 1), ("item_grd3", 4));
+            HomeLevel home = Enter(("coins", 200), ("item_grd1", 1), ("item_grd2", 1), ("item_grd3", 4));
             home.SelectPage1();
             Frames(1);
             NWItem[] rows = home.TabContentPage[1].GetComponentsInChildren<NWItem>();
+            rows[0].onUpGradeClick();             // exactly the cost
+            Assert.Equal(0, PlayerPrefs.GetInt("coins"));
+            Assert.Equal(2, PlayerPrefs.GetInt("item_grd1"));
             rows[1].onUpGradeClick();
-            Assert.Equal(200, PlayerPrefs.GetInt("coins"));
+            Assert.Equal(0, PlayerPrefs.GetInt("coins"));
             Assert.Equal(1, PlayerPrefs.GetInt("item_grd2"));
             Assert.True(rows[1].GetGiftPanel.activeSelf);
             Assert.True(rows[1].LittleWindow.activeSelf);
@@ -358,7 +361,7 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Contains("200", rows[4].ActiveBgUILabel.text);
 
             PlayerPrefs.SetInt("coins", 150);
-            string[] keys = { "lives", "addshield", "addhealth", "bombs", "battery", "mushroom", "coins2x", "baoji50" };
+            string[] keys = { "lives", "addshield", "addhealth", "bombs", "battery", "mushroom", "coins2x", "baoji50", "shanghai75" };
             int before = keys.Sum(k => PlayerPrefs.GetInt(k));
             rows[1].OnBtnBuyOrActiveClick();      // one random item
             Assert.Equal(before + 1, keys.Sum(k => PlayerPrefs.GetInt(k)));
@@ -392,16 +395,20 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal(3, PlayerPrefs.GetInt("lives"));
             Assert.Equal(1, PlayerPrefs.GetInt("coins"));
             PlayerPrefs.SetInt("coins", 999);
+            restore.GetLifeCoin();                // exactly the price
+            Assert.Equal(4, PlayerPrefs.GetInt("lives"));
+            Assert.Equal(0, PlayerPrefs.GetInt("coins"));
+            PlayerPrefs.SetInt("coins", 998);
             restore.GetLifeCoin();
-            Assert.Equal(3, PlayerPrefs.GetInt("lives"));
+            Assert.Equal(4, PlayerPrefs.GetInt("lives"));
             PlayerPrefs.SetInt("coins", 5000);
             PlayerPrefs.SetInt("lives", 5);
             restore.GetLifeCoin();                // no free slot
             Assert.Equal(5, PlayerPrefs.GetInt("lives"));
-            PlayerPrefs.SetInt("coins", 300);
+            PlayerPrefs.SetInt("coins", 299);
             PlayerPrefs.SetInt("lives", 0);
             Node(1).OnLevelNodeClick();
-            Live<GameBuyLifePanel>().OnOneLife(); // 300 a life, but only above 300
+            Live<GameBuyLifePanel>().OnOneLife(); // 300 a life
             Assert.Equal(0, PlayerPrefs.GetInt("lives"));
 
             restore.GetLifeOneDollarSuc();        // the platform's grants: fill up to the slots

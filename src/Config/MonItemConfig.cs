@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
+using System.Globalization;
 
 namespace Cytania.ProjectAircraft.Config
 {
@@ -59,7 +60,7 @@ namespace Cytania.ProjectAircraft.Config
         /// <summary>
         /// The color strings are "r,g,b" float lists, and the alpha comes from the separate field.
         /// Fewer than three parts falls back to the default. Non-numeric parts make float.Parse
-        /// throw, and its result depends on the current culture's decimal separator.
+        /// throw.
         /// </summary>
         public Color GetColor(bool bBody)
         {
@@ -69,7 +70,7 @@ namespace Cytania.ProjectAircraft.Config
                 string[] ss = color.Split(new char[] { ','}, StringSplitOptions.RemoveEmptyEntries);
                 if (ss.Length >= 3)
                 {
-                    Color cl = new Color(float.Parse(ss[0]), float.Parse(ss[1]), float.Parse(ss[2]), alpha);
+                    Color cl = new Color(float.Parse(ss[0], CultureInfo.InvariantCulture), float.Parse(ss[1], CultureInfo.InvariantCulture), float.Parse(ss[2], CultureInfo.InvariantCulture), alpha);
                     return cl;
                 }
             }
@@ -78,7 +79,7 @@ namespace Cytania.ProjectAircraft.Config
                 string[] ss = unatk_color.Split(new char[] { ','}, StringSplitOptions.RemoveEmptyEntries);
                 if (ss.Length >= 3)
                 {
-                    Color cl = new Color(float.Parse(ss[0]), float.Parse(ss[1]), float.Parse(ss[2]), unatk_alpha);
+                    Color cl = new Color(float.Parse(ss[0], CultureInfo.InvariantCulture), float.Parse(ss[1], CultureInfo.InvariantCulture), float.Parse(ss[2], CultureInfo.InvariantCulture), unatk_alpha);
                     return cl;
                 }
             }

@@ -5,6 +5,7 @@ using Cytania.ProjectAircraft;
 using Cytania.ProjectAircraft.AI;
 using System.Xml.Serialization;
 using System;
+using System.Globalization;
 
 namespace Cytania.ProjectAircraft.Config
 {
@@ -317,7 +318,7 @@ namespace Cytania.ProjectAircraft.Config
 			score=mInstance.score;
 			coins=mInstance.coins;
 			levelfinish=mInstance.levelfinish;
-			levelcur=mInstance.levelfinish;
+			levelcur=mInstance.levelcur;
 
 			shieldtime=mInstance.shieldtime;
 			shieldalerttime=mInstance.shieldalerttime;
@@ -863,7 +864,7 @@ namespace Cytania.ProjectAircraft.Config
 
 			if(f.Length>=3)
 			{
-				Color ret=new Color(float.Parse (f[0]),float.Parse (f[1]),float.Parse (f[2]),(float)alpha);
+				Color ret=new Color(float.Parse (f[0], CultureInfo.InvariantCulture),float.Parse (f[1], CultureInfo.InvariantCulture),float.Parse (f[2], CultureInfo.InvariantCulture),(float)alpha);
 				return ret;
 			}
 
