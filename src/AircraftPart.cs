@@ -7,8 +7,7 @@ namespace Cytania.ProjectAircraft
     public class AircraftPart : MonoBehaviour
     {
         /// <summary>
-        /// Owning craft. Pickups read it from Enemy-tagged parts without a null check, so set it
-        /// before collisions.
+        /// Owning craft, set by the craft's Awake before collisions.
         /// </summary>
         public Aircraft Aircraft { get; set; }
     }

@@ -20,12 +20,10 @@ namespace Cytania.ProjectAircraft {
 			}
 		}
 		
-		/// <summary>
-		/// Unlike GoldCoinSupply, there is no null check on the part or its aircraft before they
-		/// are used.
-		/// </summary>
 		protected override void OnSupply(Collider other) {
 			var player = other.GetComponent<AircraftPart>();
+			// Colliders without an AircraftPart or an owning aircraft are ignored.
+			if(player == null || player.Aircraft == null) return;
 			var controller = player.Aircraft.GetComponent<PlayerController>();	
 			if(mSupplyConfigID >= 0 && mSupplyConfigID < GameState.Instance.ItemState.supplys.Length)
 			{

@@ -18,21 +18,23 @@ namespace Cytania.ProjectAircraft {
 		}
 		
 		/// <summary>
-		/// While an item state is active, presses do not reach the player, so firing is suspended.
+		/// While an item state is active, presses do not reach the player, so firing is suspended;
+		/// a release still does.
 		/// </summary>
 		private void GetClicks() {
-			if(GameState.Instance.nItemState > 0)
+			if(GameState.Instance.nItemState > 0 && !Input.GetMouseButtonUp(0))
 			{
 				return;
 			}
-			// Press starts firing and release stops it; both are checked in the same frame so only
-			// one fires.
+			// Press starts firing and release stops it; a tap that does both in one frame ends
+			// with firing stopped.
 			if (Input.GetMouseButtonDown(0)) {
 				if(Player!=null)
 				{
 					Player.OnSpaceDown();
 				}
-			} else if(Input.GetMouseButtonUp(0)) {
+			}
+			if(Input.GetMouseButtonUp(0)) {
 				if(Player!=null)
 				{
 					Player.OnSpaceUp();

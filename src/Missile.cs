@@ -100,8 +100,8 @@ namespace Cytania.ProjectAircraft
                     {
                         var aplist = (from enemy in GameObject.FindGameObjectsWithTag("Enemy")
                                       let airpart = enemy.GetComponent<AircraftPart>()
-                                      where enemy != null && airpart != null && airpart.Aircraft.IsAlive
-                                      select airpart.Aircraft).AsEnumerable<Aircraft>();
+                                      where enemy != null && airpart != null && airpart.Aircraft != null && airpart.Aircraft.IsAlive
+                                      select airpart.Aircraft).Distinct().AsEnumerable<Aircraft>();
                         int nHurt = 0;
                         foreach (Aircraft s in aplist)
                         {
@@ -270,8 +270,7 @@ namespace Cytania.ProjectAircraft
                                 fDegreeMissile *= (180 / Mathf.PI);
                                 // A target is accepted only within 120 degrees of the launch
                                 // heading.
-                                if (Mathf.Abs(fDegreeMissile - fDegreeShipArea) < 120 ||
-                                    Mathf.Abs(fDegreeShipArea - fDegreeMissile) < 120)
+                                if (Mathf.Abs(Mathf.DeltaAngle(fDegreeShipArea, fDegreeMissile)) < 120)
                                 {
                                     Transform HeadTo = mTransform;
                                     // At zero rotation the sprite faces left, hence +180 on the

@@ -49,8 +49,8 @@ namespace Cytania.ProjectAircraft
 
         public void PlayAnimGetItem()
         {
-            // Only counts the pickup; GetItemClipName is not played here.
             GameState.Instance.Items++;
+            SpriteAnimatorEffect.Play(GetItemClipName);
         }
 
         public void PlayAnimDispearGhost()

@@ -209,7 +209,7 @@ namespace Cytania.ProjectAircraft
         {
             return from enemy in GameObject.FindGameObjectsWithTag("Enemy")
                    let part = enemy.GetComponent<AircraftPart>()
-                   where part != null && part.Aircraft.IsAlive
+                   where part != null && part.Aircraft != null && part.Aircraft.IsAlive
                    select part.Aircraft;
         }
 

@@ -93,6 +93,11 @@ namespace Cytania.ProjectAircraft.Tests
             Seconds(2f);
             Assert.Equal(0, Count<Missile>());
             Assert.Equal(new Vector3(400f, 300f, 0f), hero.transform.position);
+
+            Input.SetMouseButton(0, true);      // a tap, pressed and released within one frame
+            Input.SetMouseButton(0, false);
+            Seconds(1f);
+            Assert.Equal(0, Count<Missile>());
         }
 
         [Fact]
@@ -123,6 +128,23 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.False(enemy.IsAlive);
         }
 
+        // Heading just under 180 degrees, the enemy just past -180: a small turn that the cone takes.
+        [Fact]
+        public void Missile_Homing_TheConeWrapsAroundTheBack()
+        {
+            Play();
+            GameState.Instance.PlayerState.WeaponList[0].weapon_bullettrc_param = "";
+            EnemyAircraft enemy = Place<EnemyAircraft>("Enemy", 400f, 380f);
+            enemy.Health = 10;
+            Missile m = Place<Missile>("Missile", 700f, 400f);
+            m.nType = 2;
+            m.nAI = 2;
+            m.mDirectionNew = new Vector3(-1f, 0.05f, 0f);
+            m.EnemyLocked = enemy.gameObject;
+            Seconds(0.6f);
+            Assert.Equal(9, enemy.Health);
+        }
+
         [Fact]
         public void Missile_TraceParameters_ReadFromTheWeapon_OutOfRangeFallBack()
         {
@@ -139,9 +161,10 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal(new object[] { 0, 0.01f, 0.3f, 100 }, new object[] { outOfRange.nPixelAttack, outOfRange.fStartTime, outOfRange.fIntTime, outOfRange.nCountTrace });
         }
 
-        // A still shot laid on an enemy: nAI 1 and 4 pierce; with weapon_spprc only types 0 and 1 pierce.
+        // A still shot laid on an enemy: nAI 1 and 4 pierce; with weapon_spprc only types 0 and 1 pierce. A homing
+        // shot with a radius takes each craft in it once, however many Enemy parts it has.
         [Fact]
-        public void Missile_Pierce_ByAiOneOrFour_OrBySpprcForTypesZeroAndOne()
+        public void Missile_Pierce_ByAiOneOrFour_OrBySpprcForTypesZeroAndOne_ARadiusTakesEachCraftOnce()
         {
             Play();
             EnemyAircraft enemy = Place<EnemyAircraft>("Enemy", 900f, 600f);
@@ -166,6 +189,15 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.True(type1 != null);
             Assert.True(type2 == null);
             Assert.Equal(5, enemy.Health);
+
+            GameState.Instance.PlayerState.WeaponList[0].weapon_bullettrc_param = "x,300";
+            GameObject wing = new GameObject("Wing");
+            wing.transform.parent = enemy.transform;
+            wing.tag = "Enemy";
+            wing.AddComponent<AircraftPart>().Aircraft = enemy;
+            shot(2, 2).nPixelAttack = 300;
+            Frames(1);
+            Assert.Equal(3, enemy.Health);      // 1 for the hit, 1 for the radius
         }
 
         [Fact]
@@ -260,6 +292,8 @@ namespace Cytania.ProjectAircraft.Tests
             PlayerAircraft hero = Play();
             GameState gs = GameState.Instance;
             gs.PlayerState.health = 50;
+            string played = null;
+            hero.GetComponent<PlayerAircraftGraphic>().SpriteAnimatorEffect.AnimationCompleted = (a, clip) => played = clip.name;
             foreach (string kind in new[] { "FirePowerSupply", "HealthSupply", "GoldCoinSupply", "GoldCoinBigSupply", "LifeSupply", "LifeSlotSupply", "DoubleMissileSupply" })
                 Place<Supply>(kind, hero.transform.position.x, hero.transform.position.y);
             Frames(2);
@@ -272,6 +306,8 @@ namespace Cytania.ProjectAircraft.Tests
             Assert.Equal("4", Live<GameUI>().LifeLabel.text);
             Assert.Equal(6, PlayerPrefs.GetInt("lives_slot"));
             Assert.Equal(7, AudioSource.Played.Count(c => c == "SupplySFX"));
+            Seconds(0.3f);
+            Assert.Equal("hero_getitem", played);
         }
 
         [Fact]

@@ -18,6 +18,12 @@ namespace UnityEngine
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
+        // The signed turn from current to target, in degrees, within -180..180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
+        }
         public static bool Approximately(float a, float b)
         {
             return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1754944E-38f * 8f);
