@@ -23,8 +23,6 @@ namespace Cytania.ProjectAircraft
         protected override void OnSupply(Collider other)
         {
 			AircraftPart otherPart = other.GetComponent<AircraftPart>();
-			// Colliders without an AircraftPart or an owning aircraft are ignored.
-			if (otherPart == null || otherPart.Aircraft == null) return;
 			PlayerController aircraft = otherPart.Aircraft.GetComponent<PlayerController>();
 			
 			if (mSupplyConfigID >= 0 && mSupplyConfigID < GameState.Instance.ItemState.supplys.Length)

@@ -22,8 +22,6 @@ namespace Cytania.ProjectAircraft {
 		
 		protected override void OnSupply(Collider other) {
 			var player = other.GetComponent<AircraftPart>();
-			// Colliders without an AircraftPart or an owning aircraft are ignored.
-			if(player == null || player.Aircraft == null) return;
 			var controller = player.Aircraft.GetComponent<PlayerController>();	
 			if(mSupplyConfigID >= 0 && mSupplyConfigID < GameState.Instance.ItemState.supplys.Length)
 			{

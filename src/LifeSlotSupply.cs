@@ -50,8 +50,6 @@ namespace Cytania.ProjectAircraft
 		protected override void OnSupply(Collider other)
 		{
 			AircraftPart component = other.GetComponent<AircraftPart>();
-			// Colliders without an AircraftPart or an owning aircraft are ignored.
-			if (component == null || component.Aircraft == null) return;
 			PlayerController component2 = component.Aircraft.GetComponent<PlayerController>();
 			// An empty list, a negative grade or a grade past the list grants nothing and skips
 			// GetItem.

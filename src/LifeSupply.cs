@@ -45,8 +45,6 @@ namespace Cytania.ProjectAircraft
 		protected override void OnSupply(Collider other)
 		{
 			AircraftPart component = other.GetComponent<AircraftPart>();
-			// Colliders without an AircraftPart or an owning aircraft are ignored.
-			if (component == null || component.Aircraft == null) return;
 			PlayerController component2 = component.Aircraft.GetComponent<PlayerController>();
 			if (this.mSupplyConfigID >= 0 && this.mSupplyConfigID < GameState.Instance.ItemState.supplys.Length)
 			{

@@ -34,7 +34,12 @@ namespace Cytania.ProjectAircraft
             {
                 AudioManager.Instance.PlaySFX(SupplySFX);
             }
-            OnSupply(other);
+            // A collider without an AircraftPart or an owning aircraft takes the pickup but gets nothing.
+            AircraftPart part = other.GetComponent<AircraftPart>();
+            if (part != null && part.Aircraft != null)
+            {
+                OnSupply(other);
+            }
             destroy();
         }
 
