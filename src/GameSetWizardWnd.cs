@@ -112,7 +112,7 @@ namespace Cytania.ProjectAircraft
 
 		public bool bFirst = true;
 		
-		private string strGunName;
+		private string strDescLine;
 		
 		private string Guns_Grd = "gun_grd";
 
@@ -260,17 +260,17 @@ namespace Cytania.ProjectAircraft
 				int nPos = sdesc.IndexOf("^");;
 				if(nPos >= 0 && nPos < sdesc.Length)
 				{
-					strGunName = sdesc.Substring(0, nPos);
-					GunDesc1Label.text = strGunName;
+					strDescLine = sdesc.Substring(0, nPos);
+					GunDesc1Label.text = strDescLine;
 					sdesc = sdesc.Substring(nPos+1, sdesc.Length-nPos-1);		
 											
 					nPos = sdesc.IndexOf("^");
 					if(nPos >= 0 && nPos < sdesc.Length)
 					{
-						strGunName = sdesc.Substring(0, nPos);
-						GunDesc2Label.text = strGunName;
-						strGunName = sdesc.Substring(nPos+1, sdesc.Length-nPos-1);
-						GunDesc3Label.text = strGunName;
+						strDescLine = sdesc.Substring(0, nPos);
+						GunDesc2Label.text = strDescLine;
+						strDescLine = sdesc.Substring(nPos+1, sdesc.Length-nPos-1);
+						GunDesc3Label.text = strDescLine;
 					}
 					else
 					{
@@ -334,7 +334,7 @@ namespace Cytania.ProjectAircraft
 			}
 			else
 			{
-				strGunName = string.Empty;
+				strDescLine = string.Empty;
 				nGrade = -1;
 				GunDesc1Label.text = string.Empty;
 				GunDesc2Label.text = string.Empty;
