@@ -1384,29 +1384,29 @@ namespace Cytania.ProjectAircraft
 						nLocked = PlayerPrefs.GetInt(Guns_Lck+(nIndex+1).ToString());
 					}
 
-					int nA = 1;
+					int nHighlight = 1;
 
                     if (bNO)
                     {
                         // The highlight variant is chosen by swapping the sprite name's suffix
                         // after the last '_' to 2 for the selected button and 1 for the others.
-                        nA = (i == nNO - 1) ? 2 : 1;
+                        nHighlight = (i == nNO - 1) ? 2 : 1;
                     }
                     else
                     {
-                        nA = (nIndex == nNO) ? 2 : 1;
+                        nHighlight = (nIndex == nNO) ? 2 : 1;
                     }
 					
 					UISprite[] sprites = buttons[i].gameObject.GetComponentsInChildren<UISprite>();
 					if(sprites.Length >= 2)
 					{
-						string gns = sprites[1].spriteName;
-						int lastIndex = gns.LastIndexOf("_");
+						string szSprite = sprites[1].spriteName;
+						int lastIndex = szSprite.LastIndexOf("_");
 						if (lastIndex > 0)
 						{
-							gns = gns.Substring(0, lastIndex + 1) + nA.ToString();
+							szSprite = szSprite.Substring(0, lastIndex + 1) + nHighlight.ToString();
 						}
-						sprites[1].spriteName = gns;
+						sprites[1].spriteName = szSprite;
 						// NGUI alpha is 0..1, so 255 is simply fully opaque. The lock overlay
 						// shows only while the weapon is locked.
 						sprites[0].alpha = (nLocked == 0)? 255: 0;
