@@ -791,7 +791,7 @@ namespace Cytania.ProjectAircraft
                 {
                     nMissionEX = PlayerPrefs.GetInt("NewPlayer2");
                 }
-                if (nMission == -7 && nMissionEX >= 0)
+                if (nMission == (int)NewPlayerInGame.supply7 && nMissionEX >= (int)NewPlayerStatus2.awardget)
                 {
                     bNewPlayer = true;
                 }
