@@ -146,8 +146,7 @@ namespace Cytania.ProjectAircraft
 
 			
 			nCurPal = 0;
-			bool bExist = PlayerPrefs.HasKey("CurPal");
-			if(bExist)
+			if(PlayerPrefs.HasKey("CurPal"))
 			{
 				nCurPal = PlayerPrefs.GetInt("CurPal");
 			}
@@ -249,8 +248,7 @@ namespace Cytania.ProjectAircraft
 				GunNameSprite.spriteName = "w" + (weapon.ID+1).ToString();
 				
 				nCoins = 0;
-				bExist = PlayerPrefs.HasKey("coins");
-				if(bExist)
+				if(PlayerPrefs.HasKey("coins"))
 				{
 					nCoins = PlayerPrefs.GetInt("coins");
 				}
@@ -287,15 +285,13 @@ namespace Cytania.ProjectAircraft
 				GunSpeLabel.text = special;
 
                 nCurGun = 0;
-                bExist = PlayerPrefs.HasKey("CurGun");
-                if (bExist)
+                if (PlayerPrefs.HasKey("CurGun"))
                 {
                     nCurGun = PlayerPrefs.GetInt("CurGun");
                 }
 				
 				nCurPal = 0;
-				bExist = PlayerPrefs.HasKey("CurPal");
-				if(bExist)
+				if(PlayerPrefs.HasKey("CurPal"))
 				{
 					nCurPal = PlayerPrefs.GetInt("CurPal");
 				}
@@ -310,8 +306,7 @@ namespace Cytania.ProjectAircraft
 				}
 				
 				nGrade = 0;
-				bExist = PlayerPrefs.HasKey(Guns_Grd+(_nWeaponID+1).ToString());
-				if(bExist)
+				if(PlayerPrefs.HasKey(Guns_Grd+(_nWeaponID+1).ToString()))
 				{
 					nGrade = PlayerPrefs.GetInt(Guns_Grd+(_nWeaponID+1).ToString());
 				}
@@ -326,8 +321,7 @@ namespace Cytania.ProjectAircraft
 				// The cost key is the weapon number followed by the next grade, with no separator.
 				// Example: weapon 0 at grade 1 reads "gun_cst12". A missing key gives a cost of 0,
 				// which the purchase path treats as free.
-				bExist = PlayerPrefs.HasKey(Guns_Cst+(_nWeaponID+1).ToString() + grade.ToString());
-				if(bExist)
+				if(PlayerPrefs.HasKey(Guns_Cst+(_nWeaponID+1).ToString() + grade.ToString()))
 				{
 					nCost = PlayerPrefs.GetInt(Guns_Cst+(_nWeaponID+1).ToString() + grade.ToString());
 				}
@@ -476,20 +470,17 @@ namespace Cytania.ProjectAircraft
 		public void InitUpdate() 
 		{
             Debug.Log("InitUpdate() nState = " + nState.ToString());
-            bool bExist = false;
             int nWeaponID = 0;
 			if(nState == 0)
 			{
 				nCurGun = 0;
-				bExist = PlayerPrefs.HasKey("CurGun");
-				if(bExist)
+				if(PlayerPrefs.HasKey("CurGun"))
 				{
 					nCurGun = PlayerPrefs.GetInt("CurGun");
 				}
 				
 				nCurPal = 0;
-				bExist = PlayerPrefs.HasKey("CurPal");
-				if(bExist)
+				if(PlayerPrefs.HasKey("CurPal"))
 				{
 					nCurPal = PlayerPrefs.GetInt("CurPal");
 				}
@@ -501,15 +492,13 @@ namespace Cytania.ProjectAircraft
 			else if(nState == 1)
 			{
 				nCurGun = 0;
-				bExist = PlayerPrefs.HasKey("CurGun");
-				if(bExist)
+				if(PlayerPrefs.HasKey("CurGun"))
 				{
 					nCurGun = PlayerPrefs.GetInt("CurGun");
 				}
 				
 				nCurPal = 0;
-				bExist = PlayerPrefs.HasKey("CurPal");
-				if(bExist)
+				if(PlayerPrefs.HasKey("CurPal"))
 				{
 					nCurPal = PlayerPrefs.GetInt("CurPal");
 				}
@@ -778,16 +767,14 @@ namespace Cytania.ProjectAircraft
         {
             bool bNewPlayer = false;
             int nMission = 0;
-            bool bExist = PlayerPrefs.HasKey("NewPlayer1");
-            if (bExist)
+            if (PlayerPrefs.HasKey("NewPlayer1"))
             {
                 nMission = PlayerPrefs.GetInt("NewPlayer1");
             }
             if (nMission < 0)
             {
                 int nMissionEX = 0;
-                bExist = PlayerPrefs.HasKey("NewPlayer2");
-                if (bExist)
+                if (PlayerPrefs.HasKey("NewPlayer2"))
                 {
                     nMissionEX = PlayerPrefs.GetInt("NewPlayer2");
                 }
@@ -818,8 +805,7 @@ namespace Cytania.ProjectAircraft
                 }
 
                 int nLives = 0;
-                bool bExist = PlayerPrefs.HasKey("lives");
-                if (bExist)
+                if (PlayerPrefs.HasKey("lives"))
                 {
                     nLives = PlayerPrefs.GetInt("lives");
                 }
@@ -858,8 +844,7 @@ namespace Cytania.ProjectAircraft
 			else if(nState == 1)
 			{
                 int nLives = 0;
-                bool bExist = PlayerPrefs.HasKey("lives");
-                if (bExist)
+                if (PlayerPrefs.HasKey("lives"))
                 {
                     nLives = PlayerPrefs.GetInt("lives");
                 }
@@ -893,8 +878,7 @@ namespace Cytania.ProjectAircraft
 			else
 			{
                 int nLives = 0;
-                bool bExist = PlayerPrefs.HasKey("lives");
-                if (bExist)
+                if (PlayerPrefs.HasKey("lives"))
                 {
                     nLives = PlayerPrefs.GetInt("lives");
                 }
