@@ -245,8 +245,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		PlayerPrefs.SetInt("AD", 1);	
 		
 		
-		bool Have = PlayerPrefs.HasKey("battery");
-		if(Have)
+		if(PlayerPrefs.HasKey("battery"))
 		{
 			GameState.Instance.PlayerState.battery = PlayerPrefs.GetInt("battery");
 		}
@@ -257,8 +256,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("battery",GameState.Instance.PlayerState.battery);
 		
-		Have = PlayerPrefs.HasKey("addhealth");
-		if(Have)
+		if(PlayerPrefs.HasKey("addhealth"))
 		{
 			GameState.Instance.PlayerState.addhealth = PlayerPrefs.GetInt("addhealth");
 		}
@@ -270,8 +268,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		PlayerPrefs.SetInt("addhealth",GameState.Instance.PlayerState.addhealth);
 		
 		int nCoins = 0;
-		Have = PlayerPrefs.HasKey("coins");
-		if(Have)
+		if(PlayerPrefs.HasKey("coins"))
 		{
 			nCoins = PlayerPrefs.GetInt("coins");
 		}
@@ -279,8 +276,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		PlayerPrefs.SetInt("coins",nCoins);
 		GameState.Instance.PlayerState.coins = nCoins;
 		
-		Have = PlayerPrefs.HasKey("addshield");
-		if(Have)
+		if(PlayerPrefs.HasKey("addshield"))
 		{
 			GameState.Instance.PlayerState.addshield = PlayerPrefs.GetInt("addshield");
 		}
@@ -291,8 +287,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("addshield",GameState.Instance.PlayerState.addshield);
 
-		Have = PlayerPrefs.HasKey("baoji50");
-		if(Have)
+		if(PlayerPrefs.HasKey("baoji50"))
 		{
 			GameState.Instance.PlayerState.baoji50 = PlayerPrefs.GetInt("baoji50");
 		}
@@ -303,8 +298,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("baoji50",GameState.Instance.PlayerState.baoji50);
 		
-		Have = PlayerPrefs.HasKey("bombs");
-		if(Have)
+		if(PlayerPrefs.HasKey("bombs"))
 		{
 			GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 		}
@@ -315,8 +309,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("bombs",GameState.Instance.PlayerState.bombs);
 		
-		Have = PlayerPrefs.HasKey("shanghai75");
-		if(Have)
+		if(PlayerPrefs.HasKey("shanghai75"))
 		{
 			GameState.Instance.PlayerState.shanghai75 = PlayerPrefs.GetInt("shanghai75");
 		}
@@ -327,8 +320,7 @@ public class GameGetBonusPanel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("shanghai75",GameState.Instance.PlayerState.shanghai75);
 		
-		Have = PlayerPrefs.HasKey("mushroom");
-		if(Have)
+		if(PlayerPrefs.HasKey("mushroom"))
 		{
 			GameState.Instance.PlayerState.mushroom = PlayerPrefs.GetInt("mushroom");
 		}
@@ -387,8 +379,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					MegaAPIBridge.sendAndroidEvent("PROD_AWD_"+nGetFirstGift.ToString(), null);			
 					if(nGetFirstGift == 1)
 					{
-						bool Have = PlayerPrefs.HasKey("battery");
-						if(Have)
+						if(PlayerPrefs.HasKey("battery"))
 						{
 							GameState.Instance.PlayerState.battery = PlayerPrefs.GetInt("battery");
 						}
@@ -404,8 +395,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					}			
 					else if(nGetFirstGift == 2)
 					{		
-						bool Have = PlayerPrefs.HasKey("addhealth");
-						if(Have)
+						if(PlayerPrefs.HasKey("addhealth"))
 						{
 							GameState.Instance.PlayerState.addhealth = PlayerPrefs.GetInt("addhealth");
 						}
@@ -421,8 +411,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					else if(nGetFirstGift == 3)
 					{					
 						int nCoins = 0;
-						bool Have = PlayerPrefs.HasKey("coins");
-						if(Have)
+						if(PlayerPrefs.HasKey("coins"))
 						{
 							nCoins = PlayerPrefs.GetInt("coins");
 						}
@@ -435,8 +424,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					}
 					else if(nGetFirstGift == 4)
 					{	
-						bool Have = PlayerPrefs.HasKey("addshield");
-						if(Have)
+						if(PlayerPrefs.HasKey("addshield"))
 						{
 							GameState.Instance.PlayerState.addshield = PlayerPrefs.GetInt("addshield");
 						}
@@ -451,8 +439,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					}
 					else if(nGetFirstGift == 5)
 					{	
-						bool Have = PlayerPrefs.HasKey("baoji50");
-						if(Have)
+						if(PlayerPrefs.HasKey("baoji50"))
 						{
 							GameState.Instance.PlayerState.baoji50 = PlayerPrefs.GetInt("baoji50");
 						}
@@ -469,8 +456,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					{
 						
 						int nCoins=0;
-						bool Have = PlayerPrefs.HasKey("coins");
-						if(Have)
+						if(PlayerPrefs.HasKey("coins"))
 						{
 							nCoins = PlayerPrefs.GetInt("coins");
 						}
@@ -484,8 +470,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					else if(nGetFirstGift == 7)
 					{
 						
-						bool Have = PlayerPrefs.HasKey("bombs");
-						if(Have)
+						if(PlayerPrefs.HasKey("bombs"))
 						{
 							GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 						}
@@ -501,8 +486,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					else if(nGetFirstGift == 8)
 					{
 						
-						bool Have = PlayerPrefs.HasKey("shanghai75");
-						if(Have)
+						if(PlayerPrefs.HasKey("shanghai75"))
 						{
 							GameState.Instance.PlayerState.shanghai75 = PlayerPrefs.GetInt("shanghai75");
 						}
@@ -517,8 +501,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					}
 					else if(nGetFirstGift == 9)
 					{		
-						bool Have = PlayerPrefs.HasKey("mushroom");
-						if(Have)
+						if(PlayerPrefs.HasKey("mushroom"))
 						{
 							GameState.Instance.PlayerState.mushroom = PlayerPrefs.GetInt("mushroom");
 						}
@@ -535,8 +518,7 @@ public class GameGetBonusPanel : MonoBehaviour
 					{
 						
 						int nCoins=0;
-						bool Have = PlayerPrefs.HasKey("coins");
-						if(Have)
+						if(PlayerPrefs.HasKey("coins"))
 						{
 							nCoins = PlayerPrefs.GetInt("coins");
 						}
