@@ -154,9 +154,9 @@ namespace Cytania.ProjectAircraft
             for (int i = 0; i < TabPage.Length; i++) {
                 GameObject mGUIPage = TabPage [i];
                 if (mGUIPage != null) {
-                    UIToggle trans = mGUIPage.GetComponent<UIToggle> ();
-                    if (trans != null) {
-                        TweenScale[] comTweenScale = trans.GetComponentsInChildren<TweenScale> ();
+                    UIToggle toggle = mGUIPage.GetComponent<UIToggle> ();
+                    if (toggle != null) {
+                        TweenScale[] comTweenScale = toggle.GetComponentsInChildren<TweenScale> ();
                         foreach (TweenScale child in comTweenScale) {
                             child.enabled = false;
                         }
@@ -276,10 +276,10 @@ namespace Cytania.ProjectAircraft
             WeaponItemConfig dicdata	= GameState.Instance.WeaponState.GetWeaponConfig(3);
             if(dicdata != null) {
                 codestr		= "gun_lck4";
-                int islock	= PlayerPrefs.GetInt(codestr);
-                dicdata.unlock = islock == 1;
+                int nUnlocked	= PlayerPrefs.GetInt(codestr);
+                dicdata.unlock = nUnlocked == 1;
 
-                if (islock == 0) {
+                if (nUnlocked == 0) {
                     nWeaponLv = 0;
                 } else {
                     nWeaponLv++;
@@ -342,10 +342,10 @@ namespace Cytania.ProjectAircraft
             WeaponItemConfig dicdata	= GameState.Instance.WeaponState.GetWeaponConfig(3);
             if(dicdata != null) {
                 codestr		= "gun_lck4";
-                int islock = PlayerPrefs.GetInt (codestr);
-                dicdata.unlock = islock == 1;
+                int nUnlocked = PlayerPrefs.GetInt (codestr);
+                dicdata.unlock = nUnlocked == 1;
 
-                if (islock == 0) {
+                if (nUnlocked == 0) {
                     nWeaponLv = 0;
                 } else {
                     nWeaponLv++;
@@ -654,10 +654,10 @@ namespace Cytania.ProjectAircraft
 
             if (SubWnd != null) {
                 SubWnd.SetActive(true);
-                GameSetWizardWnd subWnd = SubWnd.GetComponent<GameSetWizardWnd> ();
-                if (subWnd != null) {
-                    subWnd.bFirst = true;
-                    subWnd.nState = 0;
+                GameSetWizardWnd wizardWnd = SubWnd.GetComponent<GameSetWizardWnd> ();
+                if (wizardWnd != null) {
+                    wizardWnd.bFirst = true;
+                    wizardWnd.nState = 0;
                 }
             }
         }
@@ -694,8 +694,8 @@ namespace Cytania.ProjectAircraft
             for (int i = 0; i < 4; i++) {
                 GameObject mGUIPage = TabPage[i];
                 if (mGUIPage != null) {
-                    UIButton trans = mGUIPage.GetComponent<UIButton> ();
-                    if (trans != null) {
+                    UIButton button = mGUIPage.GetComponent<UIButton> ();
+                    if (button != null) {
                         SelectPage (nPage);
                         if (TabContentPage [i] != null) {
                             TabContentPage [i].gameObject.SetActive (nPage == i);
@@ -741,8 +741,8 @@ namespace Cytania.ProjectAircraft
                 }
                 if (bkey && nStartTime != -1) {
                     long nDateTime = System.DateTime.Now.Ticks;
-                    long nGapSecs = nDateTime - nStartTime;
-                    TimeSpan span = new TimeSpan (nGapSecs);
+                    long nGapTicks = nDateTime - nStartTime;
+                    TimeSpan span = new TimeSpan (nGapTicks);
 
                     int nTotalSec = (int)span.TotalSeconds;
                     if (nTotalSec >= 60 * nTime) {
@@ -909,9 +909,9 @@ namespace Cytania.ProjectAircraft
             for (int i = 0; i < TabPage.Length; i++) {
                 GameObject mGUIPage = TabPage [i];
                 if (mGUIPage != null) {
-                    UIToggle trans = mGUIPage.GetComponent<UIToggle> ();
-                    if (trans != null && GameState.Instance.nToggle[i] == 1) {
-                        TweenScale[] comTweenScale = trans.GetComponentsInChildren<TweenScale> ();
+                    UIToggle toggle = mGUIPage.GetComponent<UIToggle> ();
+                    if (toggle != null && GameState.Instance.nToggle[i] == 1) {
+                        TweenScale[] comTweenScale = toggle.GetComponentsInChildren<TweenScale> ();
                         foreach (TweenScale child in comTweenScale) {
                             child.enabled = false;
                         }
@@ -926,9 +926,9 @@ namespace Cytania.ProjectAircraft
             for (int i = 0; i < TabPage.Length; i++) {
                 GameObject mGUIPage = TabPage [i];
                 if (mGUIPage != null) {
-                    UIToggle trans = mGUIPage.GetComponent<UIToggle> ();
-                    if (trans != null && GameState.Instance.nToggle[i] == 1) {
-                        TweenScale[] comTweenScale = trans.GetComponentsInChildren<TweenScale> ();
+                    UIToggle toggle = mGUIPage.GetComponent<UIToggle> ();
+                    if (toggle != null && GameState.Instance.nToggle[i] == 1) {
+                        TweenScale[] comTweenScale = toggle.GetComponentsInChildren<TweenScale> ();
                         foreach (TweenScale child in comTweenScale) {
                             child.enabled = true;
                             child.Play();
