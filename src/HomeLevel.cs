@@ -138,7 +138,7 @@ namespace Cytania.ProjectAircraft
                     newplayer2 = PlayerPrefs.GetInt ("NewPlayer2");
                 }
 
-                if (newplayer1 == -7 && newplayer2 >= 0) {
+                if (newplayer1 == (int)NewPlayerInGame.supply7 && newplayer2 >= (int)NewPlayerStatus2.awardget) {
                     bNewPlayer = true;
                 }
             }
@@ -638,7 +638,7 @@ namespace Cytania.ProjectAircraft
                     newplayer2 = PlayerPrefs.GetInt ("NewPlayer2");
                 }
            
-                if (newplayer1 == -7 && newplayer2 >= 0) {
+                if (newplayer1 == (int)NewPlayerInGame.supply7 && newplayer2 >= (int)NewPlayerStatus2.awardget) {
                     bNewPlayer = true;
                 }
             }
@@ -728,7 +728,7 @@ namespace Cytania.ProjectAircraft
                     TimeLabel.gameObject.SetActive (true);
                 }
 
-                int nTime = 10;
+                int nRefillMinutes = 10;
                 long nStartTime = -1;
                 bool bkey = PlayerPrefs.HasKey ("TimeStart");   
                 if (bkey) {
@@ -745,8 +745,8 @@ namespace Cytania.ProjectAircraft
                     TimeSpan span = new TimeSpan (nGapTicks);
 
                     int nTotalSec = (int)span.TotalSeconds;
-                    if (nTotalSec >= 60 * nTime) {
-                        int nGainLife = Mathf.FloorToInt ((float)nTotalSec / (60 * nTime));
+                    if (nTotalSec >= 60 * nRefillMinutes) {
+                        int nGainLife = Mathf.FloorToInt ((float)nTotalSec / (60 * nRefillMinutes));
                         int nCurlive = nLife + nGainLife;
                         if (nCurlive >= nLifeSlot) {
                             nCurlive = nLifeSlot;
@@ -758,9 +758,9 @@ namespace Cytania.ProjectAircraft
                         PlayerPrefs.DeleteKey ("TimeStart");
                         return;
                     } else {
-                        int minute = (nTime - 1) - Mathf.FloorToInt ((float)((nTotalSec % (60 * nTime)) / 60));
-                        int sec = 60 - (nTotalSec % (60 * nTime)) % 60;
-                        if (minute == (nTime - 1) && sec == 60) {
+                        int minute = (nRefillMinutes - 1) - Mathf.FloorToInt ((nTotalSec % (60 * nRefillMinutes)) / 60);
+                        int sec = 60 - (nTotalSec % (60 * nRefillMinutes)) % 60;
+                        if (minute == (nRefillMinutes - 1) && sec == 60) {
                             TimeLabel.text = string.Format ("00:00"); 
                         } else {
                             TimeLabel.text = string.Format ("{0:D2}:{1:D2}", minute + sec / 60, sec % 60); 
@@ -769,7 +769,7 @@ namespace Cytania.ProjectAircraft
                 } else {
                     long nDateTime = System.DateTime.Now.Ticks;
                     PlayerPrefs.SetString ("TimeStart", nDateTime.ToString ());
-                    TimeLabel.text = string.Format ("{0:D2}:00", nTime); 
+                    TimeLabel.text = string.Format ("{0:D2}:00", nRefillMinutes); 
                 }
             } else {
                 if (TimeLabel != null) {
