@@ -126,15 +126,13 @@ namespace Cytania.ProjectAircraft
 
             bool bNewPlayer = false;
             int newplayer1 = 0;
-            bool bkey = PlayerPrefs.HasKey ("NewPlayer1");
-            if (bkey) {
+            if (PlayerPrefs.HasKey ("NewPlayer1")) {
                 newplayer1 = PlayerPrefs.GetInt ("NewPlayer1");
             }
 
             if (newplayer1 < 0) {
                 int newplayer2 = 0;
-                bkey = PlayerPrefs.HasKey ("NewPlayer2");
-                if (bkey) {
+                if (PlayerPrefs.HasKey ("NewPlayer2")) {
                     newplayer2 = PlayerPrefs.GetInt ("NewPlayer2");
                 }
 
@@ -168,20 +166,17 @@ namespace Cytania.ProjectAircraft
 
             if (TabPage.Length == 4) {
                 int nNewPlayer_F1 = 0;
-                bkey = PlayerPrefs.HasKey ("NewPlayer_F1");
-                if (bkey) {
+                if (PlayerPrefs.HasKey ("NewPlayer_F1")) {
                     nNewPlayer_F1 = PlayerPrefs.GetInt ("NewPlayer_F1");
                 }
 
                 int nNewPlayer_F3 = 0;
-                bkey = PlayerPrefs.HasKey ("NewPlayer_F3");
-                if (bkey) {
+                if (PlayerPrefs.HasKey ("NewPlayer_F3")) {
                     nNewPlayer_F3 = PlayerPrefs.GetInt ("NewPlayer_F3");
                 }
 
                 int nWeaponPage = 0;
-                bkey = PlayerPrefs.HasKey ("WeaponPage");
-                if (bkey) {
+                if (PlayerPrefs.HasKey ("WeaponPage")) {
                     nWeaponPage = PlayerPrefs.GetInt ("WeaponPage");
                 }
 
@@ -236,8 +231,7 @@ namespace Cytania.ProjectAircraft
             Debug.LogWarning("onGetHaoHua()");
             PlayerPrefs.SetInt ("AD", 1);
 
-            bool bkey	= PlayerPrefs.HasKey("addhealth");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("addhealth"))	{
                 GameState.Instance.PlayerState.addhealth	= PlayerPrefs.GetInt("addhealth");
             }
             GameState.Instance.PlayerState.addhealth	+=10;
@@ -246,8 +240,7 @@ namespace Cytania.ProjectAircraft
             }
             PlayerPrefs.SetInt("addhealth", GameState.Instance.PlayerState.addhealth);
 
-            bkey	= PlayerPrefs.HasKey("bombs");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("bombs"))	{
                 GameState.Instance.PlayerState.bombs	= PlayerPrefs.GetInt("bombs");
             }
             GameState.Instance.PlayerState.bombs	+=10;
@@ -256,8 +249,7 @@ namespace Cytania.ProjectAircraft
             }
             PlayerPrefs.SetInt("bombs", GameState.Instance.PlayerState.bombs);
 
-            bkey	= PlayerPrefs.HasKey("mushroom");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("mushroom"))	{
                 GameState.Instance.PlayerState.mushroom	= PlayerPrefs.GetInt("mushroom");
             }
             GameState.Instance.PlayerState.mushroom	+=10;
@@ -268,8 +260,7 @@ namespace Cytania.ProjectAircraft
 
             string codestr = "gun_grd4";
             int nWeaponLv = 0;
-            bkey			= PlayerPrefs.HasKey(codestr);
-            if(bkey)	{
+            if(PlayerPrefs.HasKey(codestr))	{
                 nWeaponLv	= PlayerPrefs.GetInt(codestr);
             }
 
@@ -301,8 +292,7 @@ namespace Cytania.ProjectAircraft
             Debug.LogWarning("onGetChaoZhi()");
             PlayerPrefs.SetInt ("AD", 1);
 
-            bool bkey	= PlayerPrefs.HasKey("addhealth");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("addhealth"))	{
                 GameState.Instance.PlayerState.addhealth	= PlayerPrefs.GetInt("addhealth");
             }
             GameState.Instance.PlayerState.addhealth	+=10;
@@ -311,8 +301,7 @@ namespace Cytania.ProjectAircraft
             }
             PlayerPrefs.SetInt("addhealth", GameState.Instance.PlayerState.addhealth);
 
-            bkey	= PlayerPrefs.HasKey("bombs");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("bombs"))	{
                 GameState.Instance.PlayerState.bombs	= PlayerPrefs.GetInt("bombs");
             }
             GameState.Instance.PlayerState.bombs	+=10;
@@ -321,8 +310,7 @@ namespace Cytania.ProjectAircraft
             }
             PlayerPrefs.SetInt("bombs", GameState.Instance.PlayerState.bombs);
 
-            bkey	= PlayerPrefs.HasKey("mushroom");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("mushroom"))	{
                 GameState.Instance.PlayerState.mushroom	= PlayerPrefs.GetInt("mushroom");
             }
             GameState.Instance.PlayerState.mushroom	+=10;
@@ -334,8 +322,7 @@ namespace Cytania.ProjectAircraft
             string codestr = "gun_grd4";
             int nWeaponLv = 0;
 
-            bkey			= PlayerPrefs.HasKey(codestr);
-            if(bkey)	{
+            if(PlayerPrefs.HasKey(codestr))	{
                 nWeaponLv	= PlayerPrefs.GetInt(codestr);
             }
 
@@ -366,8 +353,7 @@ namespace Cytania.ProjectAircraft
             Debug.LogWarning("onGetXinYun()");
             PlayerPrefs.SetInt ("AD", 1);
 
-            bool bkey	= PlayerPrefs.HasKey("battery");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("battery"))	{
                 GameState.Instance.PlayerState.battery	= PlayerPrefs.GetInt("battery");
             }
             GameState.Instance.PlayerState.battery	+=12;
@@ -376,8 +362,7 @@ namespace Cytania.ProjectAircraft
             }
             PlayerPrefs.SetInt("battery", GameState.Instance.PlayerState.battery);
 
-            bkey	= PlayerPrefs.HasKey("lives");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("lives"))	{
                 GameState.Instance.PlayerState.lives	= PlayerPrefs.GetInt("lives");
             }
             GameState.Instance.PlayerState.lives	+=12;
@@ -386,8 +371,7 @@ namespace Cytania.ProjectAircraft
             }
             PlayerPrefs.SetInt("lives", GameState.Instance.PlayerState.lives);
 
-            bkey	= PlayerPrefs.HasKey("bombs");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("bombs"))	{
                 GameState.Instance.PlayerState.bombs	= PlayerPrefs.GetInt("bombs");
             }
             GameState.Instance.PlayerState.bombs	+=12;
@@ -396,8 +380,7 @@ namespace Cytania.ProjectAircraft
             }
             PlayerPrefs.SetInt("bombs", GameState.Instance.PlayerState.bombs);
 
-            bkey	= PlayerPrefs.HasKey("addshield");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("addshield"))	{
                 GameState.Instance.PlayerState.addshield	= PlayerPrefs.GetInt("addshield");
             }
             GameState.Instance.PlayerState.addshield	+=12;
@@ -405,8 +388,7 @@ namespace Cytania.ProjectAircraft
                 GameState.Instance.PlayerState.addshield = 99;
             }
             PlayerPrefs.SetInt("addshield", GameState.Instance.PlayerState.addshield);
-            bkey	= PlayerPrefs.HasKey("baoji50");
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("baoji50"))	{
                 GameState.Instance.PlayerState.baoji50	= PlayerPrefs.GetInt("baoji50");
             }
             GameState.Instance.PlayerState.baoji50	+=12;
@@ -478,9 +460,8 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 100000");
 
-            bool bkey = PlayerPrefs.HasKey("coins");
             int nvalue = 0;
-            if (bkey) {
+            if (PlayerPrefs.HasKey("coins")) {
                 nvalue = PlayerPrefs.GetInt("coins");
             }
             nvalue += 100000;
@@ -494,9 +475,8 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 55000");
 
-            bool bkey = PlayerPrefs.HasKey("coins");
             int nvalue = 0;
-            if (bkey) {
+            if (PlayerPrefs.HasKey("coins")) {
                 nvalue = PlayerPrefs.GetInt("coins");
             }
             nvalue += 55000;
@@ -510,9 +490,8 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 25000");
 
-            bool bkey = PlayerPrefs.HasKey("coins");
             int nvalue = 0;
-            if (bkey) {
+            if (PlayerPrefs.HasKey("coins")) {
                 nvalue = PlayerPrefs.GetInt("coins");
             }
             nvalue += 25000;
@@ -526,9 +505,8 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 10000");
 
-            bool bkey = PlayerPrefs.HasKey("coins");
             int nvalue = 0;
-            if (bkey) {
+            if (PlayerPrefs.HasKey("coins")) {
                 nvalue = PlayerPrefs.GetInt("coins");
             }
             nvalue += 10000;
@@ -602,9 +580,8 @@ namespace Cytania.ProjectAircraft
 
         public void OnLevelContinueClick()
         {
-            bool bkey	= PlayerPrefs.HasKey("lives");
             int nlives	= 0;
-            if(bkey)	{
+            if(PlayerPrefs.HasKey("lives"))	{
                 nlives	= PlayerPrefs.GetInt("lives");
             }
             if (nlives < 0)
@@ -626,15 +603,13 @@ namespace Cytania.ProjectAircraft
 
             bool bNewPlayer = false;
             int newplayer1 = 0;
-            bool bkey = PlayerPrefs.HasKey ("NewPlayer1");
-            if (bkey) {
+            if (PlayerPrefs.HasKey ("NewPlayer1")) {
                 newplayer1 = PlayerPrefs.GetInt ("NewPlayer1");
             }
 
             if (newplayer1 < 0) {
                 int newplayer2 = 0;
-                bkey = PlayerPrefs.HasKey ("NewPlayer2");
-                if (bkey) {
+                if (PlayerPrefs.HasKey ("NewPlayer2")) {
                     newplayer2 = PlayerPrefs.GetInt ("NewPlayer2");
                 }
            
@@ -785,8 +760,7 @@ namespace Cytania.ProjectAircraft
 
 
             nWeapon1	= 0;
-            bool bCurGun	= PlayerPrefs.HasKey("CurGun");
-            if(bCurGun)	{
+            if(PlayerPrefs.HasKey("CurGun"))	{
                 nWeapon1	= PlayerPrefs.GetInt("CurGun");
             }
             GameState.Instance.PlayerState.weapon1 = nWeapon1;
