@@ -269,15 +269,15 @@ namespace Cytania.ProjectAircraft
         {
         }
 
-        public void UpdateMidLine(bool bTrue)
+        public void UpdateMidLine(bool bShow)
         {
-            SpMidLine.gameObject.SetActive(bTrue);
+            SpMidLine.gameObject.SetActive(bShow);
             TweenPosition tp = SpMidLine.GetComponent<TweenPosition>();
             if (tp != null)
             {
                 // Showing the line resets, toggles and replays the tween. Hiding it deactivates
                 // the tween's own object, which is the same object as SpMidLine.
-                if (bTrue)
+                if (bShow)
                 {
                     tp.Reset();
                     tp.Toggle();
@@ -292,7 +292,7 @@ namespace Cytania.ProjectAircraft
         
         protected void Start()
         {
-            // This is a static event, and nothing shown removes the handler. Each scene load adds
+            // This is a static event, and nothing removes the handler. Each scene load adds
             // one more handler that points at this component.
             GameRevivePanel.ResetGameRevive += ResetGameReviveEvent;
 
@@ -400,8 +400,7 @@ namespace Cytania.ProjectAircraft
                 }
             }
 
-            // These handlers are subscribed on GameState.Instance and are not removed in the code
-            // shown.
+            // These handlers are subscribed on GameState.Instance and are never removed.
             GameState.Instance.PlayerChanged += PlayerChanged;
             GameState.Instance.LevelWin += LevelWin;
             GameState.Instance.LevelFailed += LevelFailed;
@@ -429,13 +428,13 @@ namespace Cytania.ProjectAircraft
             PlayerPrefs.SetInt("coins2x", GameState.Instance.PlayerState.coins2x);
         }
 
-        private void ShowObject(UIButton go, bool bShow)
+        private void ShowObject(UIButton button, bool bShow)
         {
-            go.enabled = bShow;
+            button.enabled = bShow;
             // This assumes the button has a child UISprite and a child UILabel. If either is
             // missing, the call throws.
-            go.GetComponentInChildren<UISprite>().enabled = bShow;
-            go.GetComponentInChildren<UILabel>().enabled = bShow;
+            button.GetComponentInChildren<UISprite>().enabled = bShow;
+            button.GetComponentInChildren<UILabel>().enabled = bShow;
         }
 
         protected void Update()
@@ -893,7 +892,7 @@ namespace Cytania.ProjectAircraft
 			            }
                         // These values mark the tutorial as finished. IsNewPlayer is cleared
                         // before the scene changes so the branch above does not run again.
-                        PlayerPrefs.SetInt("NewPlayer1", -7);
+                        PlayerPrefs.SetInt("NewPlayer1", (int)NewPlayerInGame.supply7);
                         GameState.Instance.IsNewPlayer = false;
                         Application.LoadLevel("home");
                     }
@@ -903,7 +902,7 @@ namespace Cytania.ProjectAircraft
             else if (GameState.Instance.PlayerState.newplayer == 9)
             {
                 Panel_Tip.gameObject.SetActive(true);
-                GameGetGiftTipPanel go = Panel_Tip.GetComponent<GameGetGiftTipPanel>();
+                GameGetGiftTipPanel tipPanel = Panel_Tip.GetComponent<GameGetGiftTipPanel>();
                 // This uses the same countdown formula as UpdateProgress. It is shown once,
                 // because newplayer moves to 10 straight away.
                 int nSeconds = (int)(GameState.Instance.Level.LevelTime + 5f - GameState.Instance.ElaspedTime);
@@ -911,7 +910,7 @@ namespace Cytania.ProjectAircraft
                 {
                     nSeconds = 0;
                 }
-                go.ShowTip("游戏目标：还需坚持" + nSeconds.ToString() + "秒。", 2f);
+                tipPanel.ShowTip("游戏目标：还需坚持" + nSeconds.ToString() + "秒。", 2f);
 
                 GameState.Instance.PlayerState.newplayer = 10;
             }
@@ -996,7 +995,7 @@ namespace Cytania.ProjectAircraft
                 }
             }
 
-            // The coroutine sets mIsPendingGamePause when it starts. Nothing shown clears it, so
+            // The coroutine sets mIsPendingGamePause when it starts. Only Start clears it, so
             // this block runs only once per component.
             if (GameState.Instance.IsPaused && !mIsPendingGamePause)
             {
@@ -1020,10 +1019,10 @@ namespace Cytania.ProjectAircraft
 
             yield return new WaitForSeconds(1f);
 
-            GameResultPanel go = goGameResultPanel.GetComponent<GameResultPanel>();
-            go.ShowScore(GameState.Instance.Score);
-            go.ShowCoin(GameState.Instance.Coins);
-            go.ShowEnemy(GameState.Instance.Level.nEnemyDead);
+            GameResultPanel resultPanel = goGameResultPanel.GetComponent<GameResultPanel>();
+            resultPanel.ShowScore(GameState.Instance.Score);
+            resultPanel.ShowCoin(GameState.Instance.Coins);
+            resultPanel.ShowEnemy(GameState.Instance.Level.nEnemyDead);
 
             // The win-end state returns to 0 and the end panel is rewound, so a later win can play
             // the sequence again.
@@ -1057,10 +1056,10 @@ namespace Cytania.ProjectAircraft
 
             yield return new WaitForSeconds(1f);
 
-            GameResult2Panel go = goGameResult2Panel.GetComponent<GameResult2Panel>();
-            go.ShowScore(GameState.Instance.Score);
-            go.ShowCoin(GameState.Instance.Coins);
-            go.ShowEnemy(GameState.Instance.Level.nEnemyDead);
+            GameResult2Panel result2Panel = goGameResult2Panel.GetComponent<GameResult2Panel>();
+            result2Panel.ShowScore(GameState.Instance.Score);
+            result2Panel.ShowCoin(GameState.Instance.Coins);
+            result2Panel.ShowEnemy(GameState.Instance.Level.nEnemyDead);
         }
 
         private IEnumerator showGameRestore()
@@ -1075,7 +1074,7 @@ namespace Cytania.ProjectAircraft
 
             yield return new WaitForSeconds(1f);
 
-            GamePausePanel go = goGamePausePanel.GetComponent<GamePausePanel>();
+            GamePausePanel pausePanel = goGamePausePanel.GetComponent<GamePausePanel>();
         }
 
         public void PlayerChanged()
