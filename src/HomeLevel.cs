@@ -264,11 +264,11 @@ namespace Cytania.ProjectAircraft
                 nWeaponLv	= PlayerPrefs.GetInt(codestr);
             }
 
-            WeaponItemConfig dicdata	= GameState.Instance.WeaponState.GetWeaponConfig(3);
-            if(dicdata != null) {
+            WeaponItemConfig weaponConfig	= GameState.Instance.WeaponState.GetWeaponConfig(3);
+            if(weaponConfig != null) {
                 codestr		= "gun_lck4";
                 int nUnlocked	= PlayerPrefs.GetInt(codestr);
-                dicdata.unlock = nUnlocked == 1;
+                weaponConfig.unlock = nUnlocked == 1;
 
                 if (nUnlocked == 0) {
                     nWeaponLv = 0;
@@ -326,11 +326,11 @@ namespace Cytania.ProjectAircraft
                 nWeaponLv	= PlayerPrefs.GetInt(codestr);
             }
 
-            WeaponItemConfig dicdata	= GameState.Instance.WeaponState.GetWeaponConfig(3);
-            if(dicdata != null) {
+            WeaponItemConfig weaponConfig	= GameState.Instance.WeaponState.GetWeaponConfig(3);
+            if(weaponConfig != null) {
                 codestr		= "gun_lck4";
                 int nUnlocked = PlayerPrefs.GetInt (codestr);
-                dicdata.unlock = nUnlocked == 1;
+                weaponConfig.unlock = nUnlocked == 1;
 
                 if (nUnlocked == 0) {
                     nWeaponLv = 0;
@@ -460,14 +460,14 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 100000");
 
-            int nvalue = 0;
+            int nCoins = 0;
             if (PlayerPrefs.HasKey("coins")) {
-                nvalue = PlayerPrefs.GetInt("coins");
+                nCoins = PlayerPrefs.GetInt("coins");
             }
-            nvalue += 100000;
-            PlayerPrefs.SetInt("coins", nvalue);
+            nCoins += 100000;
+            PlayerPrefs.SetInt("coins", nCoins);
 
-            GameState.Instance.PlayerState.coins = nvalue;
+            GameState.Instance.PlayerState.coins = nCoins;
             GameState.Instance.UpdateStatus();
         }
 
@@ -475,14 +475,14 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 55000");
 
-            int nvalue = 0;
+            int nCoins = 0;
             if (PlayerPrefs.HasKey("coins")) {
-                nvalue = PlayerPrefs.GetInt("coins");
+                nCoins = PlayerPrefs.GetInt("coins");
             }
-            nvalue += 55000;
-            PlayerPrefs.SetInt("coins", nvalue);
+            nCoins += 55000;
+            PlayerPrefs.SetInt("coins", nCoins);
 
-            GameState.Instance.PlayerState.coins = nvalue;
+            GameState.Instance.PlayerState.coins = nCoins;
             GameState.Instance.UpdateStatus();
         }
 
@@ -490,14 +490,14 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 25000");
 
-            int nvalue = 0;
+            int nCoins = 0;
             if (PlayerPrefs.HasKey("coins")) {
-                nvalue = PlayerPrefs.GetInt("coins");
+                nCoins = PlayerPrefs.GetInt("coins");
             }
-            nvalue += 25000;
-            PlayerPrefs.SetInt("coins", nvalue);
+            nCoins += 25000;
+            PlayerPrefs.SetInt("coins", nCoins);
 
-            GameState.Instance.PlayerState.coins = nvalue;
+            GameState.Instance.PlayerState.coins = nCoins;
             GameState.Instance.UpdateStatus();
         }
 
@@ -505,14 +505,14 @@ namespace Cytania.ProjectAircraft
         {
             Debug.LogWarning("Get Coins 10000");
 
-            int nvalue = 0;
+            int nCoins = 0;
             if (PlayerPrefs.HasKey("coins")) {
-                nvalue = PlayerPrefs.GetInt("coins");
+                nCoins = PlayerPrefs.GetInt("coins");
             }
-            nvalue += 10000;
-            PlayerPrefs.SetInt("coins", nvalue);
+            nCoins += 10000;
+            PlayerPrefs.SetInt("coins", nCoins);
 
-            GameState.Instance.PlayerState.coins = nvalue;
+            GameState.Instance.PlayerState.coins = nCoins;
             GameState.Instance.UpdateStatus();
         }
 
