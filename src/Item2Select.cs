@@ -48,18 +48,15 @@ namespace Cytania.ProjectAircraft {
 				string nameP = config.name;
 				nCost = config.price;
 	        	int nBuyMax=config.slot;
-                bool bif;
 
-				bif = PlayerPrefs.HasKey("coins");
-				if (bif == true)
+				if (PlayerPrefs.HasKey("coins"))
 				{
 					nCoins = PlayerPrefs.GetInt("coins");
 				}
 
 				if(nItem2ID==0)
 				{
-					bif = PlayerPrefs.HasKey("lives");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("lives"))
 					{
 						GameState.Instance.PlayerState.lives = PlayerPrefs.GetInt("lives");
 					}
@@ -75,8 +72,7 @@ namespace Cytania.ProjectAircraft {
 	            }
 				else if(nItem2ID==2)
 				{
-					bif = PlayerPrefs.HasKey("addshield");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("addshield"))
 					{
 						GameState.Instance.PlayerState.addshield = PlayerPrefs.GetInt("addshield");
 					}
@@ -85,8 +81,7 @@ namespace Cytania.ProjectAircraft {
 				else if(nItem2ID==3)
 				{
 
-					bif = PlayerPrefs.HasKey("addhealth");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("addhealth"))
 					{
 						GameState.Instance.PlayerState.addhealth = PlayerPrefs.GetInt("addhealth");
 					}
@@ -95,8 +90,7 @@ namespace Cytania.ProjectAircraft {
 				else if(nItem2ID==4)
 				{
 
-					bif = PlayerPrefs.HasKey("bombs");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("bombs"))
 					{
 						GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 					}
@@ -105,8 +99,7 @@ namespace Cytania.ProjectAircraft {
 				else if(nItem2ID==5)
 				{
 
-					bif = PlayerPrefs.HasKey("battery");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("battery"))
 					{
 						GameState.Instance.PlayerState.battery = PlayerPrefs.GetInt("battery");
 					}
@@ -115,8 +108,7 @@ namespace Cytania.ProjectAircraft {
 				else if(nItem2ID==6)
 				{
 
-					bif = PlayerPrefs.HasKey("mushroom");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("mushroom"))
 					{
 						GameState.Instance.PlayerState.mushroom = PlayerPrefs.GetInt("mushroom");
 					}
@@ -125,8 +117,7 @@ namespace Cytania.ProjectAircraft {
 				else if(nItem2ID==7)
 				{
 
-					bif = PlayerPrefs.HasKey("coins2x");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("coins2x"))
 					{
 						GameState.Instance.PlayerState.coins2x = PlayerPrefs.GetInt("coins2x");
 					}
@@ -135,8 +126,7 @@ namespace Cytania.ProjectAircraft {
 				else if(nItem2ID==8)
 				{
 
-					bif = PlayerPrefs.HasKey("baoji50");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("baoji50"))
 					{
 						GameState.Instance.PlayerState.baoji50 = PlayerPrefs.GetInt("baoji50");
 					}
@@ -145,8 +135,7 @@ namespace Cytania.ProjectAircraft {
 				else if(nItem2ID==9)
 				{
 
-					bif = PlayerPrefs.HasKey("shanghai75");
-					if (bif == true)
+					if (PlayerPrefs.HasKey("shanghai75"))
 					{
 						GameState.Instance.PlayerState.shanghai75 = PlayerPrefs.GetInt("shanghai75");
 					}
