@@ -325,13 +325,13 @@ namespace Cytania.ProjectAircraft {
 					        	{
 					        		nItemRandom=2;
 					        	}
-					        	var config2 = GameState.Instance.Item2State.GetSuplly2Config(nItemRandom);
-					        	config2.count=1;
+					        	var randomConfig = GameState.Instance.Item2State.GetSuplly2Config(nItemRandom);
+					        	randomConfig.count=1;
 	
 					        	if(nItemRandom==0)
 					        	{
 					        		nBuyCount=PlayerPrefs.GetInt("lives");
-						        	nBuyCount+=config2.count;
+						        	nBuyCount+=randomConfig.count;
 						        	if(nBuyCount>99) nBuyCount=99;
 						        	PlayerPrefs.SetInt("lives",nBuyCount);
 						        	GameState.Instance.PlayerState.lives=nBuyCount;
@@ -343,7 +343,7 @@ namespace Cytania.ProjectAircraft {
 					        	else if(nItemRandom==2)
 					        	{
 					        		nBuyCount=PlayerPrefs.GetInt("addshield");
-						        	nBuyCount+=config2.count;
+						        	nBuyCount+=randomConfig.count;
 						        	if(nBuyCount>99) nBuyCount=99;
 						        	PlayerPrefs.SetInt("addshield",nBuyCount);
 						        	GameState.Instance.PlayerState.addshield=nBuyCount;
@@ -351,7 +351,7 @@ namespace Cytania.ProjectAircraft {
 					        	else if(nItemRandom==3)
 					        	{
 					        		nBuyCount=PlayerPrefs.GetInt("addhealth");
-						        	nBuyCount+=config2.count;
+						        	nBuyCount+=randomConfig.count;
 						        	if(nBuyCount>99) nBuyCount=99;
 						        	PlayerPrefs.SetInt("addhealth",nBuyCount);
 						        	GameState.Instance.PlayerState.addhealth=nBuyCount;
@@ -359,7 +359,7 @@ namespace Cytania.ProjectAircraft {
 					        	else if(nItemRandom==4)
 					        	{
 					        		nBuyCount=PlayerPrefs.GetInt("bombs");
-						        	nBuyCount+=config2.count;
+						        	nBuyCount+=randomConfig.count;
 						        	if(nBuyCount>99) nBuyCount=99;
 						        	PlayerPrefs.SetInt("bombs",nBuyCount);
 						        	GameState.Instance.PlayerState.bombs=nBuyCount;
@@ -367,7 +367,7 @@ namespace Cytania.ProjectAircraft {
 					        	else if(nItemRandom==5)
 					        	{
 					        		nBuyCount=PlayerPrefs.GetInt("battery");
-						        	nBuyCount+=config2.count;
+						        	nBuyCount+=randomConfig.count;
 						        	if(nBuyCount>99) nBuyCount=99;
 						        	PlayerPrefs.SetInt("battery",nBuyCount);
 						        	GameState.Instance.PlayerState.battery=nBuyCount;
@@ -375,7 +375,7 @@ namespace Cytania.ProjectAircraft {
 					        	else if(nItemRandom==6)
 					        	{
 					        		nBuyCount=PlayerPrefs.GetInt("mushroom");
-						        	nBuyCount+=config2.count;
+						        	nBuyCount+=randomConfig.count;
 						        	if(nBuyCount>99) nBuyCount=99;
 						        	PlayerPrefs.SetInt("mushroom",nBuyCount);
 						        	GameState.Instance.PlayerState.mushroom=nBuyCount;
@@ -383,7 +383,7 @@ namespace Cytania.ProjectAircraft {
 								else if(nItemRandom==7)
 								{
 									nBuyCount=PlayerPrefs.GetInt("coins2x")+1;
-									nBuyCount+=config2.count;
+									nBuyCount+=randomConfig.count;
 									if(nBuyCount>99) nBuyCount=99;
 									PlayerPrefs.SetInt("coins2x",nBuyCount-1);
 									GameState.Instance.PlayerState.coins2x=nBuyCount-1;
@@ -391,7 +391,7 @@ namespace Cytania.ProjectAircraft {
 								else if(nItemRandom==8)
 								{
 									nBuyCount=PlayerPrefs.GetInt("baoji50")+1;
-									nBuyCount+=config2.count;
+									nBuyCount+=randomConfig.count;
 									if(nBuyCount>99) nBuyCount=99;
 									PlayerPrefs.SetInt("baoji50",nBuyCount-1);
 									GameState.Instance.PlayerState.baoji50=nBuyCount-1;
@@ -399,7 +399,7 @@ namespace Cytania.ProjectAircraft {
 								else if(nItemRandom==9)
 								{
 									nBuyCount=PlayerPrefs.GetInt("shanghai75")+1;
-									nBuyCount+=config2.count;
+									nBuyCount+=randomConfig.count;
 									if(nBuyCount>99) nBuyCount=99;
 									PlayerPrefs.SetInt("shanghai75",nBuyCount-1);
 									GameState.Instance.PlayerState.shanghai75=nBuyCount-1;
@@ -416,7 +416,7 @@ namespace Cytania.ProjectAircraft {
 					        		PlayerPrefs.SetInt("Item2_"+nItem2ID.ToString(),0);
 					        	}
 					        	nBuyCount=0;
-								BtnText="购买获得随机道具"+config2.name+" 一个";
+								BtnText="购买获得随机道具"+randomConfig.name+" 一个";
 
 					        	if(BuyOKSprite!=null)
 					        	{
