@@ -261,7 +261,7 @@ namespace Cytania.ProjectAircraft {
 			    if(ActiveBgUILabel!=null)
 			    {
 			 		var config = GameState.Instance.Item2State.GetSuplly2Config(nItem2ID);
-					string BtnText=String.Empty;
+					string message=String.Empty;
 					if( (nCoins >= nCost&&nCost>0)||nCost==0)
 					{
 						config.count=1;
@@ -315,7 +315,7 @@ namespace Cytania.ProjectAircraft {
 									MegaAPIBridge.sendAndroidEvent("CONS_BUFF_4");
 								}
 
-					        	BtnText="您已经购买 "+config.name+" 共 "+nBuyCount.ToString()+" 个";
+					        	message="您已经购买 "+config.name+" 共 "+nBuyCount.ToString()+" 个";
 					        }
 					        else
 					        {
@@ -416,7 +416,7 @@ namespace Cytania.ProjectAircraft {
 					        		PlayerPrefs.SetInt("Item2_"+nItem2ID.ToString(),0);
 					        	}
 					        	nBuyCount=0;
-								BtnText="购买获得随机道具"+randomConfig.name+" 一个";
+								message="购买获得随机道具"+randomConfig.name+" 一个";
 
 					        	if(BuyOKSprite!=null)
 					        	{
@@ -431,9 +431,9 @@ namespace Cytania.ProjectAircraft {
 						}
 						else
 						{
-							BtnText="超出道具 "+config.name+" 购买上限 "+config.slot.ToString()+" 个";
+							message="超出道具 "+config.name+" 购买上限 "+config.slot.ToString()+" 个";
 						}
-						ActiveBgUILabel.text=BtnText;
+						ActiveBgUILabel.text=message;
 					
 						if(ActiveLabelUITween!=null)
 						{
@@ -461,8 +461,8 @@ namespace Cytania.ProjectAircraft {
 					}
 					else
 					{
-						BtnText="金币不足，购买需要金币 "+nCost.ToString();
-						ActiveBgUILabel.text=BtnText;
+						message="金币不足，购买需要金币 "+nCost.ToString();
+						ActiveBgUILabel.text=message;
 						if(ActiveLabelUITween!=null)
 						{
 							ActiveLabelUITween.Reset();
