@@ -168,13 +168,13 @@ namespace Cytania.ProjectAircraft.Config
 		public int GetItemGrade(int nItem)
 		{
 			string[] separators={","};
-			string[] f=itemgrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+			string[] grades=itemgrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
 
-			if(nItem<f.Length)
+			if(nItem<grades.Length)
 			{
-				if(nItem<f.Length)
+				if(nItem<grades.Length)
 				{
-					int ret=int.Parse(f[nItem]);
+					int ret=int.Parse(grades[nItem]);
 					return ret;
 				}
 			}
@@ -190,22 +190,22 @@ namespace Cytania.ProjectAircraft.Config
 		public void SetItemGrade(int nItem,int nGrade)
 		{
 			string[] separators={","};
-			string[] f=itemgrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
-			string[] null_copy=new string[f.Length];
-			f.CopyTo(null_copy,0);
+			string[] grades=itemgrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+			string[] newGrades=new string[grades.Length];
+			grades.CopyTo(newGrades,0);
 
 			string str=string.Empty;
-			for(int i=0;i<null_copy.Length;i++)
+			for(int i=0;i<newGrades.Length;i++)
 			{
 				if(i==0)
 				{
 					// The replacement is made on the first pass, before anything is appended, so
 					// an entry at any index is picked up by the later passes.
-					null_copy[nItem]=nGrade.ToString();
-					str=null_copy[i];
+					newGrades[nItem]=nGrade.ToString();
+					str=newGrades[i];
 				}
 				else{
-					str=str+","+null_copy[i];
+					str=str+","+newGrades[i];
 				}
 			}
 
@@ -218,11 +218,11 @@ namespace Cytania.ProjectAircraft.Config
 		public int GetWeaponGrade(int nWeapon)
 		{
 			string[] separators={","};
-			string[] f=weapongrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+			string[] grades=weapongrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
 			
-			if(nWeapon<f.Length){
-				if(nWeapon<f.Length){
-					int ret=int.Parse(f[nWeapon]);
+			if(nWeapon<grades.Length){
+				if(nWeapon<grades.Length){
+					int ret=int.Parse(grades[nWeapon]);
 					return ret;
 				}
 			}
@@ -236,20 +236,20 @@ namespace Cytania.ProjectAircraft.Config
 		public void SetWeaponGrade(int nWeapon,int nGrade)
 		{
 			string[] separators={","};
-			string[] f=weapongrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
-			string[] null_copy=new string[f.Length];
-			f.CopyTo(null_copy,0);
+			string[] grades=weapongrade.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+			string[] newGrades=new string[grades.Length];
+			grades.CopyTo(newGrades,0);
 			
 			string str=string.Empty;
-			for(int i=0;i<null_copy.Length;i++)
+			for(int i=0;i<newGrades.Length;i++)
 			{
 				if(i==0)
 				{
-					null_copy[nWeapon]=nGrade.ToString();
-					str=null_copy[i];
+					newGrades[nWeapon]=nGrade.ToString();
+					str=newGrades[i];
 				}
 				else{
-					str=str+","+null_copy[i];
+					str=str+","+newGrades[i];
 				}
 			}
 			
@@ -722,25 +722,25 @@ namespace Cytania.ProjectAircraft.Config
 		public int GetWeaponPartsCount()
 		{
 			string[] separators={","};
-			string[] f=weaponpartarray.Split(separators, StringSplitOptions.RemoveEmptyEntries);
-			return f.Length;
+			string[] partIds=weaponpartarray.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+			return partIds.Length;
 		}
 
 		/// <summary>
 		/// An index past the end falls back to part ID 0, and a negative index throws. The result
 		/// is null when no part has that ID.
 		/// </summary>
-		public WeaponPartItemConfig GetWeaponParts(int w)
+		public WeaponPartItemConfig GetWeaponParts(int nPart)
 		{
 			string[] separators={","};
 
-			string[] f=weaponpartarray.Split(separators, StringSplitOptions.RemoveEmptyEntries);
-			int idd=0;
+			string[] partIds=weaponpartarray.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+			int partId=0;
 
-			if(w<f.Length)
-				idd=int.Parse(f[w]);
+			if(nPart<partIds.Length)
+				partId=int.Parse(partIds[nPart]);
 
-			return GameState.Instance.WeaponPartState.GetWeaponConfig(idd);
+			return GameState.Instance.WeaponPartState.GetWeaponConfig(partId);
 		}
 	}
 
@@ -860,11 +860,11 @@ namespace Cytania.ProjectAircraft.Config
 		{
 			string[] separators={","};
 
-			string[] f=color.Split(separators,StringSplitOptions.RemoveEmptyEntries);
+			string[] rgb=color.Split(separators,StringSplitOptions.RemoveEmptyEntries);
 
-			if(f.Length>=3)
+			if(rgb.Length>=3)
 			{
-				Color ret=new Color(float.Parse (f[0], CultureInfo.InvariantCulture),float.Parse (f[1], CultureInfo.InvariantCulture),float.Parse (f[2], CultureInfo.InvariantCulture),(float)alpha);
+				Color ret=new Color(float.Parse (rgb[0], CultureInfo.InvariantCulture),float.Parse (rgb[1], CultureInfo.InvariantCulture),float.Parse (rgb[2], CultureInfo.InvariantCulture),(float)alpha);
 				return ret;
 			}
 
