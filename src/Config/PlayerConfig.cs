@@ -479,8 +479,8 @@ namespace Cytania.ProjectAircraft.Config
 			while (mItems.Count>0) {
 				foreach(var item in mItems)
 				{
-					var item2=item.Value;
-					this.Remove(item2);
+					var group=item.Value;
+					this.Remove(group);
 
 					break;
 				}
@@ -542,11 +542,11 @@ namespace Cytania.ProjectAircraft.Config
 
 				float fWeight=(supWeightConfig.nWeight*supWeightConfig.EnemiesList.Count)*1.0f;
 				
-				float fit=(fWeight/nWeightTotal)*1.0f;
+				float fShare=(fWeight/nWeightTotal)*1.0f;
 				// Rounds up, so the groups together can exceed nItemTotal. With 10 items and a
 				// total of 26, the 2x3 group gets ceil(2.31)=3 and the 5x4 group gets
 				// ceil(7.69)=8.
-				supWeightConfig.nSupNum=(int)(Mathf.Ceil(nItemTotal*fit));
+				supWeightConfig.nSupNum=(int)(Mathf.Ceil(nItemTotal*fShare));
 
 				// 怪物掉落标准处理
 				supWeightConfig.EnemiesList.Sort ((EnemyConfig a, EnemyConfig b) => a.nSortNO.CompareTo(b.nSortNO));
@@ -557,8 +557,8 @@ namespace Cytania.ProjectAircraft.Config
 					supWeightConfig.nSupNum=0;
 					for(int j=0;j<supWeightConfig.EnemiesList.Count;j++)
 					{
-						var item1=supWeightConfig.EnemiesList[j];
-						item1.SUP=-1;
+						var enemy=supWeightConfig.EnemiesList[j];
+						enemy.SUP=-1;
 					}
 				}
 				else 
@@ -572,15 +572,15 @@ namespace Cytania.ProjectAircraft.Config
 					int nInterval=supWeightConfig.EnemiesList.Count/supWeightConfig.nSupNum;
 					
 					// Unity's int Random.Range excludes its maximum and returns 0 when both bounds
-					// are 0. With 10 enemies and 3 drops, nInterval is 3 and nr is 0, so indices
+					// are 0. With 10 enemies and 3 drops, nInterval is 3 and nOffset is 0, so indices
 					// 0, 3, 6 and 9 keep their SUP.
-					int nr=UnityEngine.Random.Range(0, nInterval/2);
+					int nOffset=UnityEngine.Random.Range(0, nInterval/2);
 					for(int j=0;j<supWeightConfig.EnemiesList.Count;j++)
 					{
-						var item1=supWeightConfig.EnemiesList[j];
-						if((j%nInterval)!=nr)
+						var enemy=supWeightConfig.EnemiesList[j];
+						if((j%nInterval)!=nOffset)
 						{
-							item1.SUP=-1;
+							enemy.SUP=-1;
 						}
 					}
 				}
