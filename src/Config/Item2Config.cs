@@ -18,8 +18,8 @@ namespace Cytania.ProjectAircraft.Config
         /// </summary>
         public Supply2Config GetSuplly2Config(int ID)
         {
-            IEnumerable<Supply2Config> supply2Config = from supply2 in supply2s where supply2.ID == ID select supply2;
-            Supply2Config item = supply2Config.SingleOrDefault();
+            IEnumerable<Supply2Config> matches = from supply2 in supply2s where supply2.ID == ID select supply2;
+            Supply2Config item = matches.SingleOrDefault();
             return item;
         }
     }
@@ -34,8 +34,8 @@ namespace Cytania.ProjectAircraft.Config
 
         public SupplyConfig GetSupllyConfig(int ID)
         {
-            IEnumerable<SupplyConfig> supplyConfig = from supply in supplys where supply.ID == ID select supply;
-            SupplyConfig item = supplyConfig.SingleOrDefault();
+            IEnumerable<SupplyConfig> matches = from supply in supplys where supply.ID == ID select supply;
+            SupplyConfig item = matches.SingleOrDefault();
             return item;
         }
     }

@@ -67,19 +67,19 @@ namespace Cytania.ProjectAircraft.Config
             if (bBody)
             {
                 //xxx, ccc, ddd
-                string[] ss = color.Split(new char[] { ','}, StringSplitOptions.RemoveEmptyEntries);
-                if (ss.Length >= 3)
+                string[] rgb = color.Split(new char[] { ','}, StringSplitOptions.RemoveEmptyEntries);
+                if (rgb.Length >= 3)
                 {
-                    Color cl = new Color(float.Parse(ss[0], CultureInfo.InvariantCulture), float.Parse(ss[1], CultureInfo.InvariantCulture), float.Parse(ss[2], CultureInfo.InvariantCulture), alpha);
+                    Color cl = new Color(float.Parse(rgb[0], CultureInfo.InvariantCulture), float.Parse(rgb[1], CultureInfo.InvariantCulture), float.Parse(rgb[2], CultureInfo.InvariantCulture), alpha);
                     return cl;
                 }
             }
             else
             {
-                string[] ss = unatk_color.Split(new char[] { ','}, StringSplitOptions.RemoveEmptyEntries);
-                if (ss.Length >= 3)
+                string[] rgb = unatk_color.Split(new char[] { ','}, StringSplitOptions.RemoveEmptyEntries);
+                if (rgb.Length >= 3)
                 {
-                    Color cl = new Color(float.Parse(ss[0], CultureInfo.InvariantCulture), float.Parse(ss[1], CultureInfo.InvariantCulture), float.Parse(ss[2], CultureInfo.InvariantCulture), unatk_alpha);
+                    Color cl = new Color(float.Parse(rgb[0], CultureInfo.InvariantCulture), float.Parse(rgb[1], CultureInfo.InvariantCulture), float.Parse(rgb[2], CultureInfo.InvariantCulture), unatk_alpha);
                     return cl;
                 }
             }
@@ -99,8 +99,8 @@ namespace Cytania.ProjectAircraft.Config
         /// </summary>
         public MonItemConfig GetMonItemConfig(int ID)
         {
-            IEnumerable<MonItemConfig> monConfig = from monitem in monitems where monitem.ID == ID select monitem;
-            MonItemConfig item = monConfig.SingleOrDefault();
+            IEnumerable<MonItemConfig> matches = from monitem in monitems where monitem.ID == ID select monitem;
+            MonItemConfig item = matches.SingleOrDefault();
             return item;
         }
     }
