@@ -52,8 +52,8 @@ namespace Cytania.ProjectAircraft.Config
             {
                 foreach (KeyValuePair<int, EnemyAction> kv in mItems)
                 {
-                    EnemyAction eb =kv.Value;
-                    eb.EnemyActionList.Clear();
+                    EnemyAction action =kv.Value;
+                    action.EnemyActionList.Clear();
                     mItems.Remove(kv.Key);
 
                     break;
@@ -75,10 +75,10 @@ namespace Cytania.ProjectAircraft.Config
             }
             else 
             {
-                EnemyAction eb = new EnemyAction();
-                eb.nEnemyID = nEnemyID;
-                eb.EnemyActionList.Add(eai);
-                mItems.Add(nEnemyID, eb);
+                EnemyAction action = new EnemyAction();
+                action.nEnemyID = nEnemyID;
+                action.EnemyActionList.Add(eai);
+                mItems.Add(nEnemyID, action);
             }
         }
 
