@@ -53,18 +53,18 @@ namespace Cytania.ProjectAircraft
 				{
 					if (i > 0)
 					{
-						GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.NodePrefab_L, this.SpawnPoint[i].position, Quaternion.identity);
-						this.NodeLevel[i - 1] = gameObject;
-						gameObject.transform.parent = this.SpawnPoint[i].transform;
+						GameObject node = (GameObject)UnityEngine.Object.Instantiate(this.NodePrefab_L, this.SpawnPoint[i].position, Quaternion.identity);
+						this.NodeLevel[i - 1] = node;
+						node.transform.parent = this.SpawnPoint[i].transform;
 						// Spawn points 7, 14, 21 and so on, which are the last stage on each page,
 						// get the larger scale.
 						if (i % 7 == 0)
 						{
-							gameObject.transform.localScale = new Vector3(3.38f, 3.38f, 3.38f);
+							node.transform.localScale = new Vector3(3.38f, 3.38f, 3.38f);
 						}
 						else
 						{
-							gameObject.transform.localScale = new Vector3(2.9f, 2.9f, 2.9f);
+							node.transform.localScale = new Vector3(2.9f, 2.9f, 2.9f);
 						}
 					}
 				}
@@ -79,10 +79,10 @@ namespace Cytania.ProjectAircraft
 				{
 					if (j > 0)
 					{
-						GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(this.MonsterPrefab[j - 1], this.SpawnPointMonster[j].position, Quaternion.identity);
-						this.MonsterLevel[j] = gameObject2;
-						gameObject2.transform.parent = this.SpawnPointMonster[j].transform;
-						gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
+						GameObject monster = (GameObject)UnityEngine.Object.Instantiate(this.MonsterPrefab[j - 1], this.SpawnPointMonster[j].position, Quaternion.identity);
+						this.MonsterLevel[j] = monster;
+						monster.transform.parent = this.SpawnPointMonster[j].transform;
+						monster.transform.localScale = new Vector3(1f, 1f, 1f);
 					}
 				}
 			}
@@ -179,12 +179,12 @@ namespace Cytania.ProjectAircraft
 		{
 			Debug.Log("OnButtonPage nIndex = " + nIndex.ToString());
 			// The camera moves relative to where it is. For example, going from page 3 to page 1
-			// gives num = 2 and a camera step of -2.
-			int num = this.nCurIndex - nIndex;
+			// gives nDeltaIndex = 2 and a camera step of -2.
+			int nDeltaIndex = this.nCurIndex - nIndex;
 			this.nCurIndex = nIndex;
-			if (num != 0)
+			if (nDeltaIndex != 0)
 			{
-				this.ChangePosIndex(-num);
+				this.ChangePosIndex(-nDeltaIndex);
 			}
 			for (int i = 0; i < this.UIPageSprites.Length; i++)
 			{
@@ -225,8 +225,7 @@ namespace Cytania.ProjectAircraft
 			// Missing keys default to level 1, and a zero levelfinish or levelcur in GameState
 			// also forces 1. Node i is level i + 1.
 			int nLevelSelectByFinish = 1;
-			bool flag = PlayerPrefs.HasKey("levelID_finish");
-			if (flag)
+			if (PlayerPrefs.HasKey("levelID_finish"))
 			{
 				nLevelSelectByFinish = PlayerPrefs.GetInt("levelID_finish");
 			}
@@ -234,15 +233,14 @@ namespace Cytania.ProjectAircraft
 			{
 				nLevelSelectByFinish = 1;
 			}
-			int num = 1;
-			flag = PlayerPrefs.HasKey("levelID");
-			if (flag)
+			int nLevelCurrent = 1;
+			if (PlayerPrefs.HasKey("levelID"))
 			{
-				num = PlayerPrefs.GetInt("levelID");
+				nLevelCurrent = PlayerPrefs.GetInt("levelID");
 			}
 			if (GameState.Instance.PlayerState.levelcur == 0)
 			{
-				num = 1;
+				nLevelCurrent = 1;
 			}
 			if (this.NodeLevel == null)
 			{
@@ -250,106 +248,104 @@ namespace Cytania.ProjectAircraft
 			}
 			for (int i = 0; i < this.NodeLevel.Length; i++)
 			{
-				GameObject gameObject = this.NodeLevel[i];
-				if (gameObject != null)
+				GameObject node = this.NodeLevel[i];
+				if (node != null)
 				{
-					LevelNode component = gameObject.GetComponent<LevelNode>();
-					if (component != null)
+					LevelNode levelNode = node.GetComponent<LevelNode>();
+					if (levelNode != null)
 					{
-						component.SetNodeID(i);
+						levelNode.SetNodeID(i);
 						// Stages past the finished frontier are locked, unless one is the current
 						// stage.
-						if (i + 1 > nLevelSelectByFinish && i + 1 != num)
+						if (i + 1 > nLevelSelectByFinish && i + 1 != nLevelCurrent)
 						{
-							component.SetNodeType(0);
-							BoxCollider componentInChildren = gameObject.GetComponentInChildren<BoxCollider>();
-							if (componentInChildren != null)
+							levelNode.SetNodeType(0);
+							BoxCollider nodeCollider = node.GetComponentInChildren<BoxCollider>();
+							if (nodeCollider != null)
 							{
 								// Each node reaches exactly one halving per Init call. Calling
 								// Init again would halve the colliders again.
-								componentInChildren.size *= 0.5f;
+								nodeCollider.size *= 0.5f;
 							}
 						}
-						else if (i + 1 < nLevelSelectByFinish && i + 1 != num)
+						else if (i + 1 < nLevelSelectByFinish && i + 1 != nLevelCurrent)
 						{
 							string key = "Star_" + (i + 1).ToString();
 							// A missing Star_ key counts as 1, and any value other than 2 or 3
 							// shows as 1.
-							int num2 = 1;
-							flag = PlayerPrefs.HasKey(key);
-							if (flag)
+							int nStars = 1;
+							if (PlayerPrefs.HasKey(key))
 							{
-								num2 = PlayerPrefs.GetInt(key);
+								nStars = PlayerPrefs.GetInt(key);
 							}
-							if (num2 == 2 || num2 == 3)
+							if (nStars == 2 || nStars == 3)
 							{
-								component.SetNodeType(num2);
+								levelNode.SetNodeType(nStars);
 							}
 							else
 							{
-								component.SetNodeType(1);
+								levelNode.SetNodeType(1);
 							}
-							BoxCollider componentInChildren2 = gameObject.GetComponentInChildren<BoxCollider>();
-							if (componentInChildren2 != null)
+							BoxCollider nodeCollider = node.GetComponentInChildren<BoxCollider>();
+							if (nodeCollider != null)
 							{
-								componentInChildren2.size *= 0.5f;
+								nodeCollider.size *= 0.5f;
 							}
 						}
-						else if (i + 1 != num)
+						else if (i + 1 != nLevelCurrent)
 						{
-							component.SetNodeType(-1);
-							BoxCollider componentInChildren3 = gameObject.GetComponentInChildren<BoxCollider>();
-							if (componentInChildren3 != null)
+							levelNode.SetNodeType(-1);
+							BoxCollider nodeCollider = node.GetComponentInChildren<BoxCollider>();
+							if (nodeCollider != null)
 							{
-								componentInChildren3.size *= 0.5f;
+								nodeCollider.size *= 0.5f;
 							}
 						}
-						if (i + 1 == num)
+						if (i + 1 == nLevelCurrent)
 						{
 							// If the current stage is the frontier, it gets the frontier marker.
 							// Otherwise it shows its finished marks with the current-stage marker
 							// added, e.g. 2 marks become state 5.
-							if (num == nLevelSelectByFinish)
+							if (nLevelCurrent == nLevelSelectByFinish)
 							{
-								component.SetNodeType(-1);
+								levelNode.SetNodeType(-1);
 							}
 							else
 							{
-								string key2 = "Star_" + (i + 1).ToString();
-								int num3 = 1;
-								flag = PlayerPrefs.HasKey(key2);
-								if (flag)
+								string key = "Star_" + (i + 1).ToString();
+								int nStars = 1;
+								if (PlayerPrefs.HasKey(key))
 								{
-									num3 = PlayerPrefs.GetInt(key2);
+									nStars = PlayerPrefs.GetInt(key);
 								}
-								if (num3 == 2 || num3 == 3)
+								if (nStars == 2 || nStars == 3)
 								{
-									component.SetNodeType(num3 + 3);
+									levelNode.SetNodeType(nStars + 3);
 								}
 								else
 								{
-									component.SetNodeType(4);
+									levelNode.SetNodeType(4);
 								}
 							}
-							BoxCollider componentInChildren4 = gameObject.GetComponentInChildren<BoxCollider>();
-							if (componentInChildren4 != null)
+							BoxCollider nodeCollider = node.GetComponentInChildren<BoxCollider>();
+							if (nodeCollider != null)
 							{
-								componentInChildren4.size *= 0.5f;
+								nodeCollider.size *= 0.5f;
 							}
-							// The page holding the current stage is (num - 1) / 7, e.g. level 15
+							// The page holding the current stage is (nLevelCurrent - 1) / 7, e.g. level 15
 							// is on page 2. The step buttons move there from nCurIndex and clamp
 							// to 0 to 4.
-							int num4 = (num - 1) / 7 - this.nCurIndex;
-							if (num4 > 0)
+							int nPageSteps = (nLevelCurrent - 1) / 7 - this.nCurIndex;
+							if (nPageSteps > 0)
 							{
-								for (int j = 0; j < num4; j++)
+								for (int j = 0; j < nPageSteps; j++)
 								{
 									this.OnButtonRight();
 								}
 							}
 							else
 							{
-								for (int k = 0; k < -num4; k++)
+								for (int k = 0; k < -nPageSteps; k++)
 								{
 									this.OnButtonLeft();
 								}
@@ -365,19 +361,19 @@ namespace Cytania.ProjectAircraft
 		/// </summary>
 		public void onPageChange()
 		{
-			int num = 0;
+			int nIndex = 0;
 			if (this.Level_Camera != null)
 			{
 				UIDraggableCamera component = this.Level_Camera.GetComponent<UIDraggableCamera>();
 				if (component != null)
 				{
-					num = component.currentIndex;
-					this.nCurIndex = num;
+					nIndex = component.currentIndex;
+					this.nCurIndex = nIndex;
 					for (int i = 0; i < this.UIPageSprites.Length; i++)
 					{
 						if (this.UIPageSprites[i] != null)
 						{
-							this.UIPageSprites[i].spriteName = ((i != num) ? "level_yuan_1" : "level_yuan_2");
+							this.UIPageSprites[i].spriteName = ((i != nIndex) ? "level_yuan_1" : "level_yuan_2");
 						}
 					}
 				}
