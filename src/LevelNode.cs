@@ -46,18 +46,18 @@ namespace Cytania.ProjectAircraft
 			{
 				this.StartArray[i].enabled = false;
 			}
-			bool flag = false;
+			bool bShowMarker = false;
 			this.nLevelState = _nLevelState;
 			// Folds 4 to 6 back onto 1 to 3 and sets the marker flag, e.g. 5 becomes state 2 with
 			// the flag.
 			if (this.nLevelState >= 4)
 			{
 				this.nLevelState = _nLevelState - 3;
-				flag = true;
+				bShowMarker = true;
 			}
 			if (this.nLevelState == -1)
 			{
-				flag = true;
+				bShowMarker = true;
 			}
 			else if (this.nLevelState == 0)
 			{
@@ -147,11 +147,11 @@ namespace Cytania.ProjectAircraft
 			}
 			if (this.Boy != null)
 			{
-				this.Boy.enabled = flag;
+				this.Boy.enabled = bShowMarker;
 				if (this.StartArray != null && this.StartArray.Length > 1)
 				{
-					this.StartArray[this.StartArray.Length - 1].enabled = flag;
-					if (flag)
+					this.StartArray[this.StartArray.Length - 1].enabled = bShowMarker;
+					if (bShowMarker)
 					{
 						this.StartArray[0].enabled = false;
 						this.StartArray[1].enabled = false;
@@ -181,13 +181,13 @@ namespace Cytania.ProjectAircraft
 			{
 				return;
 			}
-			int @int = PlayerPrefs.GetInt("lives");
-			if (@int > 0)
+			int nLives = PlayerPrefs.GetInt("lives");
+			if (nLives > 0)
 			{
 				// Node IDs are 0-based, while stored level IDs are 1-based.
-				int num = this.nID + 1;
-				PlayerPrefs.SetInt("levelID_Sel", num);
-				PlayerPrefs.SetInt("levelID", num);
+				int nLevelID = this.nID + 1;
+				PlayerPrefs.SetInt("levelID_Sel", nLevelID);
+				PlayerPrefs.SetInt("levelID", nLevelID);
 				LevelNode.onLevelNodeClick();
 			}
 			else
