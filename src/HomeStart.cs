@@ -31,8 +31,8 @@ namespace Cytania.ProjectAircraft
         public GameObject GiftBtn;
         public GameObject StartBtn;
 
-        private float fTime1;
-        private float fTime2;
+        private float fTimeHaoHua;
+        private float fTimeDengLu;
 
         public bool bFirst = true;
 		void Start()
@@ -74,8 +74,8 @@ namespace Cytania.ProjectAircraft
 
                 // -7 together with a non-negative NewPlayer2 marks a player who is still in the
                 // menu part of the tutorial. Shop and gift are locked and the hand guide is shown.
-                if (nNewPlayerState == -7
-                   && nNewPlayerState_UI >= 0)
+                if (nNewPlayerState == (int)NewPlayerInGame.supply7
+                   && nNewPlayerState_UI >= (int)NewPlayerStatus2.awardget)
                 {
                     GameState.Instance.PlayerState.newplayer = 8;
                     bIsNew = true;
@@ -84,8 +84,8 @@ namespace Cytania.ProjectAircraft
                 }
             }
 			
-			fTime1 = 0f;
-            fTime2 = 0f;
+			fTimeHaoHua = 0f;
+            fTimeDengLu = 0f;
 			///buy
 			UILabelCount.enabled = false;
 
@@ -141,17 +141,17 @@ namespace Cytania.ProjectAircraft
                 bFirst = false;
             }
 
-            // fTime1 set to -1 marks the promo as already shown, so it pops at most once per scene
+            // fTimeHaoHua set to -1 marks the promo as already shown, so it pops at most once per scene
             // load. The 0.25 check is covered by the 0.5 check, so the real delay is just over 0.5
             // s. It also waits while the settings panel is open.
-            if (fTime1 >= 0)
+            if (fTimeHaoHua >= 0)
             {
-                fTime1 += Time.deltaTime;
-                if (fTime1 > 0.25f
-                    && fTime1 > 0.5f
+                fTimeHaoHua += Time.deltaTime;
+                if (fTimeHaoHua > 0.25f
+                    && fTimeHaoHua > 0.5f
                     && !GameState.Instance.bSetSound)
                 {
-                    fTime1 = -1;
+                    fTimeHaoHua = -1;
 
                     onPopHaoHua();
                 }
@@ -160,13 +160,13 @@ namespace Cytania.ProjectAircraft
             // The login check runs only after the promo is closed (state 2), after a further 0.5
             // s, and only once.
             if (GameState.Instance.nDengLuState == 2
-                && fTime2 >= 0)
+                && fTimeDengLu >= 0)
             {
-                fTime2 += Time.deltaTime;
-                if (fTime2 > 0.5f
+                fTimeDengLu += Time.deltaTime;
+                if (fTimeDengLu > 0.5f
                        && !GameState.Instance.bSetSound)
                 {
-                    fTime2 = -1;
+                    fTimeDengLu = -1;
 
                     int nDayLogin = 0;    //说明：这一天登录了。只是记录一下登录过没有而已
                     if (PlayerPrefs.HasKey("DayLogin"))
@@ -367,8 +367,8 @@ namespace Cytania.ProjectAircraft
                Debug.Log("nNewPlayerState_UI = " + nNewPlayerState_UI.ToString());
                // Same tutorial-stage test as in Start. A new player is forced onto level 1 and
                // goes to the Level scene.
-               if (nNewPlayerState == -7
-                   && nNewPlayerState_UI >= 0)
+               if (nNewPlayerState == (int)NewPlayerInGame.supply7
+                   && nNewPlayerState_UI >= (int)NewPlayerStatus2.awardget)
                {
                     bNewPlayer = true;
                }
