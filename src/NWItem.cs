@@ -80,8 +80,7 @@ namespace Cytania.ProjectAircraft
             }
             nGrade = 0;
             // Save keys are 1-based, so item 0 reads "item_grd1".
-            bool c = PlayerPrefs.HasKey(Items_Grd + (nItemID + 1).ToString());
-            if (c)
+            if (PlayerPrefs.HasKey(Items_Grd + (nItemID + 1).ToString()))
             {
                 nGrade = PlayerPrefs.GetInt(Items_Grd + (nItemID + 1).ToString());
             }
@@ -92,8 +91,7 @@ namespace Cytania.ProjectAircraft
                 nGradeCount = 0;
             }
             nCost = 0;
-            c = PlayerPrefs.HasKey(Items_Cst + (nItemID + 1).ToString() + (nGradeCount).ToString());
-            if (c)
+            if (PlayerPrefs.HasKey(Items_Cst + (nItemID + 1).ToString() + (nGradeCount).ToString()))
             {
                 nCost = PlayerPrefs.GetInt(Items_Cst + (nItemID + 1).ToString() + (nGradeCount).ToString());
             }
@@ -135,8 +133,7 @@ namespace Cytania.ProjectAircraft
                 }
 
                 int nCoins = 0;
-                c = PlayerPrefs.HasKey("coins");
-                if (c)
+                if (PlayerPrefs.HasKey("coins"))
                 {
                     nCoins = PlayerPrefs.GetInt("coins");
                 }
@@ -181,8 +178,7 @@ namespace Cytania.ProjectAircraft
                 GradeSprite[i].transform.localPosition = GradeSpritePos[i];
             }
             int nCoins = 0;
-            bool c = PlayerPrefs.HasKey("coins");
-            if (c)
+            if (PlayerPrefs.HasKey("coins"))
             {
                 nCoins = PlayerPrefs.GetInt("coins");
             }
