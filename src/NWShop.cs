@@ -71,8 +71,7 @@ namespace Cytania.ProjectAircraft
             PlayerPrefs.SetInt("AD", 1);
 
             int nLives = 0;
-            bool c = PlayerPrefs.HasKey("lives");
-            if (c)
+            if (PlayerPrefs.HasKey("lives"))
             {
                 nLives = PlayerPrefs.GetInt("lives");
             }
@@ -80,8 +79,7 @@ namespace Cytania.ProjectAircraft
             // When no slot count is saved it starts from 3, so the first restore gives 6 before
             // the cap.
             int nLivesSlot = 3;
-            c = PlayerPrefs.HasKey("lives_slot");
-            if (c)
+            if (PlayerPrefs.HasKey("lives_slot"))
             {
                 nLivesSlot = PlayerPrefs.GetInt("lives_slot");
             }
