@@ -162,10 +162,8 @@ using UnityEngine;
 
 			public void Init()
 			{
-				bool bif;
 				int levelID_finish=1;
-				bif = PlayerPrefs.HasKey("levelID_finish");
-					if(bif==true)
+					if(PlayerPrefs.HasKey("levelID_finish"))
 					{
 						levelID_finish = PlayerPrefs.GetInt("levelID_finish");
 					}
