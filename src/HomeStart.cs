@@ -44,8 +44,8 @@ namespace Cytania.ProjectAircraft
 			nMusicOn = PlayerPrefs.GetInt("MusicOn");
 			GameState.Instance.PlayerState.musicon = nMusicOn;
 
-			nMusicOn = PlayerPrefs.GetInt("SoundOn");
-			GameState.Instance.PlayerState.soundon = nMusicOn;
+			int nSoundOn = PlayerPrefs.GetInt("SoundOn");
+			GameState.Instance.PlayerState.soundon = nSoundOn;
 
             Panel_HaoHua.SetActive(false);
 
