@@ -37,8 +37,7 @@ namespace Cytania.ProjectAircraft
 
                     int nDay = 0;
                 
-					bool ret = PlayerPrefs.HasKey("DayLogin");;
-					if (ret == true)
+					if (PlayerPrefs.HasKey("DayLogin"))
 					{
 						nDay = PlayerPrefs.GetInt("DayLogin");
 					}
@@ -84,8 +83,7 @@ namespace Cytania.ProjectAircraft
         {
             int nDay = 0;
 
-			bool ret = PlayerPrefs.HasKey("DayLogin");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("DayLogin"))
 			{
 				nDay = PlayerPrefs.GetInt("DayLogin");
 			}
@@ -100,15 +98,13 @@ namespace Cytania.ProjectAircraft
                 string strKey = "Day" + nDay.ToString();
                 int nDayFlg = 0;
 
-				ret = PlayerPrefs.HasKey(strKey);
-				if (ret == true)
+				if (PlayerPrefs.HasKey(strKey))
 				{
 					nDayFlg = PlayerPrefs.GetInt(strKey);
 				}
 
 				string strDay = string.Empty;
-				ret = PlayerPrefs.HasKey("CurDay");
-				if (ret == true)
+				if (PlayerPrefs.HasKey("CurDay"))
 				{
 					strDay = PlayerPrefs.GetString("CurDay");
 				}
@@ -127,8 +123,7 @@ namespace Cytania.ProjectAircraft
             if (nDay == 0)
             {
                 // 防灾
-                ret = PlayerPrefs.HasKey("addhealth");
-                if (ret == true)
+                if (PlayerPrefs.HasKey("addhealth"))
                 {
                     GameState.Instance.PlayerState.addhealth = PlayerPrefs.GetInt("addhealth");
                 }
@@ -147,8 +142,7 @@ namespace Cytania.ProjectAircraft
             {
                 int coinval = 0;
 
-				ret = PlayerPrefs.HasKey("coins");
-				if (ret == true)
+				if (PlayerPrefs.HasKey("coins"))
 				{
 					coinval = PlayerPrefs.GetInt("coins");
 				}
@@ -164,8 +158,7 @@ namespace Cytania.ProjectAircraft
             else if (nDay == 2)
             {
                 // bombs
-				ret = PlayerPrefs.HasKey("bombs");
-				if (ret == true)
+				if (PlayerPrefs.HasKey("bombs"))
 				{
 					GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 				}
@@ -182,8 +175,7 @@ namespace Cytania.ProjectAircraft
             }
             else if (nDay == 3)
             {
-                ret = PlayerPrefs.HasKey("addshield");
-                if (ret == true)
+                if (PlayerPrefs.HasKey("addshield"))
                 {
                     GameState.Instance.PlayerState.addshield = PlayerPrefs.GetInt("addshield");
                 }
@@ -199,8 +191,7 @@ namespace Cytania.ProjectAircraft
             }
             else if (nDay == 4)
             {
-                ret = PlayerPrefs.HasKey("baoji50");
-                if (ret == true)
+                if (PlayerPrefs.HasKey("baoji50"))
                 {
                     GameState.Instance.PlayerState.baoji50 = PlayerPrefs.GetInt("baoji50");
                 }
@@ -215,8 +206,7 @@ namespace Cytania.ProjectAircraft
             else if (nDay == 5)
             {
                 // mushroom
-                ret = PlayerPrefs.HasKey("mushroom");
-                if (ret == true)
+                if (PlayerPrefs.HasKey("mushroom"))
                 {
                     GameState.Instance.PlayerState.mushroom = PlayerPrefs.GetInt("mushroom");
                 }
@@ -234,8 +224,7 @@ namespace Cytania.ProjectAircraft
             else if (nDay == 6)
             {
                 int coinval = 0;
-                ret = PlayerPrefs.HasKey("coins");
-                if (ret == true)
+                if (PlayerPrefs.HasKey("coins"))
                 {
                     coinval = PlayerPrefs.GetInt("coins");
                 }
