@@ -65,11 +65,11 @@ namespace Cytania.ProjectAircraft
             if (Input.GetKeyDown(KeyCode.Escape) && GameState.Instance.PlayerState.newplayer != 7 && Panel_This != null)
             {
                 Panel_This.gameObject.SetActive(false);
-                TweenPosition kk = Panel_This.GetComponent<TweenPosition>();
-                if (kk != null)
+                TweenPosition tween = Panel_This.GetComponent<TweenPosition>();
+                if (tween != null)
                 {
-                    kk.Reset();
-                    kk.Toggle();
+                    tween.Reset();
+                    tween.Toggle();
                 }
             }
         }
@@ -239,11 +239,11 @@ namespace Cytania.ProjectAircraft
 
             if (Panel_This != null)
             {
-                TweenPosition kk = Panel_This.GetComponent<TweenPosition>();
-                if (kk)
+                TweenPosition tween = Panel_This.GetComponent<TweenPosition>();
+                if (tween)
                 {
-                    kk.Reset();
-                    kk.Toggle();
+                    tween.Reset();
+                    tween.Toggle();
                 }
 
                 Panel_This.gameObject.SetActive(false);
