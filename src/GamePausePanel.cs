@@ -138,15 +138,15 @@ namespace  Cytania.ProjectAircraft
             ButtonPic[2].gameObject.SetActive(!music);
 
             // Stored inverted: 0 for on and 1 for off, matching how Start reads the value.
-            int num = music ? 0 : 1;
-            PlayerPrefs.SetInt("MusicOn", num);
-            GameState.Instance.PlayerState.musicon = num;
+            int nmusic = music ? 0 : 1;
+            PlayerPrefs.SetInt("MusicOn", nmusic);
+            GameState.Instance.PlayerState.musicon = nmusic;
 
 			// The music object is looked up by tag each time and is skipped when absent.
-			GameObject gm = GameObject.FindGameObjectWithTag("Music");
-			if(gm != null)
+			GameObject musicObject = GameObject.FindGameObjectWithTag("Music");
+			if(musicObject != null)
 			{
-				gm.GetComponent<BGMTransition>().PlayMusic();
+				musicObject.GetComponent<BGMTransition>().PlayMusic();
 			}
         }
 
@@ -157,9 +157,9 @@ namespace  Cytania.ProjectAircraft
             ButtonPic[4].gameObject.SetActive(sound);
             ButtonPic[5].gameObject.SetActive(!sound);
 
-            int num = sound ? 0 : 1;
-            PlayerPrefs.SetInt("SoundOn", num);
-            GameState.Instance.PlayerState.soundon = num;
+            int nsound = sound ? 0 : 1;
+            PlayerPrefs.SetInt("SoundOn", nsound);
+            GameState.Instance.PlayerState.soundon = nsound;
         }
         #endregion
     }
