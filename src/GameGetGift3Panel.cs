@@ -150,11 +150,11 @@ namespace Cytania.ProjectAircraft
         {
             if (Panel_This != null)
             {
-                TweenPosition kk = Panel_This.GetComponent<TweenPosition>();
-                if (kk != null)
+                TweenPosition tween = Panel_This.GetComponent<TweenPosition>();
+                if (tween != null)
                 {
-                    kk.Reset();
-                    kk.Toggle();
+                    tween.Reset();
+                    tween.Toggle();
                 }
 
                 Panel_This.gameObject.SetActive(false);

@@ -65,11 +65,11 @@ namespace Cytania.ProjectAircraft
             if (Input.GetKeyDown(KeyCode.Escape) && Panel_This != null)
             {
                 Panel_This.gameObject.SetActive(false);
-                TweenScale kk = Panel_This.GetComponent<TweenScale>();
-                if (kk != null)
+                TweenScale tween = Panel_This.GetComponent<TweenScale>();
+                if (tween != null)
                 {
-                    kk.Reset();
-                    kk.Toggle();
+                    tween.Reset();
+                    tween.Toggle();
                 }
             }
         }
@@ -113,11 +113,11 @@ namespace Cytania.ProjectAircraft
 
 
 
-                TweenScale kk = Panel_This.GetComponent<TweenScale>();
-                if (kk != null)
+                TweenScale tween = Panel_This.GetComponent<TweenScale>();
+                if (tween != null)
                 {
-                    kk.Reset();
-                    kk.Toggle();
+                    tween.Reset();
+                    tween.Toggle();
                 }
 
             }
