@@ -126,12 +126,12 @@ public class GameGetGift1Panel : MonoBehaviour
 		{
 			nLevel = PlayerPrefs.GetInt(key);
 		}
-		WeaponItemConfig nTmpCfg = GameState.Instance.WeaponState.GetWeaponConfig(3);
-		if(nTmpCfg!=null)
+		WeaponItemConfig weaponCfg = GameState.Instance.WeaponState.GetWeaponConfig(3);
+		if(weaponCfg!=null)
 		{
 			key = "gun_lck4";
 			int nLck = PlayerPrefs.GetInt(key);
-			nTmpCfg.unlock = (nLck==1);
+			weaponCfg.unlock = (nLck==1);
 			
 			
 			if(nLck==0)

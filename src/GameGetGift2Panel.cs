@@ -120,12 +120,12 @@ public class GameGetGift2Panel : MonoBehaviour
 		{
 			nLevel = PlayerPrefs.GetInt(key);
 		}
-		WeaponItemConfig nTmpCfg = GameState.Instance.WeaponState.GetWeaponConfig(1);
-		if(nTmpCfg!=null)
+		WeaponItemConfig weaponCfg = GameState.Instance.WeaponState.GetWeaponConfig(1);
+		if(weaponCfg!=null)
 		{
 			key = "gun_lck2";
 			int nLck = PlayerPrefs.GetInt(key);
-			nTmpCfg.unlock = (nLck==1);
+			weaponCfg.unlock = (nLck==1);
 			
 			
 			if(nLck==0)
