@@ -54,9 +54,8 @@ namespace Cytania.ProjectAircraft
         public void GetGiftSuc()
         {
             PlayerPrefs.SetInt("AD", 1);
-            bool ret = PlayerPrefs.HasKey("battery");
 			
-            if (ret == true)
+            if (PlayerPrefs.HasKey("battery"))
             {
                 GameState.Instance.PlayerState.battery = PlayerPrefs.GetInt("battery");
             }
@@ -70,8 +69,7 @@ namespace Cytania.ProjectAircraft
 			PlayerPrefs.SetInt("battery", GameState.Instance.PlayerState.battery);
 			
 			// lives
-			ret = PlayerPrefs.HasKey("lives");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("lives"))
 			{
 				GameState.Instance.PlayerState.lives = PlayerPrefs.GetInt("lives");
 			}
@@ -85,8 +83,7 @@ namespace Cytania.ProjectAircraft
 			PlayerPrefs.SetInt("lives", GameState.Instance.PlayerState.lives);
 			
 			//bombs
-			ret = PlayerPrefs.HasKey("bombs");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("bombs"))
 			{
 				GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 			}
@@ -101,8 +98,7 @@ namespace Cytania.ProjectAircraft
 
 			
 			//addshield
-			ret = PlayerPrefs.HasKey("addshield");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("addshield"))
 			{
 				GameState.Instance.PlayerState.addshield = PlayerPrefs.GetInt("addshield");
 			}
@@ -116,8 +112,7 @@ namespace Cytania.ProjectAircraft
 			PlayerPrefs.SetInt("addshield", GameState.Instance.PlayerState.addshield);
 
 			//baoji50
-			ret = PlayerPrefs.HasKey("baoji50");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("baoji50"))
 			{
 				GameState.Instance.PlayerState.baoji50 = PlayerPrefs.GetInt("baoji50");
 			}

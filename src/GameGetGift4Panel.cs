@@ -54,8 +54,7 @@ namespace Cytania.ProjectAircraft
             Debug.LogError("MEGA-UNITY:In GetGiftSuc()");
             
             // battery
-			bool ret = PlayerPrefs.HasKey("battery");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("battery"))
 			{
 				GameState.Instance.PlayerState.battery = PlayerPrefs.GetInt("battery");
 			}
@@ -69,8 +68,7 @@ namespace Cytania.ProjectAircraft
 			PlayerPrefs.SetInt("battery", GameState.Instance.PlayerState.battery);
 			
 			// mushroom
-			ret = PlayerPrefs.HasKey("mushroom");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("mushroom"))
 			{
 				GameState.Instance.PlayerState.mushroom = PlayerPrefs.GetInt("mushroom");
 			}
@@ -84,8 +82,7 @@ namespace Cytania.ProjectAircraft
 			PlayerPrefs.SetInt("mushroom", GameState.Instance.PlayerState.mushroom);
 			
 			//bombs
-			ret = PlayerPrefs.HasKey("bombs");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("bombs"))
 			{
 				GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 			}
@@ -100,8 +97,7 @@ namespace Cytania.ProjectAircraft
 
 			
 			//addshield
-			ret = PlayerPrefs.HasKey("addshield");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("addshield"))
 			{
 				GameState.Instance.PlayerState.addshield = PlayerPrefs.GetInt("addshield");
 			}
@@ -115,8 +111,7 @@ namespace Cytania.ProjectAircraft
 			PlayerPrefs.SetInt("addshield", GameState.Instance.PlayerState.addshield);
 			
 			int coinval = 0;
-			ret = PlayerPrefs.HasKey("coins");
-			if (ret == true)
+			if (PlayerPrefs.HasKey("coins"))
 			{
 				coinval = PlayerPrefs.GetInt("coins");
 			}

@@ -72,16 +72,14 @@ namespace Cytania.ProjectAircraft
 
             int lifeval = 0;
 
-            bool ret = PlayerPrefs.HasKey("lives");
-            if (ret == true)
+            if (PlayerPrefs.HasKey("lives"))
             {
                 lifeval = PlayerPrefs.GetInt("lives");
             }
 
             int nDef_Life = 3;
 
-            ret = PlayerPrefs.HasKey("lives_slot");
-            if (ret == true)
+            if (PlayerPrefs.HasKey("lives_slot"))
             {
                 nDef_Life = PlayerPrefs.GetInt("lives_slot");
             }
@@ -103,22 +101,19 @@ namespace Cytania.ProjectAircraft
         public void GetLifeCoin()
         {
             int coinval = 0;
-            bool ret = PlayerPrefs.HasKey("coins");
-            if (ret == true)
+            if (PlayerPrefs.HasKey("coins"))
             {
                 coinval = PlayerPrefs.GetInt("coins");
             }
 
             int lifeval = 0;
-            ret = PlayerPrefs.HasKey("lives");
-            if (ret == true)
+            if (PlayerPrefs.HasKey("lives"))
             {
                 lifeval = PlayerPrefs.GetInt("lives");
             }
 
             int lives_slot = 3;
-            ret = PlayerPrefs.HasKey("lives_slot");
-            if (ret == true)
+            if (PlayerPrefs.HasKey("lives_slot"))
             {
                 lives_slot = PlayerPrefs.GetInt("lives_slot");
             }
