@@ -83,8 +83,7 @@ public class GameGetGift1Panel : MonoBehaviour
 		PlayerPrefs.SetInt("AD", 1);	
 		
 		
-		bool Have = PlayerPrefs.HasKey("addhealth");
-		if(Have)
+		if(PlayerPrefs.HasKey("addhealth"))
 		{
 			GameState.Instance.PlayerState.addhealth = PlayerPrefs.GetInt("addhealth");
 		}
@@ -95,8 +94,7 @@ public class GameGetGift1Panel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("addhealth",GameState.Instance.PlayerState.addhealth);
 		
-		Have = PlayerPrefs.HasKey("bombs");
-		if(Have)
+		if(PlayerPrefs.HasKey("bombs"))
 		{
 			GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 		}
@@ -107,8 +105,7 @@ public class GameGetGift1Panel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("bombs",GameState.Instance.PlayerState.bombs);
 		
-		Have = PlayerPrefs.HasKey("mushroom");
-		if(Have)
+		if(PlayerPrefs.HasKey("mushroom"))
 		{
 			GameState.Instance.PlayerState.mushroom = PlayerPrefs.GetInt("mushroom");
 		}
@@ -121,8 +118,7 @@ public class GameGetGift1Panel : MonoBehaviour
 			
 		string key ="gun_grd4";
 		int nLevel = 0;
-		Have = PlayerPrefs.HasKey(key);
-		if(Have)
+		if(PlayerPrefs.HasKey(key))
 		{
 			nLevel = PlayerPrefs.GetInt(key);
 		}

@@ -64,8 +64,7 @@ public class GameGetGift2Panel : MonoBehaviour
 		PlayerPrefs.SetInt("AD", 1);	
 		
 		
-		bool Have = PlayerPrefs.HasKey("battery");
-		if(Have)
+		if(PlayerPrefs.HasKey("battery"))
 		{
 			GameState.Instance.PlayerState.battery = PlayerPrefs.GetInt("battery");
 		}
@@ -76,8 +75,7 @@ public class GameGetGift2Panel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("battery",GameState.Instance.PlayerState.battery);
 		
-		Have = PlayerPrefs.HasKey("bombs");
-		if(Have)
+		if(PlayerPrefs.HasKey("bombs"))
 		{
 			GameState.Instance.PlayerState.bombs = PlayerPrefs.GetInt("bombs");
 		}
@@ -88,8 +86,7 @@ public class GameGetGift2Panel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("bombs",GameState.Instance.PlayerState.bombs);
 		
-		Have = PlayerPrefs.HasKey("mushroom");
-		if(Have)
+		if(PlayerPrefs.HasKey("mushroom"))
 		{
 			GameState.Instance.PlayerState.mushroom = PlayerPrefs.GetInt("mushroom");
 		}
@@ -100,8 +97,7 @@ public class GameGetGift2Panel : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("mushroom",GameState.Instance.PlayerState.mushroom);
 		
-		Have = PlayerPrefs.HasKey("baoji50");
-		if(Have)
+		if(PlayerPrefs.HasKey("baoji50"))
 		{
 			GameState.Instance.PlayerState.baoji50 = PlayerPrefs.GetInt("baoji50");
 		}
@@ -115,8 +111,7 @@ public class GameGetGift2Panel : MonoBehaviour
 		
 		string key ="gun_grd2";
 		int nLevel = 0;
-		Have = PlayerPrefs.HasKey(key);
-		if(Have)
+		if(PlayerPrefs.HasKey(key))
 		{
 			nLevel = PlayerPrefs.GetInt(key);
 		}
