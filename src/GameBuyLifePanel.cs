@@ -93,15 +93,13 @@ namespace Cytania.ProjectAircraft
 		public void OnOneLife()
 		{
 			int coins = 0;
-			bool b = PlayerPrefs.HasKey ("coins");
-			if(b) 
+			if(PlayerPrefs.HasKey ("coins")) 
 			{
 				coins = PlayerPrefs.GetInt ("coins");
 			}
 			
 			int lives = 0;
-			b = PlayerPrefs.HasKey ("lives");
-			if(b) 
+			if(PlayerPrefs.HasKey ("lives")) 
 			{
 				lives = PlayerPrefs.GetInt ("lives");
 			}
@@ -166,15 +164,13 @@ namespace Cytania.ProjectAircraft
 		{
 			Debug.Log ("IAP_LIFE_2 SUCCESS --- OneDollar");
 			int coins = 0;
-			bool b = PlayerPrefs.HasKey ("coins");
-			if(b) 
+			if(PlayerPrefs.HasKey ("coins")) 
 			{
 				coins = PlayerPrefs.GetInt ("coins");
 			}
 			
 			int lives = 0;
-			b = PlayerPrefs.HasKey ("lives");
-			if(b) 
+			if(PlayerPrefs.HasKey ("lives")) 
 			{
 				lives = PlayerPrefs.GetInt ("lives");
 			}

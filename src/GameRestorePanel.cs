@@ -105,8 +105,7 @@ namespace  Cytania.ProjectAircraft
         public void CurtLevel()
         {
 			int lives = 0;
-			bool hasValue = PlayerPrefs.HasKey("lives");
-			if (hasValue)
+			if (PlayerPrefs.HasKey("lives"))
 			{
 				lives = PlayerPrefs.GetInt("lives");
 			}
@@ -130,15 +129,13 @@ namespace  Cytania.ProjectAircraft
         public void GetLifeOneDollar2Suc()
         {
 			int lives = 0;
-			bool hasValue = PlayerPrefs.HasKey("lives");
-			if (hasValue)
+			if (PlayerPrefs.HasKey("lives"))
 			{
 				lives = PlayerPrefs.GetInt("lives");
 			}
 			
 			int lives_slot = 3;
-			hasValue = PlayerPrefs.HasKey("lives_slot");
-			if (hasValue)
+			if (PlayerPrefs.HasKey("lives_slot"))
 			{
 				lives_slot = PlayerPrefs.GetInt("lives_slot");
 			}
@@ -160,22 +157,19 @@ namespace  Cytania.ProjectAircraft
         public void GetLifeCoin2()
         {
 			int coins = 0;
-			bool hasValue = PlayerPrefs.HasKey("coins");
-			if (hasValue)
+			if (PlayerPrefs.HasKey("coins"))
 			{
 				coins = PlayerPrefs.GetInt("coins");
 			}
 			
 			int lives = 0;
-			hasValue = PlayerPrefs.HasKey("lives");
-			if (hasValue)
+			if (PlayerPrefs.HasKey("lives"))
 			{
 				lives = PlayerPrefs.GetInt("lives");
 			}
 			
 			int lives_slot = 3;
-			hasValue = PlayerPrefs.HasKey("lives_slot");
-			if (hasValue)
+			if (PlayerPrefs.HasKey("lives_slot"))
 			{
 				lives_slot = PlayerPrefs.GetInt("lives_slot");
 			}
