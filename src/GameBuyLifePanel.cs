@@ -49,10 +49,10 @@ namespace Cytania.ProjectAircraft
 		{
 			if(Panel_XinYun != null)
 			{
-				GameGetGift3Panel gft = Panel_XinYun.GetComponent<GameGetGift3Panel>();
-				if(gft != null)
+				GameGetGift3Panel luckyGift = Panel_XinYun.GetComponent<GameGetGift3Panel>();
+				if(luckyGift != null)
 				{
-					gft.Panel_Parent = Panel_This;	
+					luckyGift.Panel_Parent = Panel_This;	
 				}
 				Panel_XinYun.gameObject.SetActive(true);
 				Panel_This.gameObject.SetActive(false);
