@@ -77,16 +77,16 @@ namespace Cytania.ProjectAircraft
                 lifeval = PlayerPrefs.GetInt("lives");
             }
 
-            int nDef_Life = 3;
+            int lives_slot = 3;
 
             if (PlayerPrefs.HasKey("lives_slot"))
             {
-                nDef_Life = PlayerPrefs.GetInt("lives_slot");
+                lives_slot = PlayerPrefs.GetInt("lives_slot");
             }
 
-            if (lifeval < nDef_Life)
+            if (lifeval < lives_slot)
             {
-                lifeval = nDef_Life;
+                lifeval = lives_slot;
             }
 
             PlayerPrefs.SetInt("lives", lifeval);
