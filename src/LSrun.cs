@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Demo driver for the lightning effect. It spawns the Ls prefab at start, aimed at finish, and
-/// shows an options window. LSt is only ever "start" or "stop".
+/// shows an options window. runState is only ever "start" or "stop".
 /// </summary>
 public class LSrun : MonoBehaviour
 {
@@ -19,7 +19,7 @@ public class LSrun : MonoBehaviour
 
 	public float time;
 
-	private string LSt = "stop";
+	private string runState = "stop";
 
 	public string menu = "On";
 
@@ -47,39 +47,39 @@ public class LSrun : MonoBehaviour
 	private void Update()
 	{
 		// The middle mouse button starts the effect and the right button stops it.
-		if (Input.GetMouseButton(2) && this.LSt != "start")
+		if (Input.GetMouseButton(2) && this.runState != "start")
 		{
-			this.LSt = "start";
+			this.runState = "start";
 		}
-		if (Input.GetMouseButton(1) && this.LSt == "start")
+		if (Input.GetMouseButton(1) && this.runState == "start")
 		{
-			this.LSt = "stop";
+			this.runState = "stop";
 		}
 		// CreateLS pushes start_time to now + 0.5, and this fires once now passes start_time -
 		// 0.1. Strikes therefore repeat every 0.4 s, e.g. at 1.0 s and then at 1.4 s.
-		if (this.LSt == "start" && this.start_time - 0.1f < Time.time)
+		if (this.runState == "start" && this.start_time - 0.1f < Time.time)
 		{
 			this.CreateLS();
 			// In one-shot mode, each start produces a single strike and then returns to stop.
 			if (this.toggleTxt)
 			{
-				this.LSt = "stop";
+				this.runState = "stop";
 			}
 		}
 	}
 
 	private void CreateLS()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.Ls, this.start.transform.position, this.start.transform.rotation);
-		gameObject.GetComponent<LeS>().finish = this.finish;
-		gameObject.GetComponent<LeS>().start_width = this.parent_start_width;
-		gameObject.GetComponent<LeS>().end_width = this.parent_end_width;
-		gameObject.GetComponent<LeS>().speed = this.speed_lightning;
-		gameObject.GetComponent<LeS>().max_child = this.max_child_lightning;
+		GameObject bolt = (GameObject)UnityEngine.Object.Instantiate(this.Ls, this.start.transform.position, this.start.transform.rotation);
+		bolt.GetComponent<LeS>().finish = this.finish;
+		bolt.GetComponent<LeS>().start_width = this.parent_start_width;
+		bolt.GetComponent<LeS>().end_width = this.parent_end_width;
+		bolt.GetComponent<LeS>().speed = this.speed_lightning;
+		bolt.GetComponent<LeS>().max_child = this.max_child_lightning;
 		// The flare keeps the prefab's setting unless the toggle is cleared.
 		if (!this.toggle_flare)
 		{
-			gameObject.GetComponent<LensFlare>().enabled = false;
+			bolt.GetComponent<LensFlare>().enabled = false;
 		}
 		this.start_time = Time.time + 0.5f;
 	}
@@ -108,13 +108,13 @@ public class LSrun : MonoBehaviour
 		// RUN flips the state, so a second press stops a repeating run.
 		if (GUI.Button(new Rect(5f, 390f, 165f, 30f), "RUN"))
 		{
-			if (this.LSt != "start")
+			if (this.runState != "start")
 			{
-				this.LSt = "start";
+				this.runState = "start";
 			}
 			else
 			{
-				this.LSt = "stop";
+				this.runState = "stop";
 			}
 		}
 	}

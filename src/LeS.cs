@@ -89,14 +89,14 @@ public class LeS : MonoBehaviour
 
 	private void CreateChildLS()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.child, base.transform.position, UnityEngine.Random.rotation);
+		GameObject childBolt = (GameObject)UnityEngine.Object.Instantiate(this.child, base.transform.position, UnityEngine.Random.rotation);
 		// Children are parented so they follow the bolt and are removed together with it.
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.GetComponent<LeS>().Id_child = this.Id_child - 1;
-		gameObject.GetComponent<LeS>().names = "child";
+		childBolt.transform.parent = base.gameObject.transform;
+		childBolt.GetComponent<LeS>().Id_child = this.Id_child - 1;
+		childBolt.GetComponent<LeS>().names = "child";
 		// A null finish skips LookAt, so children keep their random rotation.
-		gameObject.GetComponent<LeS>().finish = null;
-		gameObject.GetComponent<LeS>().start_width = this.start_width / 3f;
-		gameObject.GetComponent<LeS>().end_width = this.end_width / 3f;
+		childBolt.GetComponent<LeS>().finish = null;
+		childBolt.GetComponent<LeS>().start_width = this.start_width / 3f;
+		childBolt.GetComponent<LeS>().end_width = this.end_width / 3f;
 	}
 }
