@@ -23,7 +23,7 @@ namespace Cytania.ProjectAircraft
         protected override void OnSupply(Collider other)
         {
 			AircraftPart otherPart = other.GetComponent<AircraftPart>();
-			PlayerController aircraft = otherPart.Aircraft.GetComponent<PlayerController>();
+			PlayerController controller = otherPart.Aircraft.GetComponent<PlayerController>();
 			
 			if (mSupplyConfigID >= 0 && mSupplyConfigID < GameState.Instance.ItemState.supplys.Length)
 			{
@@ -36,8 +36,8 @@ namespace Cytania.ProjectAircraft
                 if (grade < gradevalue.Length)
                 {
 					float value = float.Parse(gradevalue[grade], CultureInfo.InvariantCulture);
-                    aircraft.AddFirePowerTime(value);
-					aircraft.GetItem();
+                    controller.AddFirePowerTime(value);
+					controller.GetItem();
                 }
 			}		
 

@@ -49,8 +49,8 @@ namespace Cytania.ProjectAircraft
 
 		protected override void OnSupply(Collider other)
 		{
-			AircraftPart component = other.GetComponent<AircraftPart>();
-			PlayerController component2 = component.Aircraft.GetComponent<PlayerController>();
+			AircraftPart part = other.GetComponent<AircraftPart>();
+			PlayerController controller = part.Aircraft.GetComponent<PlayerController>();
 			// An empty list, a negative grade or a grade past the list grants nothing and skips
 			// GetItem.
 			if (LifeSlotSupply.gradevalue.Length > 0)
@@ -71,7 +71,7 @@ namespace Cytania.ProjectAircraft
 					}
 					PlayerPrefs.SetInt("lives_slot", GameState.Instance.PlayerState.liveslot);
 					LifeSlotSupply.nGetItemNum[itemGrade]++;
-					component2.GetItem();
+					controller.GetItem();
 				}
 			}
 		}

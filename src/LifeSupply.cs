@@ -44,8 +44,8 @@ namespace Cytania.ProjectAircraft
 
 		protected override void OnSupply(Collider other)
 		{
-			AircraftPart component = other.GetComponent<AircraftPart>();
-			PlayerController component2 = component.Aircraft.GetComponent<PlayerController>();
+			AircraftPart part = other.GetComponent<AircraftPart>();
+			PlayerController controller = part.Aircraft.GetComponent<PlayerController>();
 			if (this.mSupplyConfigID >= 0 && this.mSupplyConfigID < GameState.Instance.ItemState.supplys.Length)
 			{
 				int itemGrade = GameState.Instance.PlayerState.GetItemGrade(this.mSupplyConfigID);
@@ -56,13 +56,13 @@ namespace Cytania.ProjectAircraft
 				if (itemGrade < this.gradevalue1.Length && itemGrade < this.gradevalue2.Length)
 				{
 					int value = int.Parse(this.gradevalue1[itemGrade]);
-					int num = int.Parse(this.gradevalue2[itemGrade]);
+					int maxLives = int.Parse(this.gradevalue2[itemGrade]);
 					GameState.Instance.PlayerState.lives += value;
 					// Clamps in order: grade maximum, then liveslot, then livesceiling. For
 					// example, 2 lives + 3 = 5, then max 4 gives 4, then a slot of 3 gives 3.
-					if (GameState.Instance.PlayerState.lives > num && num > 0)
+					if (GameState.Instance.PlayerState.lives > maxLives && maxLives > 0)
 					{
-						GameState.Instance.PlayerState.lives = num;
+						GameState.Instance.PlayerState.lives = maxLives;
 					}
 					if (GameState.Instance.PlayerState.lives > GameState.Instance.PlayerState.liveslot)
 					{
@@ -76,7 +76,7 @@ namespace Cytania.ProjectAircraft
 					// changed.
 					PlayerPrefs.SetInt("lives", GameState.Instance.PlayerState.lives);
 					LifeSupply.nGetItemNum[itemGrade]++;
-					component2.GetItem();
+					controller.GetItem();
 				}
 			}
 		}
