@@ -36,8 +36,8 @@ namespace Cytania.ProjectAircraft
 			// Destroy is deferred to the end of the frame, so the damage below is still applied.
 			// The hit collider must carry an AircraftPart.
 			UnityEngine.Object.Destroy(base.gameObject);
-			AircraftPart component = other.GetComponent<AircraftPart>();
-			component.Aircraft.ReceiveDamage(this.Power);
+			AircraftPart part = other.GetComponent<AircraftPart>();
+			part.Aircraft.ReceiveDamage(this.Power);
 		}
 
 		protected void Update()
@@ -59,16 +59,16 @@ namespace Cytania.ProjectAircraft
 			}
 			else
 			{
-				Vector3 localPosition = this.mTransform.localPosition + this.mDirection * this.StantardSpeed * Time.deltaTime;
+				Vector3 nextPosition = this.mTransform.localPosition + this.mDirection * this.StantardSpeed * Time.deltaTime;
 				// The bullet is removed once its next step would leave the local area 0 to 1280 by
 				// 0 to 720. At speed 500 and 60 fps, each step is about 8.3 units.
-				if (localPosition.x > 1280f || localPosition.x < 0f || localPosition.y > 720f || localPosition.y < 0f)
+				if (nextPosition.x > 1280f || nextPosition.x < 0f || nextPosition.y > 720f || nextPosition.y < 0f)
 				{
 					UnityEngine.Object.Destroy(base.gameObject);
 				}
 				else
 				{
-					this.mTransform.localPosition = localPosition;
+					this.mTransform.localPosition = nextPosition;
 				}
 			}
 		}

@@ -91,27 +91,27 @@ namespace Cytania.ProjectAircraft
                               where airpart != null && airpart.Aircraft.IsAlive
                               select airpart.Aircraft).AsEnumerable<Aircraft>();
                 int nHurt = 0;
-                foreach (Aircraft s in aplist)
+                foreach (Aircraft craft in aplist)
                 {
-                    Vector2 v2Enemy = new Vector2(s.transform.position.x, s.transform.position.y);
+                    Vector2 v2Enemy = new Vector2(craft.transform.position.x, craft.transform.position.y);
                     Vector2 v2This = new Vector2(transform.position.x, transform.position.y);
                     var distanceAttach = Vector2.Distance(v2Enemy, v2This);
                     // The splash radius nPixel is measured between world x/y positions, and every
                     // living enemy inside it takes Power.
                     if (distanceAttach < nPixel)
                     {
-                        s.ReceiveDamage(Power);
+                        craft.ReceiveDamage(Power);
                         nHurt++;
                     }
                 }
                 // The explosion is placed at z 0.25 whatever the bullet's own z.
-                Vector3 pos1 = new Vector3(pos.x, pos.y, 0.25f);
-                GameObject boom1 = Object.Instantiate(BombEffectPrefeb, pos1, Quaternion.identity) as GameObject;
-                BombLauncher bl1 = boom1.GetComponent(typeof(BombLauncher)) as BombLauncher;
-                bl1.EffectName = "boom3";
-                bl1.nMode = 1;
-                bl1.nEnemy = null;
-                bl1.Launch();
+                Vector3 boomPos = new Vector3(pos.x, pos.y, 0.25f);
+                GameObject boom = Object.Instantiate(BombEffectPrefeb, boomPos, Quaternion.identity) as GameObject;
+                BombLauncher launcher = boom.GetComponent(typeof(BombLauncher)) as BombLauncher;
+                launcher.EffectName = "boom3";
+                launcher.nMode = 1;
+                launcher.nEnemy = null;
+                launcher.Launch();
                 Destroy(gameObject);
             }
         }

@@ -103,14 +103,14 @@ namespace Cytania.ProjectAircraft
                                       where enemy != null && airpart != null && airpart.Aircraft != null && airpart.Aircraft.IsAlive
                                       select airpart.Aircraft).Distinct().AsEnumerable<Aircraft>();
                         int nHurt = 0;
-                        foreach (Aircraft s in aplist)
+                        foreach (Aircraft craft in aplist)
                         {
-                            Vector2 v2Enemy = new Vector2(s.transform.localPosition.x, s.transform.localPosition.y);
+                            Vector2 v2Enemy = new Vector2(craft.transform.localPosition.x, craft.transform.localPosition.y);
                             Vector2 v2This = new Vector2(mTransform.localPosition.x, mTransform.localPosition.y);
                             var distanceAttach = Vector2.Distance(v2Enemy, v2This);
                             if (distanceAttach < nPixelAttack)
                             {
-                                s.ReceiveDamage(Power);
+                                craft.ReceiveDamage(Power);
                                 nHurt++;
                             }
                         }
@@ -148,13 +148,13 @@ namespace Cytania.ProjectAircraft
                 fIntTime = 0.3f;
                 nCountTrace = 100;
                 nPixelAttack = 0;
-                string s = GameState.Instance.PlayerState.WeaponList[mWeaponPartID].weapon_bullettrc_param;
+                string traceParam = GameState.Instance.PlayerState.WeaponList[mWeaponPartID].weapon_bullettrc_param;
                 char[] delimiters = new char[] { ',' };
                 // Field 0 is skipped. Fields 1 to 4 are nPixelAttack, fStartTime, fIntTime and
                 // nCountTrace, and each falls back to its default when out of range. For
                 // "a,300,0.5,0.2,10" the radius is 300, homing starts after 0.5 s and re-aims
                 // every 0.2 s, at most 10 times. A non-numeric field makes Parse throw.
-                string[] parts = s.Split(delimiters, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] parts = traceParam.Split(delimiters, System.StringSplitOptions.RemoveEmptyEntries);
                 int nC = 1;
                 if (parts.Length > nC)
                 {
@@ -238,9 +238,9 @@ namespace Cytania.ProjectAircraft
             var delta = StantardSpeed * Time.deltaTime;
             // Straight flight runs along -localScale.x, so a scale of 1 moves left and -1 moves
             // right.
-            float ls = mTransform.localScale.x;
-            Vector3 mDirectionLeft = new Vector3(-ls, 0, 0);
-            Vector3 pos = mTransform.localPosition + mDirectionLeft * delta;
+            float scaleX = mTransform.localScale.x;
+            Vector3 straightDirection = new Vector3(-scaleX, 0, 0);
+            Vector3 pos = mTransform.localPosition + straightDirection * delta;
             if (nType == 2)
             {
                 pos = mTransform.localPosition + mDirectionNew * delta;
@@ -293,7 +293,7 @@ namespace Cytania.ProjectAircraft
                                 Transform HeadTo = mTransform;
                                 HeadTo.localEulerAngles = new Vector3(0, 0, fDegreeShipArea);
                                 mTransform.rotation = Quaternion.Slerp(mTransform.rotation, HeadTo.rotation, 6 * Time.deltaTime);
-                                mDirectionNew = mDirectionLeft;
+                                mDirectionNew = straightDirection;
                                 if (mDirectionNewBak.x > 0)
                                     mDirectionNew.x = -mDirectionNew.x;
                                 pos = mTransform.localPosition + mDirectionNew * delta;
@@ -321,7 +321,7 @@ namespace Cytania.ProjectAircraft
                             Transform HeadTo = mTransform;
                             HeadTo.localEulerAngles = new Vector3(0, 0, fDegreeShipArea);
                             mTransform.rotation = Quaternion.Slerp(mTransform.rotation, HeadTo.rotation, 6 * Time.deltaTime);
-                            mDirectionNew = mDirectionLeft;
+                            mDirectionNew = straightDirection;
                             if (mDirectionNewBak.x > 0)
                                 mDirectionNew.x = -mDirectionNew.x;
                             pos = mTransform.localPosition + mDirectionNew * delta;
