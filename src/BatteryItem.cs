@@ -76,8 +76,8 @@ namespace Cytania.ProjectAircraft
         
         protected override void OnItemNew(Collider other)
         {
-            AircraftPart miscAircaftPart = other.GetComponent<AircraftPart>();
-            EnemyAircraftController enemyAC = miscAircaftPart.Aircraft.GetComponent<EnemyAircraftController>();
+            AircraftPart part = other.GetComponent<AircraftPart>();
+            EnemyAircraftController enemyAC = part.Aircraft.GetComponent<EnemyAircraftController>();
 
            
         }
@@ -85,10 +85,10 @@ namespace Cytania.ProjectAircraft
         {
             if (mItemNewID >= 0 && mItemNewID < GameState.Instance.Item2State.supply2s.Length)
             {
-                int Dis0 = 500;
-                int Bullet0 = 200;
-                Dis0 = int.Parse(gradevalue1);
-                Bullet0 = int.Parse(gradevalue2);
+                int range = 500;
+                int splashRadius = 200;
+                range = int.Parse(gradevalue1);
+                splashRadius = int.Parse(gradevalue2);
                 // Only live aircraft reached through an AircraftPart on an Enemy-tagged object
                 // count.
                 var mapEnemies =
@@ -104,7 +104,7 @@ namespace Cytania.ProjectAircraft
                     Vector2 pos = new Vector2(transform.position.x, transform.position.y);
                     // Range is measured in the x/y plane, and z is ignored.
                     float distance = Vector2.Distance(p_enemy, pos);
-                    if (distance < Dis0)
+                    if (distance < range)
                     {
                         mEnemyList.Add(new EnemyItem(i, distance, enemy));
                         i++;
@@ -123,7 +123,7 @@ namespace Cytania.ProjectAircraft
                     Vector2 p = new Vector2(transform.position.x, transform.position.y);
                     Vector2 target = p_target - p;
 
-                    Vector3 m_direction = new Vector3(target.x, target.y, (float)0.0);
+                    Vector3 m_direction = new Vector3(target.x, target.y, 0.0f);
                     m_direction.Normalize();
                     Vector3 m_position = new Vector3(transform.position.x, transform.position.y, transform.position.z + 0.001f);
 
@@ -150,7 +150,7 @@ namespace Cytania.ProjectAircraft
                     mBulletObj.GetComponent<MBulletMonster>().BombEffectPrefeb = BombEffectPrefeb;
                     mBulletObj.GetComponent<MBulletMonster>().mDirection = m_direction;
                     
-                    mBulletObj.GetComponent<MBulletMonster>().nPixel = Bullet0;
+                    mBulletObj.GetComponent<MBulletMonster>().nPixel = splashRadius;
                     // Target position is snapshotted at launch, not tracked.
                     mBulletObj.GetComponent<MBulletMonster>().mPosition = new Vector3(mTarget.transform.position.x, mTarget.transform.position.y, mTarget.transform.position.z);
 

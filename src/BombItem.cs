@@ -98,17 +98,17 @@ namespace Cytania.ProjectAircraft
         protected override void OnItemNew(Collider other)
         {
             // other must carry an AircraftPart with Aircraft set, since both are dereferenced.
-            AircraftPart miscAircaftPart = other.GetComponent<AircraftPart>();
-            EnemyAircraftController enemyAC = miscAircaftPart.Aircraft.GetComponent<EnemyAircraftController>();
+            AircraftPart part = other.GetComponent<AircraftPart>();
+            EnemyAircraftController enemyAC = part.Aircraft.GetComponent<EnemyAircraftController>();
 
 			// param1 and param2 must parse as ints, or int.Parse throws. param2 is the radius.
 			if (mItemNewID >= 0 && mItemNewID < GameState.Instance.Item2State.supply2s.Length)
 			{
 			    int Damage = 1;
-                int Dis0 = 400;
+                int radius = 400;
                 Damage = int.Parse(gradevalue1);
                 
-                Dis0 = int.Parse(gradevalue2);
+                radius = int.Parse(gradevalue2);
                 
     			var mapEnemies =
     			from enemy in GameObject.FindGameObjectsWithTag("Enemy")
@@ -122,7 +122,7 @@ namespace Cytania.ProjectAircraft
     				Vector2 p_enemy = new Vector2(enemy.transform.position.x, enemy.transform.position.y);
     				Vector2 pos = new Vector2(transform.position.x, transform.position.y);
     				float distance = Vector2.Distance(p_enemy, pos);
-    				if (distance < Dis0)
+    				if (distance < radius)
     				{
     					mEnemyList.Add(new EnemyItem(i, distance, enemy));
     					i++;
