@@ -351,8 +351,8 @@ namespace Cytania.ProjectAircraft
                 {
                     if(GameState.Instance.bNeedGhost)
                     {
-                        int mLength = GameState.Instance.PlayerState.LastPosList.Count;
-                        if(mLength > 0)
+                        int pathLength = GameState.Instance.PlayerState.LastPosList.Count;
+                        if(pathLength > 0)
                         {
                             // The stored path is replaced only when the current run lasted longer
                             // than the stored one.
@@ -364,7 +364,7 @@ namespace Cytania.ProjectAircraft
                                     GameState.Instance.PlayerState.PosArrayIndex = 0;
                                 }
 
-                                GameState.Instance.PlayerState.PosArray = new TimePos[mLength];
+                                GameState.Instance.PlayerState.PosArray = new TimePos[pathLength];
                                 GameState.Instance.PlayerState.LastElaspedTime = GameState.Instance.PlayerState.CurtElaspedTime;
                                 GameState.Instance.PlayerState.LastPosList.CopyTo(GameState.Instance.PlayerState.PosArray);
                             }
