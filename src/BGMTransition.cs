@@ -20,12 +20,12 @@ namespace Cytania.ProjectAircraft
             {
                 if (mInstance == null)
                 {
-                    GameObject obj = new GameObject()
+                    GameObject audioState = new GameObject()
                     {
                         name = "_AudioState",
                     };
-                    GameObject.DontDestroyOnLoad(obj);
-                    mInstance = obj.AddComponent<BGMTransition>();
+                    GameObject.DontDestroyOnLoad(audioState);
+                    mInstance = audioState.AddComponent<BGMTransition>();
                 }
                 return mInstance;
             }
@@ -85,9 +85,9 @@ namespace Cytania.ProjectAircraft
                 return;
             }
             GameState.Instance.PlayerState.musicon = PlayerPrefs.GetInt("MusicOn");
-            int soundValue = GameState.Instance.PlayerState.musicon;
+            int musicValue = GameState.Instance.PlayerState.musicon;
             // A missing MusicOn key reads as 0, so music plays by default.
-            if (soundValue == 1)
+            if (musicValue == 1)
             {
                 Cytania.ProjectAircraft.AudioManager.Instance.StopBGM();
             }

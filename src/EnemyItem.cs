@@ -37,8 +37,8 @@ public class EnemyItem : System.IComparable
     {
         if (obj is EnemyItem)
         {
-            EnemyItem obj2 = obj as EnemyItem;
-            return this.fDis.CompareTo(obj2.fDis);
+            EnemyItem other = obj as EnemyItem;
+            return this.fDis.CompareTo(other.fDis);
         }
         else
             throw new NotImplementedException("obj is not a EnemyItem!");

@@ -59,8 +59,8 @@ namespace Cytania.ProjectAircraft{
 			for( int i = 0; i < NumOfBody;  i++)
 			{
 				BodyOfWorm.GetComponent<EnemyWorm>().pNode = tNode;
-				GameObject o = (GameObject)Instantiate(BodyOfWorm, mTransform.localPosition, Quaternion.identity);
-				tNode = o;
+				GameObject body = (GameObject)Instantiate(BodyOfWorm, mTransform.localPosition, Quaternion.identity);
+				tNode = body;
 			}
 		}
 		
