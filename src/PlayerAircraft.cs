@@ -89,12 +89,12 @@ namespace Cytania.ProjectAircraft
         /// </summary>
         public void DoDead()
         {
-            PlayerAircraftGraphic pgraphc = GetComponent<PlayerAircraftGraphic>();
-            if (pgraphc != null)
+            PlayerAircraftGraphic playerGraphic = GetComponent<PlayerAircraftGraphic>();
+            if (playerGraphic != null)
             {
-                Color rcolor = pgraphc.RenderColor;
+                Color rcolor = playerGraphic.RenderColor;
                 rcolor.a = 255.0f;
-                pgraphc.RenderColor = rcolor;
+                playerGraphic.RenderColor = rcolor;
             }
 
             GameState.Instance.PlayerState.bStar3 = false;
@@ -113,12 +113,12 @@ namespace Cytania.ProjectAircraft
         /// </summary>
         public void DoRevive_UseBomb()
         {
-            PlayerAircraftGraphic pgraphc = GetComponent<PlayerAircraftGraphic>();
-            if (pgraphc != null)
+            PlayerAircraftGraphic playerGraphic = GetComponent<PlayerAircraftGraphic>();
+            if (playerGraphic != null)
             {
-                Color rcolor = pgraphc.RenderColor;
+                Color rcolor = playerGraphic.RenderColor;
                 rcolor.a = 255.0f;
-                pgraphc.RenderColor = rcolor;
+                playerGraphic.RenderColor = rcolor;
             }
 
             PlayerPrefs.SetInt("lives", GameState.Instance.PlayerState.lives);
@@ -140,12 +140,12 @@ namespace Cytania.ProjectAircraft
         /// </summary>
         public void DoRevive()
         {
-            PlayerAircraftGraphic pgraphc = GetComponent<PlayerAircraftGraphic>();
-            if (pgraphc != null)
+            PlayerAircraftGraphic playerGraphic = GetComponent<PlayerAircraftGraphic>();
+            if (playerGraphic != null)
             {
-                Color rcolor = pgraphc.RenderColor;
+                Color rcolor = playerGraphic.RenderColor;
                 rcolor.a = 255.0f;
-                pgraphc.RenderColor = rcolor;
+                playerGraphic.RenderColor = rcolor;
             }
 
             GameState.Instance.PlayerState.bStar3 = false;
