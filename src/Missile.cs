@@ -155,36 +155,36 @@ namespace Cytania.ProjectAircraft
                 // "a,300,0.5,0.2,10" the radius is 300, homing starts after 0.5 s and re-aims
                 // every 0.2 s, at most 10 times. A non-numeric field makes Parse throw.
                 string[] parts = traceParam.Split(delimiters, System.StringSplitOptions.RemoveEmptyEntries);
-                int nC = 1;
-                if (parts.Length > nC)
+                int nField = 1;
+                if (parts.Length > nField)
                 {
-                    nPixelAttack = int.Parse(parts[nC]);
+                    nPixelAttack = int.Parse(parts[nField]);
                     if (nPixelAttack < 0 || nPixelAttack > 2000)
                         nPixelAttack = 0;
-                    nC += 1;
+                    nField += 1;
                 }
-                if (parts.Length > nC)
+                if (parts.Length > nField)
                 {
 
-                    fStartTime = float.Parse(parts[nC], CultureInfo.InvariantCulture);
+                    fStartTime = float.Parse(parts[nField], CultureInfo.InvariantCulture);
                     if (fStartTime < 0.01f || fStartTime > 5.0f)
                         fStartTime = 0.01f;
-                    nC += 1;
+                    nField += 1;
                 }
-                if (parts.Length > nC)
+                if (parts.Length > nField)
                 {
 
-                    fIntTime = float.Parse(parts[nC], CultureInfo.InvariantCulture);
+                    fIntTime = float.Parse(parts[nField], CultureInfo.InvariantCulture);
                     if (fIntTime < 0.1f || fIntTime > 5.0f)
                         fIntTime = 0.3f;
-                    nC += 1;
+                    nField += 1;
                 }
-                if (parts.Length > nC)
+                if (parts.Length > nField)
                 {
-                    nCountTrace = int.Parse(parts[nC]);
+                    nCountTrace = int.Parse(parts[nField]);
                     if (nCountTrace < 1 || nCountTrace > 500)
                         nCountTrace = 100;
-                    nC += 1;
+                    nField += 1;
                 }
             }
             // Normal flight is skipped only when a Player object exists; without one the missile
