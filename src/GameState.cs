@@ -27,12 +27,12 @@ namespace Cytania.ProjectAircraft
             {
                 if (mInstance == null)
                 {
-                    GameObject obj = new GameObject()
+                    GameObject go = new GameObject()
                     {
                         name = "_GameState",
                     };
-                    GameObject.DontDestroyOnLoad(obj);
-                    mInstance = obj.AddComponent<GameState>();
+                    GameObject.DontDestroyOnLoad(go);
+                    mInstance = go.AddComponent<GameState>();
                     mInstance.LoadAll();
                 }
                 return mInstance;
@@ -133,10 +133,10 @@ namespace Cytania.ProjectAircraft
         /// </summary>
         private static void LoadPrices(string prefix, int nID, string price)
         {
-            string[] f = price.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < f.Length; i++)
+            string[] prices = price.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < prices.Length; i++)
             {
-                LoadPref(prefix + (nID + 1).ToString() + i.ToString(), int.Parse(f[i]));
+                LoadPref(prefix + (nID + 1).ToString() + i.ToString(), int.Parse(prices[i]));
             }
         }
 
@@ -273,8 +273,8 @@ namespace Cytania.ProjectAircraft
 
         private static string GradeValue(string values, int nGrade)
         {
-            string[] f = values.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            return f[Mathf.Min(nGrade, f.Length - 1)];
+            string[] grades = values.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            return grades[Mathf.Min(nGrade, grades.Length - 1)];
         }
 
         /// <summary>
@@ -423,35 +423,35 @@ namespace Cytania.ProjectAircraft
             }
             mTutorialTime += Time.deltaTime;
 
-            int n = PlayerState.newplayer;
-            if (n == 1 || n == 3 || n == 5)
+            int nNewPlayer = PlayerState.newplayer;
+            if (nNewPlayer == 1 || nNewPlayer == 3 || nNewPlayer == 5)
             {
                 if (nClickCount > 0)
                 {
-                    PlayerState.newplayer = n + 1;
+                    PlayerState.newplayer = nNewPlayer + 1;
                 }
                 return;
             }
-            if (n != 7)
+            if (nNewPlayer != 7)
             {
                 return;
             }
-            int s = PlayerState.newplayer_state2;
-            if ((s < 2 || s == 9 || s == 18) && mTutorialTime > 8f)
+            int nState2 = PlayerState.newplayer_state2;
+            if ((nState2 < 2 || nState2 == 9 || nState2 == 18) && mTutorialTime > 8f)
             {
-                PlayerState.newplayer_state2 = (s < 2) ? 2 : s + 2;
+                PlayerState.newplayer_state2 = (nState2 < 2) ? 2 : nState2 + 2;
             }
-            else if ((s == 3 || s == 12 || s == 21) && nClickCount > 0)
+            else if ((nState2 == 3 || nState2 == 12 || nState2 == 21) && nClickCount > 0)
             {
-                PlayerState.newplayer_state2 = s + 1;
+                PlayerState.newplayer_state2 = nState2 + 1;
             }
-            else if ((s == 5 && PlayerState.mushroom <= 0) || (s == 14 && nItemState == 5))
+            else if ((nState2 == 5 && PlayerState.mushroom <= 0) || (nState2 == 14 && nItemState == 5))
             {
-                PlayerState.newplayer_state2 = s + 1;
+                PlayerState.newplayer_state2 = nState2 + 1;
             }
-            else if ((s == 7 || s == 16) && mTutorialTime > 0.5f)
+            else if ((nState2 == 7 || nState2 == 16) && mTutorialTime > 0.5f)
             {
-                PlayerState.newplayer_state2 = s + 1;
+                PlayerState.newplayer_state2 = nState2 + 1;
             }
         }
 
@@ -470,8 +470,8 @@ namespace Cytania.ProjectAircraft
                         // The monster names its prefab (a worm's head, say); "Enemy" when it names none.
                         string name = MonsterState.GetMonItemConfig(enemy.MonsterID).name;
                         GameObject prefab = Resources.Load(string.IsNullOrEmpty(name) ? "Enemy" : name) as GameObject;
-                        GameObject obj = (GameObject)Instantiate(prefab, new Vector3(enemy.x, enemy.y, 0f), Quaternion.identity);
-                        obj.GetComponent<EnemyAircraftController>().Init(enemy);
+                        GameObject go = (GameObject)Instantiate(prefab, new Vector3(enemy.x, enemy.y, 0f), Quaternion.identity);
+                        go.GetComponent<EnemyAircraftController>().Init(enemy);
                     }
                 }
             }
