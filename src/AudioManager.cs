@@ -17,13 +17,13 @@ namespace Cytania.ProjectAircraft
             {
                 if (mInstance == null)
                 {
-                    GameObject obj = new GameObject()
+                    GameObject go = new GameObject()
                     {
                         name = "_AudioManager",
                     };
-                    GameObject.DontDestroyOnLoad(obj);
-                    mInstance = obj.AddComponent<AudioManager>();
-                    mInstance.mAudioSource = obj.AddComponent<AudioSource>();
+                    GameObject.DontDestroyOnLoad(go);
+                    mInstance = go.AddComponent<AudioManager>();
+                    mInstance.mAudioSource = go.AddComponent<AudioSource>();
                 }
                 return mInstance;
             }
