@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class EngineHost
     {
         // Destroys every object at once (no messages), clears the scene and prefab registries, PlayerPrefs (and PrefsFile), Input, Time,
-        // OpenedUrls, QuitRequested and CurrentScene, and resets the MegaAPIBridge stand-in.
+        // OpenedUrls, QuitRequested and CurrentScene, and resets MegaAPIBridge.
         public static void Reset()
         {
             World.Reset();

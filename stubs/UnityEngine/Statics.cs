@@ -81,9 +81,9 @@ namespace UnityEngine
                 if (file == null || !System.IO.File.Exists(file)) return;
                 foreach (string line in System.IO.File.ReadAllLines(file))
                 {
-                    string[] f = line.Split(new[] { '\t' }, 3);
-                    if (f.Length < 3) continue;
-                    prefs[f[1]] = f[0] == "i" ? (object)int.Parse(f[2], System.Globalization.CultureInfo.InvariantCulture) : f[2];
+                    string[] fields = line.Split(new[] { '\t' }, 3);
+                    if (fields.Length < 3) continue;
+                    prefs[fields[1]] = fields[0] == "i" ? (object)int.Parse(fields[2], System.Globalization.CultureInfo.InvariantCulture) : fields[2];
                 }
             }
         }

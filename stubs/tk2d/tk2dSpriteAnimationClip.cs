@@ -9,7 +9,7 @@ public class tk2dSpriteAnimationClip
 	public WrapMode wrapMode = WrapMode.Loop;
 }
 
-// One frame of a clip; the stand-in draws nothing, so a frame only counts towards the clip's length.
+// One frame of a clip; nothing is drawn, so a frame only counts towards the clip's length.
 public class tk2dSpriteAnimationFrame
 {
 }
