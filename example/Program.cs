@@ -58,42 +58,42 @@ namespace Cytania.ProjectAircraft.Example
         // Runs one command and prints what it shows; false for quit.
         static bool Execute(string line)
         {
-            string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length == 0 || w[0].StartsWith("#"))
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
             {
                 return true;
             }
             Console.WriteLine("> " + line.Trim());
             try
             {
-                switch (w[0])
+                switch (words[0])
                 {
                     case "frames":
-                        for (int i = int.Parse(w[1]); i > 0; i--) EngineHost.Step();
+                        for (int i = int.Parse(words[1]); i > 0; i--) EngineHost.Step();
                         break;
                     case "seconds":
-                        EngineHost.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+                        EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                         break;
                     case "click":
-                        Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
+                        Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 0);
                         break;
                     case "key":
-                        KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
+                        KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
                         Input.SetKey(key, true);
                         EngineHost.Step();
                         Input.SetKey(key, false);
                         break;
                     case "mouse":
-                        Input.SetMouseButton(w.Length > 2 ? int.Parse(w[2]) : 0, w[1] == "down");
+                        Input.SetMouseButton(words.Length > 2 ? int.Parse(words[2]) : 0, words[1] == "down");
                         break;
                     case "move":
-                        Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0f);
+                        Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
                         break;
                     case "show":
                         Show();
                         break;
                     case "pref":
-                        Console.WriteLine(w[1] + " = " + Pref(w[1]));
+                        Console.WriteLine(words[1] + " = " + Pref(words[1]));
                         break;
                     case "quit":
                         return false;

@@ -353,7 +353,7 @@ namespace Cytania.ProjectAircraft.Example
             foreach (Component c in Wired) Fill(c);
         }
 
-        // Gives each null public field of c a blank placeholder: a GameObject or a stand-in component (UILabel,
+        // Gives each null public field of c a blank placeholder: a GameObject or a library component (UILabel,
         // UISprite, UIButton, tweens, ...) on a new child named after the field (the object of that name when the
         // scene has one; "Panel_This" is c's own object), a few of them for arrays, and an AudioClip named after
         // the field. With share, the new placeholders serve later fields of the same name.
@@ -376,12 +376,12 @@ namespace Cytania.ProjectAircraft.Example
             if (t.IsArray)
             {
                 Type e = t.GetElementType();
-                if (e != typeof(GameObject) && !IsStandIn(e)) return null;
+                if (e != typeof(GameObject) && !IsLibraryComponent(e)) return null;
                 Array list = Array.CreateInstance(e, 5);
                 for (int i = 0; i < list.Length; i++) list.SetValue(Blank(owner, name + i, e, false), i);
                 return list;
             }
-            if (t != typeof(GameObject) && !IsStandIn(t)) return null;
+            if (t != typeof(GameObject) && !IsLibraryComponent(t)) return null;
             GameObject go;
             if (name == "Panel_This") go = owner;
             else if (!Named.TryGetValue(name, out go))
@@ -396,7 +396,7 @@ namespace Cytania.ProjectAircraft.Example
             return c != null ? c : go.AddComponent(t);
         }
 
-        static bool IsStandIn(Type t)
+        static bool IsLibraryComponent(Type t)
         {
             return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly == typeof(GameObject).Assembly;
         }
