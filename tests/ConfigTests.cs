@@ -131,10 +131,10 @@ public class ConfigTests
 
     static SupWeightConfig Group(int weight, params int[] sortNos)
     {
-        var swc = new SupWeightConfig { nWeight = weight };
+        var group = new SupWeightConfig { nWeight = weight };
         foreach (int n in sortNos)
-            swc.EnemiesList.Add(new EnemyConfig { nSortNO = n, SUP = 4 });
-        return swc;
+            group.EnemiesList.Add(new EnemyConfig { nSortNO = n, SUP = 4 });
+        return group;
     }
 
     static SupplyConfig NewSupply()

@@ -1,4 +1,4 @@
-// Jobs of the Level scene: the level map, picking a level, tabs and shop pages, the life refill timer, the store,
+// The Level scene: the level map, picking a level, tabs and shop pages, the life refill timer, the store,
 // the weapon wizard, item upgrades, consumables, buying a life with coins and the menu tutorial's highlights.
 using System;
 using System.Linq;
@@ -49,13 +49,13 @@ namespace Cytania.ProjectAircraft.Tests
         {
             Enter(("levelID_finish", 16), ("levelID", 15), ("Star_1", 3), ("Star_2", 2));
             // A node's marks as 0/1: mark sprites 0..7, then the current-level marker.
-            Func<int, string> Marks = level => string.Concat(Node(level).GetComponentsInChildren<UISprite>().Select(s => s.enabled ? '1' : '0'));
-            Assert.Equal("011111110", Marks(1));   // three stars
-            Assert.Equal("011111100", Marks(2));   // two stars
-            Assert.Equal("011111000", Marks(3));   // no key: one star
-            Assert.Equal("001111001", Marks(15));  // current level: its star and the marker
-            Assert.Equal("000000001", Marks(16));  // the frontier
-            Assert.Equal("100000000", Marks(17));  // locked
+            Func<int, string> marks = level => string.Concat(Node(level).GetComponentsInChildren<UISprite>().Select(s => s.enabled ? '1' : '0'));
+            Assert.Equal("011111110", marks(1));   // three stars
+            Assert.Equal("011111100", marks(2));   // two stars
+            Assert.Equal("011111000", marks(3));   // no key: one star
+            Assert.Equal("001111001", marks(15));  // current level: its star and the marker
+            Assert.Equal("000000001", marks(16));  // the frontier
+            Assert.Equal("100000000", marks(17));  // locked
             LevelSelect map = Live<LevelSelect>();
             Assert.Equal(2, map.nCurIndex);
             Assert.Equal(2, map.Level_Camera.GetComponent<UIDraggableCamera>().currentIndex);
@@ -64,7 +64,7 @@ namespace Cytania.ProjectAircraft.Tests
 
             PlayerPrefs.SetInt("Star_15", 2);    // a current level already finished: its stars and the marker
             Load("Level");
-            Assert.Equal("001111101", Marks(15));
+            Assert.Equal("001111101", marks(15));
         }
 
         [Fact]
