@@ -122,12 +122,12 @@ public class GameGetGift1Panel : MonoBehaviour
 		{
 			nLevel = PlayerPrefs.GetInt(key);
 		}
-		WeaponItemConfig weaponCfg = GameState.Instance.WeaponState.GetWeaponConfig(3);
-		if(weaponCfg!=null)
+		WeaponItemConfig weaponConfig = GameState.Instance.WeaponState.GetWeaponConfig(3);
+		if(weaponConfig!=null)
 		{
 			key = "gun_lck4";
 			int nLck = PlayerPrefs.GetInt(key);
-			weaponCfg.unlock = (nLck==1);
+			weaponConfig.unlock = (nLck==1);
 			
 			
 			if(nLck==0)

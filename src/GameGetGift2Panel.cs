@@ -115,12 +115,12 @@ public class GameGetGift2Panel : MonoBehaviour
 		{
 			nLevel = PlayerPrefs.GetInt(key);
 		}
-		WeaponItemConfig weaponCfg = GameState.Instance.WeaponState.GetWeaponConfig(1);
-		if(weaponCfg!=null)
+		WeaponItemConfig weaponConfig = GameState.Instance.WeaponState.GetWeaponConfig(1);
+		if(weaponConfig!=null)
 		{
 			key = "gun_lck2";
 			int nLck = PlayerPrefs.GetInt(key);
-			weaponCfg.unlock = (nLck==1);
+			weaponConfig.unlock = (nLck==1);
 			
 			
 			if(nLck==0)

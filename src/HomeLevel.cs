@@ -267,10 +267,10 @@ namespace Cytania.ProjectAircraft
             WeaponItemConfig weaponConfig	= GameState.Instance.WeaponState.GetWeaponConfig(3);
             if(weaponConfig != null) {
                 codestr		= "gun_lck4";
-                int nUnlocked	= PlayerPrefs.GetInt(codestr);
-                weaponConfig.unlock = nUnlocked == 1;
+                int islock	= PlayerPrefs.GetInt(codestr);
+                weaponConfig.unlock = islock == 1;
 
-                if (nUnlocked == 0) {
+                if (islock == 0) {
                     nWeaponLv = 0;
                 } else {
                     nWeaponLv++;
@@ -329,10 +329,10 @@ namespace Cytania.ProjectAircraft
             WeaponItemConfig weaponConfig	= GameState.Instance.WeaponState.GetWeaponConfig(3);
             if(weaponConfig != null) {
                 codestr		= "gun_lck4";
-                int nUnlocked = PlayerPrefs.GetInt (codestr);
-                weaponConfig.unlock = nUnlocked == 1;
+                int islock = PlayerPrefs.GetInt (codestr);
+                weaponConfig.unlock = islock == 1;
 
-                if (nUnlocked == 0) {
+                if (islock == 0) {
                     nWeaponLv = 0;
                 } else {
                     nWeaponLv++;
