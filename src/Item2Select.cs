@@ -42,7 +42,7 @@ namespace Cytania.ProjectAircraft {
 
 			public void GetData()
 			{
-				var config = GameState.Instance.Item2State.GetSuplly2Config(nItem2ID);
+				var config = GameState.Instance.Item2State.GetSupply2Config(nItem2ID);
 				int ncount = config.count;
 				string descP = config.desc;
 				string nameP = config.name;
@@ -260,7 +260,7 @@ namespace Cytania.ProjectAircraft {
 				GetData();
 			    if(ActiveBgUILabel!=null)
 			    {
-			 		var config = GameState.Instance.Item2State.GetSuplly2Config(nItem2ID);
+			 		var config = GameState.Instance.Item2State.GetSupply2Config(nItem2ID);
 					string message=String.Empty;
 					if( (nCoins >= nCost&&nCost>0)||nCost==0)
 					{
@@ -325,7 +325,7 @@ namespace Cytania.ProjectAircraft {
 					        	{
 					        		nItemRandom=2;
 					        	}
-					        	var randomConfig = GameState.Instance.Item2State.GetSuplly2Config(nItemRandom);
+					        	var randomConfig = GameState.Instance.Item2State.GetSupply2Config(nItemRandom);
 					        	randomConfig.count=1;
 	
 					        	if(nItemRandom==0)

@@ -67,7 +67,7 @@ namespace Cytania.ProjectAircraft
         public void Refresh()
         {
             strDesc = "";
-            SupplyConfig itemConfig = GameState.Instance.ItemState.GetSupllyConfig(nItemID);
+            SupplyConfig itemConfig = GameState.Instance.ItemState.GetSupplyConfig(nItemID);
 
             int nLanguage = PlayerPrefs.GetInt("Language");
             if (nLanguage == 1)

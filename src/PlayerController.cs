@@ -175,7 +175,7 @@ namespace Cytania.ProjectAircraft
             missile.StantardSpeed = ID == PlayerIndex.Ghost ? wp.weapon_ghost_speed : wp.weapon_speed;
             missile.Power = GetDamage(wp, bPower);
             missile.nType = wp.weapon_bullettype;
-            missile.nAI = wp.FindAIByAnleIndex(nAngle);
+            missile.nAI = wp.FindAIByAngleIndex(nAngle);
             missile.mWeaponPartID = nPart;
             missile.bFollow = wp.weapon_follow;
             missile.fTimeOut = cd * wp.weapon_destroyratio;
@@ -251,7 +251,7 @@ namespace Cytania.ProjectAircraft
             }
             ps.addhealth--;
             PlayerPrefs.SetInt("addhealth", ps.addhealth);
-            ps.health = Mathf.Min(ps.health + int.Parse(GameState.Instance.Item2State.GetSuplly2Config(3).param1), ps.healthceiling);
+            ps.health = Mathf.Min(ps.health + int.Parse(GameState.Instance.Item2State.GetSupply2Config(3).param1), ps.healthceiling);
             GameState.Instance.UpdateStatus();
         }
 
@@ -267,7 +267,7 @@ namespace Cytania.ProjectAircraft
             }
             ps.addshield--;
             PlayerPrefs.SetInt("addshield", ps.addshield);
-            ps.shieldtime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(2).param1, CultureInfo.InvariantCulture);
+            ps.shieldtime = float.Parse(GameState.Instance.Item2State.GetSupply2Config(2).param1, CultureInfo.InvariantCulture);
             GetComponent<PlayerAircraftGraphic>().PlayAnimShield();
             GameState.Instance.UpdateStatus();
         }
@@ -304,8 +304,8 @@ namespace Cytania.ProjectAircraft
             {
                 ps.mushroom--;
                 PlayerPrefs.SetInt("mushroom", ps.mushroom);
-                ps.slowdowntime = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param1, CultureInfo.InvariantCulture);
-                ps.slowdowngrade = float.Parse(GameState.Instance.Item2State.GetSuplly2Config(6).param2, CultureInfo.InvariantCulture);
+                ps.slowdowntime = float.Parse(GameState.Instance.Item2State.GetSupply2Config(6).param1, CultureInfo.InvariantCulture);
+                ps.slowdowngrade = float.Parse(GameState.Instance.Item2State.GetSupply2Config(6).param2, CultureInfo.InvariantCulture);
                 GameState.Instance.UpdateStatus();
             }
             GameState.Instance.nItemState = 0;

@@ -32,9 +32,9 @@ public class ConfigTests
         switch (kind)
         {
             case "item":
-                return Load<ItemConfig>("<ItemConfig><Items>" + Rows("Supply", ids) + "</Items></ItemConfig>").GetSupllyConfig(id)?.ID;
+                return Load<ItemConfig>("<ItemConfig><Items>" + Rows("Supply", ids) + "</Items></ItemConfig>").GetSupplyConfig(id)?.ID;
             case "item2":
-                return Load<Item2Config>("<Item2Config><Item2s>" + Rows("Supply2", ids) + "</Item2s></Item2Config>").GetSuplly2Config(id)?.ID;
+                return Load<Item2Config>("<Item2Config><Item2s>" + Rows("Supply2", ids) + "</Item2s></Item2Config>").GetSupply2Config(id)?.ID;
             case "weapon":
                 return Load<WeaponConfig>("<WeaponConfig><Weapons>" + Rows("Weapon", ids) + "</Weapons></WeaponConfig>").GetWeaponConfig(id)?.ID;
             case "part":

@@ -16,7 +16,7 @@ namespace Cytania.ProjectAircraft.Config
         /// <summary>
         /// The lookup throws if supply2s is null, which happens when the Item2s element is missing.
         /// </summary>
-        public Supply2Config GetSuplly2Config(int ID)
+        public Supply2Config GetSupply2Config(int ID)
         {
             IEnumerable<Supply2Config> matches = from supply2 in supply2s where supply2.ID == ID select supply2;
             Supply2Config item = matches.SingleOrDefault();
@@ -32,7 +32,7 @@ namespace Cytania.ProjectAircraft.Config
         [XmlArray("Items"), XmlArrayItem("Supply")]
         public SupplyConfig[] supplys { get; set; }
 
-        public SupplyConfig GetSupllyConfig(int ID)
+        public SupplyConfig GetSupplyConfig(int ID)
         {
             IEnumerable<SupplyConfig> matches = from supply in supplys where supply.ID == ID select supply;
             SupplyConfig item = matches.SingleOrDefault();

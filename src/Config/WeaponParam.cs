@@ -39,7 +39,7 @@ namespace Cytania.ProjectAircraft.Config
         public bool weapon_autodestroy;
         public float[] weapon_anglearray;
         /// <summary>
-        /// One entry per angle index 0 to 359, read through FindAIByAnleIndex.
+        /// One entry per angle index 0 to 359, read through FindAIByAngleIndex.
         /// </summary>
         public int[] weapon_aiarray;//0暂时不需要处理的角度 1本帐向左旋转 2左右自动各15 3水平方向向左转15度 4水平方向向右转15度 5跟随英雄左右摆动 6智能触发追踪触发
 
@@ -121,7 +121,7 @@ namespace Cytania.ProjectAircraft.Config
         /// </summary>
         /// <param name="nIndex"></param>
         /// <returns></returns>
-        public int FindAIByAnleIndex(int nIndex)
+        public int FindAIByAngleIndex(int nIndex)
         {
             // Out-of-range indices return mode 0, the same value as an untouched entry.
             if (nIndex >= 0 && nIndex < this.weapon_aiarray.Length)
