@@ -57,13 +57,13 @@ namespace Cytania.ProjectAircraft
         {
             SpriteAnimatorEffect.Play(Dispear2ClipName);
         }
-        public void SetCurGun(int nCun)
+        public void SetCurGun(int nGun)
         {
             // An index out of range keeps the current gun, but the active flags are still applied
             // again.
-            if(nCun >= 0 && nCun < GunArray.Length)
+            if(nGun >= 0 && nGun < GunArray.Length)
             {
-                nCurGun = nCun;
+                nCurGun = nGun;
             }
             for (int i = 0; i < GunArray.Length; ++i)
             {
